@@ -1,0 +1,9 @@
+using Tecnomatix.Engineering;
+using TxEuOlpUtil;
+
+namespace TxEuOlpUtil
+{
+    public abstract class CCoOlpUtilButtonCommand : TxButtonCommand
+    {
+    }
+}

@@ -1,0 +1,73 @@
+namespace TxEuOlpUtil
+{
+    using System.Text.RegularExpressions;
+
+    internal class COlpUtilExprBitwiseLeftShiftOp : COlpUtilExprBinaryOp
+    {
+        internal COlpUtilExprBitwiseLeftShiftOp()
+            : base()
+        {
+        }
+
+        internal static string Name
+        {
+            get
+            {
+                return C_STR_OP_BITWISE_LEFT_SHIFT;
+            }
+        }
+
+        protected override string DisplayName
+        {
+            get
+            {
+                return Name;
+            }
+        }
+
+        internal override int InputPriority
+        {
+            get
+            {
+                return 27;
+            }
+        }
+
+        internal override int StackPriority
+        {
+            get
+            {
+                return 27;
+            }
+        }
+
+        internal override decimal Evaluate()
+        {
+            decimal result = 0;
+
+            if (!LeftChild.CheckDeleted() && !RightChild.CheckDeleted())
+            {
+                result = ((ulong)LeftChild.Evaluate() << (int)RightChild.Evaluate());
+            }
+            else if (!LeftChild.CheckDeleted())
+            {
+                result = LeftChild.Evaluate();
+            }
+            else if (!RightChild.CheckDeleted())
+            {
+                result = RightChild.Evaluate();
+            }
+
+            return result;
+        }
+
+        internal override EnumOlpUtilExpressionType GetExpressionType(Regex boolParamRegex, Regex numericParamRegex)
+        {
+            EnumOlpUtilExpressionType leftChildType = LeftChild.GetExpressionType(boolParamRegex, numericParamRegex);
+            EnumOlpUtilExpressionType rightChildType = RightChild.GetExpressionType(boolParamRegex, numericParamRegex);
+
+            return (leftChildType == EnumOlpUtilExpressionType.NUMERIC || leftChildType == EnumOlpUtilExpressionType.BOOLNUMERIC) && (rightChildType == EnumOlpUtilExpressionType.NUMERIC || rightChildType == EnumOlpUtilExpressionType.BOOLNUMERIC) ?
+                EnumOlpUtilExpressionType.NUMERIC : EnumOlpUtilExpressionType.INVALID;
+        }
+    } // class COlpUtilExprBitwiseLeftShiftOp
+} // namespace TxEuOlpUtil

@@ -1,0 +1,37 @@
+namespace TxEuOlpUtil
+{
+    using System.Text.RegularExpressions;
+
+    internal class COlpUtilExprData : COlpUtilExprOperand
+    {
+        internal string m_sValue;
+
+        internal COlpUtilExprData(string strVal) : base()
+        {
+            m_sValue = strVal;
+        }
+
+        protected override string DisplayName
+        {
+            get
+            {
+                return m_sValue;
+            }
+        }
+
+        internal override decimal Evaluate()
+        {
+            return (decimal)0;
+        }
+
+        public override string ToString()
+        {
+            return m_sValue;
+        }
+
+        internal override EnumOlpUtilExpressionType GetExpressionType(Regex boolParamRegex, Regex numericParamRegex)
+        {
+            return EnumOlpUtilExpressionType.DATA;
+        }
+    }
+} // namespace TxEuOlpUtil
