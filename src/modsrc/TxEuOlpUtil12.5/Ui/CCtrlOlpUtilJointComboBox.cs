@@ -5,7 +5,6 @@ using Tecnomatix.Engineering.Ui;
 
 namespace TxEuOlpUtil
 {
-  public delegate void OlpUtilVoidDelegate();
 
   public class CCtrlOlpUtilJointComboBox : ComboBox
   {

@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Tecnomatix.Engineering;
+using Tecnomatix.Engineering.Ui;
+
+namespace TxEuOlpUtil
+{
+    public abstract class COlpUtilSimVariable
+    {
+        public virtual string ValueAsString { get { return null; } }
+    }
+}

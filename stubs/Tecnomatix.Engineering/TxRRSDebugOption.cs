@@ -1,0 +1,11 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public enum TxRRSDebugOption
+    {
+        Off,
+        TXRRS_NONE_TRACE_OPTION
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public enum TxRobotTargetReachAccuracy
+    {
+        Axis,
+        Exact,
+        FINE,
+        FULL_ARRIVAL,
+        Full,
+        WithFlyBy,
+        WithFullArrival,
+        exact_reach
+    }
+}
