@@ -733,7 +733,7 @@ namespace TxEuOlpUtil
                 {
                     if (MotionObj != null)
                     {
-                        string sValue = MotionObj.RrsMotionType;
+                        string sValue = MotionObj.RrsMotionType.ToString();
                         return OnRrsMotionTypeValueChanged();
                     }
                     break;

@@ -347,5 +347,7 @@ namespace TxEuOlpUtil
             }
             return false;
         }
+
+        SortedDictionary<int, COlpUtilSimInterrupt> m_declaredInterrupts;
     }
 }

@@ -15,7 +15,6 @@ namespace DN.Analytics.Handlers { internal static class NamespaceMarker { } }
 namespace DN.SoftwareAnalyticsServices { internal static class NamespaceMarker { } }
 namespace DnSoftwareAnalyticsServices { internal static class NamespaceMarker { } }
 namespace Tecnomatix.DnSoftwareAnalyticsServices { internal static class NamespaceMarker { } }
-namespace DnCommandLicenser { internal static class NamespaceMarker { } }
 namespace PunchListData { internal static class NamespaceMarker { } }
 namespace TecnomatixEngineeringExtensionsObjects { internal static class NamespaceMarker { } }
 namespace TxEu.EngineeringExtensions { internal static class NamespaceMarker { } }

@@ -567,7 +567,7 @@ namespace TxEuOlpUtil
             COlpUtilSimAliasVariable newVar;
 
             // var names must be in the order of length, longest to shortest, to avoid part of longer var names becoming replaced
-            string[] sVarNames = ExtractVariables(sExpression);
+            string[] sVarNames = ExtractVariables(sExpression).ToArray();
             foreach (string sVarName in sVarNames)
             {
                 var = null;

@@ -36,6 +36,16 @@ namespace TxEuOlpUtil
         public const string C_STR_INVALID_COMMAND = "[Invalid] ";
         public const string C_STR_DEFAULT_OLP_PROGRAM_TEMPLATE = "default.tolp";
 
+        /*** Invalid / initial values (same as the COlpUtilMisc conversion failures) ***/
+        public const int C_INVALID_INTEGER = -99999;
+        public const double C_INVALID_DOUBLE = -999999.270471;
+        public const double C_DOUBLE_INIT = -999999.270471;
+
+        /*** Guns ***********************************************************/
+        public const int C_FIRST_GUN = 1;
+        public const int C_SECOND_GUN = 2;
+        public const int C_TWO_GUNS = 2;
+
         /*** Tooltips *******************************************************/
         public const string C_STR_DEFAULT_VALUE = " (def)";
         public const string C_STR_DEFINED_VALUE = " - (defined)";

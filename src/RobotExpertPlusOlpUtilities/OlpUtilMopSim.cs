@@ -422,8 +422,8 @@ namespace TxEuOlpUtil
                 {
                     case EnumOlpUtilRobotCooperationMode.NONE:
                         return m_mopMotionParamsHandler; // single robot
-                    case EnumOlpUtilRobotCooperationMode.PARAMETRIZABLE:
-                    case EnumOlpUtilRobotCooperationMode.MASTER_SLAVE:
+                    case EnumOlpUtilRobotCooperationMode.SYNC:
+                    case EnumOlpUtilRobotCooperationMode.COOP:
                     default:
                         return m_dicMopMotionParamsHandler[m_participantRobotsAndRoles[0].Robot]; // first participant robot
                 }

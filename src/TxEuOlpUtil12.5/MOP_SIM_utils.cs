@@ -217,11 +217,11 @@ namespace TxEuOlpUtil
         public bool JumpBeforeNextConditionalBranch(Regex rConditionalBranch, Regex rStartBlock, Regex rEndBlock)
         {
             int dimOfStartBlock = 0;
-            bool succeeded = CurrentLocationsAndCommandsTraverser.JumpBeforeNextConditionalBranch(rConditionalBranch, rStartBlock, rEndBlock, out dimOfStartBlock);
+            bool succeeded = CurrentLocationsAndCommandsTraverser.JumpBeforeNextConditionalBranch(rConditionalBranch, rStartBlock, rEndBlock, ref dimOfStartBlock);
             while ((succeeded == false) && (m_stkLocationsAndCommandsTraversers.Count > 1))
             {
                 PopCurrentLocationsAndCommandsTraverser();
-                succeeded = CurrentLocationsAndCommandsTraverser.JumpBeforeNextConditionalBranch(rConditionalBranch, rStartBlock, rEndBlock, out dimOfStartBlock);
+                succeeded = CurrentLocationsAndCommandsTraverser.JumpBeforeNextConditionalBranch(rConditionalBranch, rStartBlock, rEndBlock, ref dimOfStartBlock);
             }
 
             return succeeded;
@@ -230,11 +230,11 @@ namespace TxEuOlpUtil
         public bool JumpToPreviousStartBlock(Regex rStartBlock, Regex rEndBlock)
         {
             int dimOfStartBlock = 0;
-            bool succeeded = CurrentLocationsAndCommandsTraverser.JumpToStartBlock(rStartBlock, rEndBlock, out dimOfStartBlock);
+            bool succeeded = CurrentLocationsAndCommandsTraverser.JumpToStartBlock(rStartBlock, rEndBlock, ref dimOfStartBlock);
             while ((succeeded == false) && (m_stkLocationsAndCommandsTraversers.Count > 1))
             {
                 PopCurrentLocationsAndCommandsTraverser();
-                succeeded = CurrentLocationsAndCommandsTraverser.JumpToStartBlock(rStartBlock, rEndBlock, out dimOfStartBlock);
+                succeeded = CurrentLocationsAndCommandsTraverser.JumpToStartBlock(rStartBlock, rEndBlock, ref dimOfStartBlock);
             }
 
             return succeeded;
@@ -243,11 +243,11 @@ namespace TxEuOlpUtil
         public bool JumpToPreviousEndBlock(Regex rStartBlock, Regex rEndBlock)
         {
             int dimOfStartBlock = 0;
-            bool succeeded = CurrentLocationsAndCommandsTraverser.JumpToEndBlock(rStartBlock, rEndBlock, rStartBlock, 0, out dimOfStartBlock);
+            bool succeeded = CurrentLocationsAndCommandsTraverser.JumpToEndBlock(rStartBlock, rEndBlock, rStartBlock, 0, ref dimOfStartBlock);
             while ((succeeded == false) && (m_stkLocationsAndCommandsTraversers.Count > 1))
             {
                 PopCurrentLocationsAndCommandsTraverser();
-                succeeded = CurrentLocationsAndCommandsTraverser.JumpToEndBlock(rStartBlock, rEndBlock, rStartBlock, 0, out dimOfStartBlock);
+                succeeded = CurrentLocationsAndCommandsTraverser.JumpToEndBlock(rStartBlock, rEndBlock, rStartBlock, 0, ref dimOfStartBlock);
             }
 
             return succeeded;
@@ -578,7 +578,7 @@ namespace TxEuOlpUtil
                 }
             }
 
-            if (loc.SwArrivalGunState != TxGunStateType.NO_CHANGE)
+            if (loc.SwArrivalGunState != EnumOlpUtilSwGunState.NO_CHANGE)
             {
                 COlpUtilKinematicGun pKinGun = null;
                 try
@@ -602,7 +602,7 @@ namespace TxEuOlpUtil
                     ReportError("SIM_GUNSTATE_FAILED_WRONG_TOOL_TYPE");
                 }
 
-                if ((pKinGun != null) && (pKinGun.Type == GunType.INTERIOR))
+                if ((pKinGun != null) && (pKinGun.Type == EnumOlpUtilGunType.PNEUM_GUN))
                 {
                     TxPose pose = pKinGun.GetPose(loc.SwArrivalGunState);
                     m_commandExecutor.SimulateDriveDevice(pKinGun.Device, pose, false, null, null);
@@ -662,7 +662,7 @@ namespace TxEuOlpUtil
             CurrentSimulatedLocation = loc;
 
             if (((CurrentMotionType == TxRRSMotionType.MOTION_CIRC) || ((CurrentMotionType == TxRRSMotionType.MOTION_CIRC_REF) && (loc.IsCircular == true)))
-                && (CircularSimulationMode == EnumCircularSimulationMode.NO))
+                && (CircularSimulationMode == EnumOlpUtilCircularSimulationMode.WITH_TWO_TARGETS))
             {
                 if (m_currentCircViaLoc == null)
                 {

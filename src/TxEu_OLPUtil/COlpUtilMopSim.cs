@@ -885,7 +885,7 @@ namespace TxEuOlpUtil
 
             m_participantRobotsAndRoles = op.ParticipantRobotsAndRoles;
 
-            if (SimulationEngine == EnumOlpUtilSimlationEngine.CPP)
+            if (SimulationEngine == EnumOlpUtilSimulationEngine.MOP)
             {
                 m_dicMopMotionParamsHandler = new Dictionary<COlpUtilRobot, COlpUtilMopMotionParamsHandler>();
 

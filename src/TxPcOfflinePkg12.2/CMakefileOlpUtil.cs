@@ -35,7 +35,7 @@ namespace TxEuOlpUtil
         /// <returns>the evaluated value</returns>
         internal decimal EvaluateArithmeticExpression(string expression)
         {
-            decimal retVal = 0;
+            decimal retVal = -999999.270471m;
 	        try
 	        {
                 COlpUtilExprBuilder builder = new COlpUtilExprBuilder(expression, m_sim);

@@ -3,7 +3,7 @@ using System;
 
 namespace Tecnomatix.Engineering.PrivateImplementationDetails
 {
-    public interface ITxAsynchronousRoboticOperation
+    public interface ITxAsynchronousRoboticOperation : ITxConcurrentRoboticOperation
     {
     }
 }

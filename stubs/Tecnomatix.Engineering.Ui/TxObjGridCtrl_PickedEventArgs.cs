@@ -3,7 +3,19 @@ using System;
 
 namespace Tecnomatix.Engineering.Ui
 {
+    /// <summary>The object picked into an object grid.</summary>
     public class TxObjGridCtrl_PickedEventArgs : EventArgs
     {
+        private readonly ITxObject m_obj;
+
+        public TxObjGridCtrl_PickedEventArgs(ITxObject obj)
+        {
+            m_obj = obj;
+        }
+
+        public ITxObject Obj
+        {
+            get { return m_obj; }
+        }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITx1Dimensional
+    public interface ITx1Dimensional : ITxObject
     {
     }
 }

@@ -3,7 +3,9 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxConcurrentRoboticOperation
+    /// A multi-robot operation: it references the operations of several robots (it does not order children).
+    public interface ITxConcurrentRoboticOperation : ITxRoboticOperation
     {
+        TxObjectList ReferencedOperations { get; }
     }
 }

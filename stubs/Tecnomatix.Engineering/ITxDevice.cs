@@ -3,7 +3,16 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxDevice
+    public interface ITxDevice : ITxObjectCollection
     {
+        TxObjectList DrivingJoints { get; }
+
+        TxObjectList AllJointsAfterCompilation { get; }
+
+        TxPoseData CurrentPose { get; set; }
+
+        TxObjectList PoseList { get; }
+
+        TxPose CreatePose(TxPoseCreationData creationData);
     }
 }

@@ -3,7 +3,14 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxDisplayableObject
+    public interface ITxDisplayableObject : ITxObject
     {
+        TxColor Color { get; set; }
+
+        TxDisplayableObjectVisibility Visibility { get; }
+
+        void Display();
+
+        void Blank();
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxGripper
+    public interface ITxGripper : ITxTool
     {
     }
 }

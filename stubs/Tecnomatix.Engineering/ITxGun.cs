@@ -3,7 +3,7 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxGun
+    public interface ITxGun : ITxTool
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxLocationOperation
+    public interface ITxLocationOperation : ITxOperation, ITxLocatableObject
     {
     }
 }

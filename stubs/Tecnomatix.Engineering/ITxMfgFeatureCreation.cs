@@ -3,7 +3,9 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>A scope in which manufacturing features are created.</summary>
     public interface ITxMfgFeatureCreation
     {
+        TxSeamMfgFeature CreateSeamMfgFeature(ITxSeamMfgFeatureCreationData data);
     }
 }

@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxMultiArmRRSController
+    /// <summary>
+    /// An RRS controller of several arms: told which arm the following RRS calls are for.
+    /// </summary>
+    public interface ITxMultiArmRRSController : ITxRRSController
     {
+        void SelectActiveArm(ITxRobot arm);
     }
 }

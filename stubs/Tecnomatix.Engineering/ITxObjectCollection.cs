@@ -3,7 +3,14 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxObjectCollection
+    public interface ITxObjectCollection : ITxObject
     {
+        void AddObject(ITxObject obj);
+
+        bool CanBeAdded(ITxObject obj);
+
+        TxObjectList GetDirectDescendants(ITxTypeFilter filter);
+
+        TxObjectList GetAllDescendants(ITxTypeFilter filter);
     }
 }

@@ -3,7 +3,18 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxOperation
+    public interface ITxOperation : ITxObject
     {
+        string Description { get; set; }
+
+        double Duration { get; set; }
+
+        bool CanBeDeleted { get; }
+
+        TxObjectList IncomingLinks { get; }
+
+        TxObjectList OutgoingLinks { get; }
+
+        void MoveChildOperationToEnd(ITxOperation child);
     }
 }

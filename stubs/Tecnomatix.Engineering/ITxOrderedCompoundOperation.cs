@@ -3,7 +3,12 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxOrderedCompoundOperation
+    public interface ITxOrderedCompoundOperation : ITxOperation, ITxObjectCollection
     {
+        int Count { get; }
+
+        ITxObject GetChildAt(int index);
+
+        void MoveChildAfter(ITxObject child, ITxObject after);
     }
 }

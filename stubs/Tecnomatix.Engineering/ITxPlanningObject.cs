@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxPlanningObject
+    /// <summary>The planning (eMServer / Teamcenter) side of a study object.</summary>
+    public interface ITxPlanningObject : ITxObject
     {
+        string PlanningType { get; }
+
+        void AddFileAttachment(TxTcFileAttachmentData attachment);
     }
 }

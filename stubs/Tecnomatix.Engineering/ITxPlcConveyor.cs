@@ -3,7 +3,12 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxPlcConveyor
+    /// <summary>
+    /// A conveyor the robot tracks: its direction of motion (a Plc.TxPlcLinearConveyorDirectionData or a
+    /// Plc.TxPlcAngularConveyorDirectionData).
+    /// </summary>
+    public interface ITxPlcConveyor : ITxObject
     {
+        object Direction { get; }
     }
 }

@@ -3,7 +3,8 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxPlcInputSignal
+    /// <summary>A signal read by the PLC.</summary>
+    public interface ITxPlcInputSignal : ITxPlcSignal
     {
     }
 }

@@ -3,7 +3,10 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxPlcSignal
+    public interface ITxPlcSignal : ITxObject
     {
+        TxPlcValue Value { get; set; }
+
+        event TxPlcSignal_ValueChangedEventHandler ValueChanged;
     }
 }

@@ -3,7 +3,8 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxRobot
+    public interface ITxRobot : ITxDevice
     {
+        TxFrame TCPF { get; }
     }
 }

@@ -3,7 +3,9 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>A controller's program downloader: writes the program files of a program or operation.</summary>
     public interface ITxRoboticDownloader
     {
+        void Download(ITxObject programOrOperation, string fullPathFileName, bool bDisplayGeneratedFiles);
     }
 }

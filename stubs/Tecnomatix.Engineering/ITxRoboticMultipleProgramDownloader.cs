@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxRoboticMultipleProgramDownloader
+    /// <summary>A downloader that downloads several programs (or robotic paths) at once.</summary>
+    public interface ITxRoboticMultipleProgramDownloader : ITxRoboticDownloader
     {
+        void Init(TxObjectList roboticPrograms);
+
+        void Download(TxObjectList roboticPaths);
     }
 }

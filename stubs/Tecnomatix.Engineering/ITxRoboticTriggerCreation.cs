@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>A location on which robotic triggers are created.</summary>
     public interface ITxRoboticTriggerCreation
     {
+        bool CanCreateRoboticTrigger(TxRoboticTriggerCreationData data);
+
+        ITxRoboticTrigger CreateRoboticTrigger(TxRoboticTriggerCreationData data);
     }
 }

@@ -3,7 +3,8 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxSafetyObject
+    /// <summary>A safety object (interference region) of a robot; its shape is kept in its attributes.</summary>
+    public interface ITxSafetyObject : ITxObject
     {
     }
 }

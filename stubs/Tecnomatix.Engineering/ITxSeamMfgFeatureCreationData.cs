@@ -3,7 +3,13 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>The data a seam is created from.</summary>
     public interface ITxSeamMfgFeatureCreationData
     {
+        string Name { get; set; }
+
+        string PlanningType { get; set; }
+
+        string ProcessType { get; set; }
     }
 }

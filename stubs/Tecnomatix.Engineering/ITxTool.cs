@@ -3,7 +3,8 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public interface ITxTool
+    public interface ITxTool : ITxDevice
     {
+        TxFrame TCPF { get; }
     }
 }

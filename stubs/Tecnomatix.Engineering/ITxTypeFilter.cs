@@ -5,5 +5,6 @@ namespace Tecnomatix.Engineering
 {
     public interface ITxTypeFilter
     {
+        bool DoesPassFilter(ITxObject obj);
     }
 }

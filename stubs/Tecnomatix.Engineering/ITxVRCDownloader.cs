@@ -3,7 +3,13 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>
+    /// A downloader that can send the programs of robotic paths to the robot's virtual robot controller (VRC).
+    /// </summary>
     public interface ITxVRCDownloader
     {
+        bool CanDownloadToVrc(ITxObject obj);
+
+        bool DownloadToVrc(TxObjectList roboticPaths);
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
-using System;
-
 namespace Tecnomatix.Engineering
 {
-    public class TxButtonCommand
+    /// <summary>A command the host shows as a button: the host calls Execute when the button is pressed.</summary>
+    public abstract class TxButtonCommand
     {
+        public abstract void Execute(object cmdParams);
     }
 }

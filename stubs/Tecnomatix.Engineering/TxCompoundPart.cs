@@ -3,7 +3,12 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxCompoundPart
+    /// <summary>A placed container of parts in the physical tree.</summary>
+    public class TxCompoundPart : TxLocatableObjectBase, ITxObjectCollection
     {
+        public TxCompoundPart(string name)
+            : base(name)
+        {
+        }
     }
 }

@@ -5,5 +5,16 @@ namespace Tecnomatix.Engineering
 {
     public class TxControllerMessageBase_ClosedByUserEventArgs : EventArgs
     {
+        private readonly int m_nMessageId;
+
+        public TxControllerMessageBase_ClosedByUserEventArgs(int messageId)
+        {
+            m_nMessageId = messageId;
+        }
+
+        public int MessageId
+        {
+            get { return m_nMessageId; }
+        }
     }
 }

@@ -5,5 +5,16 @@ namespace Tecnomatix.Engineering
 {
     public class TxControllerMessageBase_ClosedEventArgs : EventArgs
     {
+        private readonly int m_nMessageId;
+
+        public TxControllerMessageBase_ClosedEventArgs(int messageId)
+        {
+            m_nMessageId = messageId;
+        }
+
+        public int MessageId
+        {
+            get { return m_nMessageId; }
+        }
     }
 }

@@ -5,5 +5,16 @@ namespace Tecnomatix.Engineering
 {
     public class TxControllerMessage_EventArgs : EventArgs
     {
+        private readonly int m_nMessageId;
+
+        public TxControllerMessage_EventArgs(int messageId)
+        {
+            m_nMessageId = messageId;
+        }
+
+        public int MessageId
+        {
+            get { return m_nMessageId; }
+        }
     }
 }

@@ -3,7 +3,16 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxFrame
+    /// <summary>A frame: a named, locatable, displayable coordinate system.</summary>
+    public class TxFrame : TxLocatableObjectBase
     {
+        public TxFrame()
+        {
+        }
+
+        public TxFrame(string name)
+            : base(name)
+        {
+        }
     }
 }

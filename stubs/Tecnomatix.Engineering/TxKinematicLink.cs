@@ -3,7 +3,17 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxKinematicLink
+    /// <summary>
+    /// A link of a device, moved by the joint whose child it is.
+    /// </summary>
+    public class TxKinematicLink : TxObjectBase
     {
+        public TxKinematicLink(string name, TxDevice device)
+            : base(name)
+        {
+            Device = device;
+        }
+
+        public TxDevice Device { get; private set; }
     }
 }

@@ -3,7 +3,27 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxMainFolder
+    /// <summary>A main folder of the object tree (frames, resources, ...).</summary>
+    public class TxMainFolder : TxObjectBase, ITxObjectCollection
     {
+        private readonly TxMainFolderType m_folderType;
+
+        public TxMainFolder(TxMainFolderType folderType)
+            : base(folderType.ToString())
+        {
+            m_folderType = folderType;
+        }
+
+        public TxMainFolderType FolderType
+        {
+            get { return m_folderType; }
+        }
+
+        public TxFolder CreateFolder(TxFolderCreationData data)
+        {
+            TxFolder folder = new TxFolder(data.Name);
+            AddObject(folder);
+            return folder;
+        }
     }
 }

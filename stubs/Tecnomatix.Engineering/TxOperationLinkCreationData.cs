@@ -3,7 +3,36 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxOperationLinkCreationData
+    public class TxOperationLinkCreationData : TxObjectCreationData
     {
+        private ITxOperation m_fromOperation;
+        private ITxOperation m_toOperation;
+        private double m_timeOffset;
+
+        public TxOperationLinkCreationData(string name, ITxOperation fromOperation, ITxOperation toOperation, double timeOffset)
+            : base(name)
+        {
+            m_fromOperation = fromOperation;
+            m_toOperation = toOperation;
+            m_timeOffset = timeOffset;
+        }
+
+        public ITxOperation FromOperation
+        {
+            get { return m_fromOperation; }
+            set { m_fromOperation = value; }
+        }
+
+        public ITxOperation ToOperation
+        {
+            get { return m_toOperation; }
+            set { m_toOperation = value; }
+        }
+
+        public double TimeOffset
+        {
+            get { return m_timeOffset; }
+            set { m_timeOffset = value; }
+        }
     }
 }

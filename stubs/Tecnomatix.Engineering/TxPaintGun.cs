@@ -3,7 +3,18 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxPaintGun
+    /// <summary>
+    /// A paint gun: open or closed, with its active brush.
+    /// </summary>
+    public class TxPaintGun : TxToolDevice, ITxPaintGun
     {
+        public TxPaintGun(string name)
+            : base(name)
+        {
+        }
+
+        public bool IsOpen { get; set; }
+
+        public string ActiveBrush { get; set; }
     }
 }

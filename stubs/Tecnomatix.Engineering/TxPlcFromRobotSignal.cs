@@ -3,7 +3,12 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxPlcFromRobotSignal
+    /// <summary>A signal the robot sends to the PLC (a robot output).</summary>
+    public class TxPlcFromRobotSignal : TxPlcSignalBase, ITxPlcInputSignal
     {
+        public TxPlcFromRobotSignal(string name, TxPlcSignalDataType dataType)
+            : base(name, dataType)
+        {
+        }
     }
 }

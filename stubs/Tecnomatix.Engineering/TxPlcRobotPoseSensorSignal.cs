@@ -3,7 +3,12 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxPlcRobotPoseSensorSignal
+    /// <summary>A signal the robot sets when it reaches a pose.</summary>
+    public class TxPlcRobotPoseSensorSignal : TxPlcSignalBase
     {
+        public TxPlcRobotPoseSensorSignal(string name, TxPlcSignalDataType dataType)
+            : base(name, dataType)
+        {
+        }
     }
 }

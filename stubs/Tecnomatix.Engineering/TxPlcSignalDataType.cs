@@ -5,6 +5,14 @@ namespace Tecnomatix.Engineering
 {
     public enum TxPlcSignalDataType
     {
-        Bit
+        Bit,
+        Byte,
+        Word,
+        DWord,
+        SInt,
+        Int,
+        DInt,
+        Real,
+        LReal
     }
 }

@@ -3,7 +3,12 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxPlcToRobotSignal
+    /// <summary>A signal the PLC sends to the robot (a robot input).</summary>
+    public class TxPlcToRobotSignal : TxPlcSignalBase
     {
+        public TxPlcToRobotSignal(string name, TxPlcSignalDataType dataType)
+            : base(name, dataType)
+        {
+        }
     }
 }

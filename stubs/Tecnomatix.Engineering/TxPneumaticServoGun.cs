@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxPneumaticServoGun
+    public class TxPneumaticServoGun : TxToolDevice, ITxGun
     {
+        public TxPneumaticServoGun(string name)
+            : base(name)
+        {
+        }
     }
 }

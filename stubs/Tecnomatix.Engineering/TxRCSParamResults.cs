@@ -3,7 +3,13 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>
+    /// A result of validating the RCS parameters of a robot: its severity and message.
+    /// </summary>
     public class TxRCSParamResults
     {
+        public TxMessageSeverity Severity { get; set; }
+
+        public string Message { get; set; }
     }
 }

@@ -3,9 +3,13 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>
+    /// The trace the RCS module writes to its debug file.
+    /// </summary>
     public enum TxRRSDebugOption
     {
         Off,
-        TXRRS_NONE_TRACE_OPTION
+        /// <summary>Same as Off.</summary>
+        TXRRS_NONE_TRACE_OPTION = Off
     }
 }

@@ -3,7 +3,19 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>
+    /// Why a motion failed: the RCS module's message and status code.
+    /// </summary>
     public class TxRRSErrorData
     {
+        public TxRRSErrorData(string message, int statusCode)
+        {
+            Message = message;
+            StatusCode = statusCode;
+        }
+
+        public string Message { get; set; }
+
+        public int StatusCode { get; set; }
     }
 }

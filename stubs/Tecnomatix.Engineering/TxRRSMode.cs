@@ -3,10 +3,14 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>
+    /// How an RRS simulation runs: recording its motions, or replaying recorded ones.
+    /// </summary>
     public enum TxRRSMode
     {
-        RECORDED_SIMULATION,
+        Recording,
         Recorded,
-        Recording
+        /// <summary>Same as Recorded.</summary>
+        RECORDED_SIMULATION = Recorded
     }
 }

@@ -3,6 +3,9 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
+    /// <summary>
+    /// The robot configuration handed to the RRS engine with a target.
+    /// </summary>
     public class TxRRSRobotConfiguration
     {
     }

@@ -3,7 +3,16 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxRobotController
+    /// <summary>
+    /// The controller of a robot, by name.
+    /// </summary>
+    public class TxRobotController : ITxRobotController
     {
+        public TxRobotController(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; set; }
     }
 }

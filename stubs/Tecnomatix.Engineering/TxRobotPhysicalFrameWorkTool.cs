@@ -3,7 +3,22 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxRobotPhysicalFrameWorkTool
+    /// <summary>
+    /// A work tool whose TCP is an existing frame.
+    /// </summary>
+    public class TxRobotPhysicalFrameWorkTool : TxRobotWorkTool
     {
+        public TxRobotPhysicalFrameWorkTool(string guid, string name, string comment, ITxComponent tool, TxFrame tcpf)
+            : base(guid, name, comment, tool)
+        {
+            TCPF = tcpf;
+        }
+
+        public TxFrame TCPF { get; set; }
+
+        public override TxTransformation GetTCPFAbsoluteLocation()
+        {
+            return TCPF.AbsoluteLocation;
+        }
     }
 }

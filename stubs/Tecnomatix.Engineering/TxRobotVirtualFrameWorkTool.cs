@@ -3,7 +3,26 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxRobotVirtualFrameWorkTool
+    /// <summary>
+    /// A work tool whose TCP is an offset from the robot tool frame.
+    /// </summary>
+    public class TxRobotVirtualFrameWorkTool : TxRobotWorkTool
     {
+        public TxRobotVirtualFrameWorkTool(TxRobotVirtualFrameWorkToolCreationData data)
+            : base(data.Guid, data.Name, data.Comment, data.Tool)
+        {
+            TCPFOffset = data.TCPFOffset;
+        }
+
+        public TxTransformation TCPFOffset { get; set; }
+
+        public override TxTransformation GetTCPFAbsoluteLocation()
+        {
+            if (Robot == null || Robot.Toolframe == null)
+            {
+                return new TxTransformation(TCPFOffset);
+            }
+            return Robot.Toolframe.AbsoluteLocation * TCPFOffset;
+        }
     }
 }

@@ -5,5 +5,11 @@ namespace Tecnomatix.Engineering
 {
     public class TxRobot_ComponentMountedEventArgs : EventArgs
     {
+        public TxRobot_ComponentMountedEventArgs(ITxObject component)
+        {
+            Component = component;
+        }
+
+        public ITxObject Component { get; private set; }
     }
 }

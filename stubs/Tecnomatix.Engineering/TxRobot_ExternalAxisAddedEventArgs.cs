@@ -5,5 +5,11 @@ namespace Tecnomatix.Engineering
 {
     public class TxRobot_ExternalAxisAddedEventArgs : EventArgs
     {
+        public TxRobot_ExternalAxisAddedEventArgs(TxJoint joint)
+        {
+            Joint = joint;
+        }
+
+        public TxJoint Joint { get; private set; }
     }
 }

@@ -5,5 +5,11 @@ namespace Tecnomatix.Engineering
 {
     public class TxRobot_ExternalAxisRemovedEventArgs : EventArgs
     {
+        public TxRobot_ExternalAxisRemovedEventArgs(TxJoint joint)
+        {
+            Joint = joint;
+        }
+
+        public TxJoint Joint { get; private set; }
     }
 }

@@ -5,5 +5,11 @@ namespace Tecnomatix.Engineering
 {
     public class TxRobot_InstanceParameterSetEventArgs : EventArgs
     {
+        public TxRobot_InstanceParameterSetEventArgs(string paramName)
+        {
+            ParamName = paramName;
+        }
+
+        public string ParamName { get; private set; }
     }
 }

@@ -1,9 +1,55 @@
 // Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
 using System;
+using System.Collections;
+using System.Text;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxRoboticCompositeCommand
+    /// An OLP command made of typed elements (strings, numbers, objects); its text is the elements' texts.
+    public class TxRoboticCompositeCommand : TxRoboticCommand
     {
+        private readonly ArrayList m_elements;
+        private readonly string m_customizedXmlReference;
+        private string m_text;
+
+        public TxRoboticCompositeCommand(TxRoboticCompositeCommandCreationData data)
+            : base(string.Empty)
+        {
+            m_elements = data.Elements == null ? new ArrayList() : new ArrayList(data.Elements);
+            m_customizedXmlReference = data.Name ?? string.Empty;
+            Name = m_customizedXmlReference.Length > 0 ? m_customizedXmlReference : ElementsText();
+        }
+
+        public ArrayList Elements
+        {
+            get { return new ArrayList(m_elements); }
+        }
+
+        /// The text of the elements, unless a text was set explicitly.
+        public override string Text
+        {
+            get { return m_text ?? ElementsText(); }
+            set { m_text = value; }
+        }
+
+        /// The name of the customized command (XML definition) this command was created from; empty if none.
+        public string GetCustomizedXmlReference()
+        {
+            return m_customizedXmlReference;
+        }
+
+        private string ElementsText()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (object element in m_elements)
+            {
+                TxRoboticCompositeCommandElement el = element as TxRoboticCompositeCommandElement;
+                if (el != null)
+                {
+                    sb.Append(el.Text());
+                }
+            }
+            return sb.ToString();
+        }
     }
 }

@@ -5,5 +5,16 @@ namespace Tecnomatix.Engineering
 {
     public class TxRoboticOperation_CommandExtractedEventArgs : EventArgs
     {
+        private readonly TxRoboticCommand m_command;
+
+        public TxRoboticOperation_CommandExtractedEventArgs(TxRoboticCommand command)
+        {
+            m_command = command;
+        }
+
+        public TxRoboticCommand Command
+        {
+            get { return m_command; }
+        }
     }
 }

@@ -5,5 +5,16 @@ namespace Tecnomatix.Engineering
 {
     public class TxRoboticOperation_ParameterSetEventArgs : EventArgs
     {
+        private readonly string m_parameterName;
+
+        public TxRoboticOperation_ParameterSetEventArgs(string parameterName)
+        {
+            m_parameterName = parameterName;
+        }
+
+        public string ParameterName
+        {
+            get { return m_parameterName; }
+        }
     }
 }

@@ -3,7 +3,31 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxRoboticSeamOperation
+    /// The part of a continuous operation that follows one seam.
+    public class TxRoboticSeamOperation : TxRoboticOperationBase
     {
+        private ITxObject m_seamMfgFeature;
+
+        public TxRoboticSeamOperation(TxRoboticSeamOperationCreationData data)
+            : base(data)
+        {
+            m_seamMfgFeature = data.SeamMfgFeature;
+        }
+
+        public ITxObject SeamMfgFeature
+        {
+            get { return m_seamMfgFeature; }
+            set { m_seamMfgFeature = value; }
+        }
+
+        public bool CanCreateRoboticSeamLocationOperation(TxRoboticSeamLocationOperationCreationData data)
+        {
+            return data != null && IsValid();
+        }
+
+        public TxRoboticSeamLocationOperation CreateRoboticSeamLocationOperation(TxRoboticSeamLocationOperationCreationData data)
+        {
+            return Append(new TxRoboticSeamLocationOperation(data));
+        }
     }
 }

@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxRoboticViaLocationOperationCreationData
+    public class TxRoboticViaLocationOperationCreationData : TxLocationOperationCreationData
     {
+        public TxRoboticViaLocationOperationCreationData(string name)
+            : base(name)
+        {
+        }
     }
 }

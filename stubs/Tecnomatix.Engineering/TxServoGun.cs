@@ -3,7 +3,11 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    public class TxServoGun
+    public class TxServoGun : TxToolDevice, ITxGun
     {
+        public TxServoGun(string name)
+            : base(name)
+        {
+        }
     }
 }

@@ -2698,7 +2698,7 @@ namespace TxEuOlpUtil
             get
             {
                 string sPrefix = "";
-                if (ToolDefType == EnumOlpUtilToolUframeType.NUMBER)
+                if (ToolDefType == EnumOlpUtilToolUframeType.NUMERIC)
                     sPrefix = "Tool";
                 return sPrefix;
             }

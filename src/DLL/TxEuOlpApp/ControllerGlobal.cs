@@ -5,7 +5,7 @@ using Tecnomatix.Engineering;
 
 namespace TxEuOlpUtil
 {
-    enum EnumControllerMessageCloseType
+    enum EnumControllerMessageCloseTypeCode
     {
         CONTROLLER_MSG_CLOSE_TYPE = 1,
         CONTROLLER_ALL_MSG_CLOSE_TYPE = 3

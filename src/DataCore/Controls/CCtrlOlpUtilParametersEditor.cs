@@ -32,6 +32,11 @@ namespace TxEuOlpUtil
 
         public class CEditedParamData
         {
+            public enum EnumParamDataGridType
+            {
+                PROCESS_PARAMETERS = 1
+            }
+
             public int ColumnKey;
 
             public IOlpUtilMotionParametrizableObjectWithCommands MotionObject;
@@ -2205,7 +2210,7 @@ namespace TxEuOlpUtil
         /// <param name="editCallback">delegate used to call specific edit mode for the parameter (instead of manipulation through the control), default value is null</param>
         public void AddIntParameter(string paramName, string unit, int min, int max,
             OlpUtilParametersEditorIntegerValueChangedDelegate valueChangedCallback,
-            OlpUtilParametersEditorEditDelegate editCallback)
+            OlpUtilParametersEditorEditDelegate editCallback = null)
         {
             COlpUtilEditedIntegerParameter param = new COlpUtilEditedIntegerParameter(paramName, unit, min, max, C_DEFAULT_INT_INCREMENT, editCallback, valueChangedCallback);
             if (m_currEditedParamData != null)
@@ -2419,7 +2424,7 @@ namespace TxEuOlpUtil
         /// <param name="editCallback">delegate used to call specific edit mode for the parameter (instead of manipulation through the control), default value is null</param>
         public void AddDoubleParameter(string paramName, string unit, double min, double max, int precision,
             OlpUtilParametersEditorDoubleValueChangedDelegate valueChangedCallback,
-            OlpUtilParametersEditorEditDelegate editCallback)
+            OlpUtilParametersEditorEditDelegate editCallback = null)
         {
             COlpUtilEditedDoubleParameter param = new COlpUtilEditedDoubleParameter(paramName, unit, min, max, precision, C_DEFAULT_DOUBLE_INCREMENT, editCallback, valueChangedCallback);
             if (m_currEditedParamData != null)
@@ -2475,7 +2480,7 @@ namespace TxEuOlpUtil
         /// <param name="editCallback">delegate used to call specific edit mode for the parameter (instead of manipulation through the control), default value is null</param>
         public void AddDoubleParameter(string paramName, string unit, double min, double max,
             OlpUtilParametersEditorDoubleValueChangedDelegate valueChangedCallback,
-            OlpUtilParametersEditorEditDelegate editCallback)
+            OlpUtilParametersEditorEditDelegate editCallback = null)
         {
             AddDoubleParameter(paramName, unit, min, max, -99999, valueChangedCallback, editCallback);
         }

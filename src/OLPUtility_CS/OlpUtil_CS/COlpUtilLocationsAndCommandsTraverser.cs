@@ -1192,7 +1192,7 @@ namespace TxEuOlpUtil
                 int iLineIdx = 0;
                 if (expandedCmds == null || expandedCmds.Length == 0)
                 {
-                    COlpUtilRoboticCommand newCmd = new COlpUtilRoboticCommand(null, m_app);
+                    COlpUtilRoboticCommand newCmd = new COlpUtilRoboticCommand((string)null, m_app);
                     newCmd.CustomizedSimulationLayerLineIndex = 0;
                     if (expandedCmds == null)
                     {

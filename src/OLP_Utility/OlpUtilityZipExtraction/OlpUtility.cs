@@ -142,6 +142,7 @@ namespace TxEuOlpUtil
 
     public enum EnumOlpUtilSimulationEngine
     {
+        NONE = -1,
         [COlpUtilDescription("MOP")]
         MOP = 0,
         [COlpUtilDescription("RRS")]

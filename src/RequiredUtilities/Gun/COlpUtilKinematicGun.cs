@@ -286,7 +286,7 @@ namespace TxEuOlpUtil
           return EnumOlpUtilDirection.UNDEFINED;
         }
 
-        double dClosedValue = closed.PoseData.JointValues[nPrismaticIndex];
+        double dClosedValue = (double)closed.PoseData.JointValues[nPrismaticIndex];
 
 
         TxPose opened = GetPose(EnumOlpUtilSwGunState.OPEN);
@@ -295,7 +295,7 @@ namespace TxEuOlpUtil
           return EnumOlpUtilDirection.UNDEFINED;
         }
 
-        double dOpenedValue = opened.PoseData.JointValues[nPrismaticIndex];
+        double dOpenedValue = (double)opened.PoseData.JointValues[nPrismaticIndex];
 
         if (dOpenedValue < dClosedValue)
         {
@@ -421,7 +421,7 @@ namespace TxEuOlpUtil
     {
       if (oPose != null)
       {
-        return oPose.PoseData.JointValues[MainJointIdx];
+        return (double)oPose.PoseData.JointValues[MainJointIdx];
       }
       return -999999.270471;
     }
@@ -434,7 +434,7 @@ namespace TxEuOlpUtil
       TxPose oPose = GetPose(sPoseName); 
       if (oPose != null)
       {
-        return oPose.PoseData.JointValues[FirstBalancingJointIdx];
+        return (double)oPose.PoseData.JointValues[FirstBalancingJointIdx];
       }
       return -999999.270471;
     }

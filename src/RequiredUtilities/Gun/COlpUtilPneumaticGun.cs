@@ -10,7 +10,7 @@ namespace TxEuOlpUtil
     public COlpUtilPneumaticGun( ITxGun gun, COlpUtilApplicationLayer app)
       : base(gun,app)
     {
-      if (Type != EnumOlpUtilGunType.PNEUMATIC )
+      if (Type != EnumOlpUtilGunType.PNEUM_GUN )
       {
         throw new System.ArgumentException();     // exception
       }

@@ -386,7 +386,7 @@ namespace TxEuOlpUtil
 
         protected EnumOlpUtilSimulationStatus SimulateCloseMessageDialog(int msgId)
         {
-            const int C_SIM_STATE = (int)EnumOlpUtilSimulationStatus.EXECUTING;
+            const int C_SIM_STATE = (int)EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;
 
             if (msgId < 0)
             {
@@ -402,7 +402,7 @@ namespace TxEuOlpUtil
 
         protected EnumOlpUtilSimulationStatus SimulateCloseAllMessageDialogs()
         {
-            const int C_SIM_STATE = (int)EnumOlpUtilSimulationStatus.EXECUTING;
+            const int C_SIM_STATE = (int)EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;
             m_sim.CloseAllPendingMessages();
 
             return (EnumOlpUtilSimulationStatus)C_SIM_STATE;

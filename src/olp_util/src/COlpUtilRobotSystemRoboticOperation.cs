@@ -11,7 +11,7 @@ namespace TxEuOlpUtil
 	/// It only wraps the core Tecnomatix Robotic Operation interface, it is not a drop-in replacement of it.
 	/// For example, not all methods of ITxWeldOperation are duplicated by this class.
 	/// </summary>
-	public class COlpUtilRobotSystemRoboticOperation : COlpUtilOperation, IOlpUtilMotionParametrizableObjectWithCommands
+	public class COlpUtilRobotSystemRoboticOperation : COlpUtilOperation, IOlpUtilMotionParametrizableObjectWithCommands, IOlpUtilCallableObject
 	{
 		private const string C_ATTR_XML_PROGRAM_TEMPLATE = "OLP_XML_DOWNLOAD_TEMPLATE";
 		private const string C_ATTR_DYNAMIC_REFERENCE_FRAME = "DYNAMIC_REFERENCE_FRAME";

@@ -238,7 +238,7 @@ namespace TxEuOlpUtil
     /// </summary>
     /// <param name="sCmd">String created by ITxRoboticCommand.ToString() method</param>
     /// <returns>Called object or null if such object does not exist</returns>
-    protected virtual COlpUtilTxObject IsCallRoboticOperationOrProgramCommand(string sCmd)
+    protected internal virtual COlpUtilTxObject IsCallRoboticOperationOrProgramCommand(string sCmd)
     {
       COlpUtilTxObject calledObjects = null;
       // If there is called robotic operation or program

@@ -1,12 +1,229 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
+
 using Tecnomatix.Engineering;
-using Tecnomatix.Engineering.Ui;
 
 namespace TxEuOlpUtil
 {
+    /// \if EnglishDoc
+    /// \brief Application layer of a Teach Pendant (TP) dialog (a form derived from CUiOlpUtilTeachPendant).
+    /// It loads the operations the pendant works on, wraps the robot that runs them and gives
+    /// access to the robot setup that the pendant's Setup button opens.
+    /// Like the other application layers it is completed by the robot package, which supplies
+    /// the licence key and wraps the robot system (WrapRobotSystem).
+    /// \endif
     public abstract class COlpUtilTeachPendant : COlpUtilOperationEditor
     {
+        #region Members
+
+        private EnumOlpUtilSimulationEngine m_simulationEngine;
+        private bool m_bLicenseChecked = false;
+        private bool m_bLicenseCheckFailed = false;
+        private COlpUtilRobotSystemRoboticOperation m_currOperation;
+
+        /// \if EnglishDoc
+        /// \brief The robot setup opened from the pendant (set by the robot package).
+        /// \endif
+        protected COlpUtilRobotSetup m_robotSetup;
+
+        #endregion
+
+        #region Constructor
+
+        /// \if EnglishDoc
+        /// \brief simulationEngine: the application's type of simulation engine.
+        /// \endif
+        protected COlpUtilTeachPendant(EnumOlpUtilSimulationEngine simulationEngine)
+        {
+            m_simulationEngine = simulationEngine;
+            m_jumpToLocEngine = new COlpUtilJumpToLocEngine(this);
+        }
+
+        #endregion
+
+        #region Abstract members
+
+        /// \if EnglishDoc
+        /// \brief Robot-Expert licence key of the pendant.
+        /// \endif
+        protected abstract string LicenseKey
+        {
+            get;
+        }
+
+        #endregion
+
+        #region Public members
+
+        /// \if EnglishDoc
+        /// \brief The robot setup layer opened from the pendant, null when there is none.
+        /// \endif
+        public COlpUtilRobotSetup RobotSetup
+        {
+            get { return m_robotSetup; }
+            set { m_robotSetup = value; }
+        }
+
+        /// \if EnglishDoc
+        /// \brief The operation the pendant works on (the first loaded operation, or the operation
+        /// of the first loaded location).
+        /// \endif
+        public override COlpUtilRobotSystemRoboticOperation CurrOperation
+        {
+            get { return m_currOperation; }
+        }
+
+        /// \if EnglishDoc
+        /// \brief The pendant itself does not jump to locations: its location browser does.
+        /// \endif
+        public override bool JumpToLocChecked
+        {
+            get { return false; }
+        }
+
+        public override EnumOlpUtilSimulationEngine SimulationEngine
+        {
+            get { return m_simulationEngine; }
+        }
+
+        /// \if EnglishDoc
+        /// \brief Loads the operations (robotic operations or locations) the pendant works on:
+        /// checks the licence, wraps the robot that runs the first of them and makes its
+        /// operation the current one.
+        /// \return false when nothing can be loaded (no operation, no robot, licence refused).
+        /// \endif
+        public virtual bool LoadOperations(TxObjectList operations)
+        {
+            if (operations == null || operations.Count == 0)
+            {
+                return false;
+            }
+
+            ITxOperation op = operations[0] as ITxOperation;
+            if (op is ITxRoboticLocationOperation)
+            {
+                op = (op as ITxRoboticLocationOperation).Collection as ITxOperation;
+            }
+            if (op == null)
+            {
+                return false;
+            }
+
+            if (!Init(COlpUtilMisc.GetTxRobotFromSimulationRoot(op)))
+            {
+                return false;
+            }
+
+            m_currOperation = COlpUtilOperation.WrapOperation(op, this) as COlpUtilRobotSystemRoboticOperation;
+            return m_currOperation != null;
+        }
+
+        #endregion
+
+        #region Reports
+
+        public override void ReportError(string messageFormat, params object[] args)
+        {
+            MessageBox.Show(BuildMessage(messageFormat, args), GetString("ERROR_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public override void ReportInternalError(string messageFormat, params object[] args)
+        {
+            MessageBox.Show(GetString("INTERNAL_ERROR") + string.Format(messageFormat, args), GetString("ERROR_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public override void ReportWarning(string messageFormat, params object[] args)
+        {
+            MessageBox.Show(BuildMessage(messageFormat, args), GetString("WARNING_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        public override void ReportNote(string messageFormat, params object[] args)
+        {
+            MessageBox.Show(BuildMessage(messageFormat, args), GetString("NOTE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public override void ReportDebugNote(string messageFormat, params object[] args)
+        {
+            if (!m_reportDebug)
+            {
+                return;
+            }
+            MessageBox.Show("[DBG] " + string.Format(messageFormat, args), GetString("NOTE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public override void DisplayMessage(string messageFormat, params object[] args)
+        {
+            TxApplication.StatusBarMessage = BuildMessage(messageFormat, args);
+        }
+
+        public override void ClearMessage()
+        {
+            TxApplication.StatusBarMessage = "";
+        }
+
+        public override void SetBusyCursor()
+        {
+            Cursor.Current = Cursors.WaitCursor;
+        }
+
+        public override Cursor RestoreCursor()
+        {
+            Cursor.Current = Cursors.Default;
+            return Cursor.Current;
+        }
+
+        #endregion
+
+        #region Implementation
+
+        private string BuildMessage(string messageFormat, params object[] args)
+        {
+            try
+            {
+                return string.Format(GetString(messageFormat), args);
+            }
+            catch (FormatException)
+            {
+                return GetString(messageFormat);
+            }
+        }
+
+        /// \if EnglishDoc
+        /// \brief Checks the licence (once) and wraps the robot.
+        /// \endif
+        private bool Init(TxRobot robot)
+        {
+            if (!m_bLicenseChecked)
+            {
+                m_bLicenseChecked = true;
+                string key = LicenseKey;
+                if (!COlpUtilMisc.CheckOutControllerLicense(ref key, RobotExpertLicenseKeyPrefix))
+                {
+                    ReportError("CHECK_LICENSE_FAILED", key);
+                    m_bLicenseCheckFailed = true;
+                    return false;
+                }
+            }
+            else if (m_bLicenseCheckFailed)
+            {
+                return false;
+            }
+
+            if (robot == null)
+            {
+                ReportError("NO_ROBOT_FOUND");
+                return false;
+            }
+
+            if (m_robotSystem == null || !m_robotSystem.Equals(robot))
+            {
+                m_robotSystem = COlpUtilRobotSystem.WrapRobot(robot, this);
+                WrapRobotSystem(ref m_robotSystem);
+                m_robotSystem.Init();
+            }
+            return true;
+        }
+
+        #endregion
     }
 }

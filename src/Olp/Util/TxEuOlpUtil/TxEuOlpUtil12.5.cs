@@ -94,7 +94,7 @@ namespace TxEuOlpUtil
 
                 // Go through all variables in expression
                 bMaybeMore = false;
-                StringCollection saAllSimVars = ExtractVariables(expression);
+                List<string> saAllSimVars = ExtractVariables(expression);
                 foreach (string variable in saAllSimVars)
                 {
                     COlpUtilSimVariable simVar = null;
@@ -571,7 +571,7 @@ namespace TxEuOlpUtil
         /// <returns></returns>
         public EnumOlpUtilSimulationStatus SimulateSendSignal(COlpUtilLocation loc, string sSignalName, int iSignalVal, bool bIsDefaultControllerInstruction = false)
         {
-            if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+            if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                 m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                 (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
             {
@@ -585,7 +585,7 @@ namespace TxEuOlpUtil
         }
         public EnumOlpUtilSimulationStatus SimulateSendSignal(COlpUtilLocation loc, string sSignalName, double dSignalVal, bool bIsDefaultControllerInstruction = false)
         {
-            if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+            if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                 m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                 (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
             {
@@ -599,7 +599,7 @@ namespace TxEuOlpUtil
         }
         public EnumOlpUtilSimulationStatus SimulateSendSignal(COlpUtilLocation loc, COlpUtilRobot robot, string sSignalName, int iSignalVal, bool bIsDefaultControllerInstruction = false)
         {
-            if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+            if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                 m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                 (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
             {
@@ -616,7 +616,7 @@ namespace TxEuOlpUtil
         {
             try
             {
-                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                     m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                     (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
                 {
@@ -646,7 +646,7 @@ namespace TxEuOlpUtil
         {
             try
             {
-                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                     m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                     (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
                 {
@@ -677,7 +677,7 @@ namespace TxEuOlpUtil
             try
             {
                 bool bIsDefaultControllerInstruction = false;
-                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                     m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                     (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
                 {
@@ -696,7 +696,7 @@ namespace TxEuOlpUtil
         {
             try
             {
-                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                     m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                     (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
                 {
@@ -727,7 +727,7 @@ namespace TxEuOlpUtil
         {
             try
             {
-                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                     m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                     (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
                 {
@@ -761,7 +761,7 @@ namespace TxEuOlpUtil
         {
             try
             {
-                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.DONT_IGNORE ||
+                if (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.NONE ||
                     m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_MISSING_OR_IGNORED ||
                     (m_eIgnoreSignalsMode == EnumOlpUtilSimulateIgnoreRobotSignals.ONLY_NON_DEFAULT && bIsDefaultControllerInstruction))
                 {

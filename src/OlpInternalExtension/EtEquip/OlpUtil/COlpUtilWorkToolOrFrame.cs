@@ -192,7 +192,7 @@ namespace TxEuOlpUtil
 
 				if ( sName.StartsWith( m_robot.ToolFramePrefix ) ) {
 					sName = sName.Substring( m_robot.ToolFramePrefix.Length );
-					if ( m_robot.ToolDefType != EnumOlpUtilToolUframeType.BY_NAME && m_robot.ToolDefType != EnumOlpUtilToolUframeType.NUMERIC ) {
+					if ( m_robot.ToolDefType != EnumOlpUtilToolUframeType.NAME && m_robot.ToolDefType != EnumOlpUtilToolUframeType.NUMERIC ) {
 						sName = string.Format( "{0} - ({1})", sName, m_robot.GetToolName( COlpUtilMisc.StringToInt( sName ) ) );
 					}
 					else if ( m_robot.ToolDefType == EnumOlpUtilToolUframeType.NUMERIC ) {
@@ -201,7 +201,7 @@ namespace TxEuOlpUtil
 				}
 				if ( sName.StartsWith( m_robot.UserFramePrefix ) ) {
 					sName = sName.Substring( m_robot.UserFramePrefix.Length );
-					if ( m_robot.UserFrameDefType != EnumOlpUtilToolUframeType.BY_NAME && m_robot.UserFrameDefType != EnumOlpUtilToolUframeType.NUMERIC ) {
+					if ( m_robot.UserFrameDefType != EnumOlpUtilToolUframeType.NAME && m_robot.UserFrameDefType != EnumOlpUtilToolUframeType.NUMERIC ) {
 						sName = string.Format( "{0} - ({1})", sName, m_robot.GetUserFrameName( COlpUtilMisc.StringToInt( sName ) ) );
 					}
 					else if ( m_robot.UserFrameDefType == EnumOlpUtilToolUframeType.NUMERIC ) {
@@ -211,7 +211,7 @@ namespace TxEuOlpUtil
 			}
 			else if ( IsWorkTool ) {
 				sName = m_workTool.Name;
-				if ( m_robot.ToolDefType != EnumOlpUtilToolUframeType.BY_NAME && sName.StartsWith( m_robot.WorkToolPrefix ) ) {
+				if ( m_robot.ToolDefType != EnumOlpUtilToolUframeType.NAME && sName.StartsWith( m_robot.WorkToolPrefix ) ) {
 					sName = sName.Substring( m_robot.WorkToolPrefix.Length );
 				}
 				sName += " - (wt)";

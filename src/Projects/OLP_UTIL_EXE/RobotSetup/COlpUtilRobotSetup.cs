@@ -10,7 +10,7 @@ namespace TxEuOlpUtil
 	/// </summary>
 	public abstract class COlpUtilRobotSetup : COlpUtilApplicationLayer
 	{
-		private EnumOlpUtilSimulationEngine m_simulationEngine = EnumOlpUtilSimulationEngine.ROBCAD;
+		private EnumOlpUtilSimulationEngine m_simulationEngine = EnumOlpUtilSimulationEngine.MOP;
 		private bool m_bInvokedFromTeachPendant = false;
 
 		protected CUiOlpUtilTxForm m_mainForm;

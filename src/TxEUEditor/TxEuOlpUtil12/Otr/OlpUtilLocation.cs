@@ -12,6 +12,9 @@ namespace TxEuOlpUtil
     {
         #region Fields
 
+        private const int C_INT_UNDEFINED_VALUE = COlpUtilMisc.C_INT_UNDEFINED_VALUE;
+        private const double C_DOUBLE_UNDEFINED_VALUE = COlpUtilMisc.C_DOUBLE_UNDEFINED_VALUE;
+
         private class CPositionRecorder
         {
             private bool m_bIsRtcp;

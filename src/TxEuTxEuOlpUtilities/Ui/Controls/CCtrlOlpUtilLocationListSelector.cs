@@ -25,6 +25,19 @@ namespace TxEuOlpUtil.Ui.Controls
             InitLocationsList();
         } // c'tor
 
+        /// <summary>
+        /// Shows the locations of the list in the grid
+        /// </summary>
+        private void InitLocationsList()
+        {
+            TxObjectList objectList = new TxObjectList();
+            for (int i = 0; i < m_locList.Count; i++)
+            {
+                objectList.Add(m_locList[i].TxObject);
+            }
+            m_grid.Objects = objectList;
+        }
+
         protected override void Dispose(bool disposing)
         {
             m_grid.LoseFocus();
@@ -204,7 +217,7 @@ namespace TxEuOlpUtil.Ui.Controls
             TxObjectList objectList = new TxObjectList();
             if (m_locList.Count == 0)
             {
-                foreach (var loc in locationsList)
+                foreach (COlpUtilLocation loc in locationsList)
                 {
                     if (!objectList.Contains(loc.TxObject))
                     {
@@ -217,7 +230,7 @@ namespace TxEuOlpUtil.Ui.Controls
             }
             else
             {
-                foreach (var loc in locationsList)
+                foreach (COlpUtilLocation loc in locationsList)
             {
                 if (!m_locList.Contains(loc))
                 {

@@ -529,7 +529,7 @@ public abstract class COlpUtilRobotSystem : COlpUtilTxObject, IOlpUtilParametriz
                             }
                             // Update device only if needed to help externals performances
                             TxPoseData deviceCurrentPoseData = dvc.CurrentPose;
-                            if (Math.Abs(extData.JointValue - deviceCurrentPoseData.JointValues[iJointIndex]) > 0.00001)
+                            if (Math.Abs(extData.JointValue - (double)deviceCurrentPoseData.JointValues[iJointIndex]) > 0.00001)
                             {
                                 COlpUtilMisc.UpdateJointValueInPoseData(deviceCurrentPoseData, iJointIndex, extData.JointValue);
                                 dvc.CurrentPose = deviceCurrentPoseData;
@@ -1346,7 +1346,7 @@ public abstract class COlpUtilRobotSystem : COlpUtilTxObject, IOlpUtilParametriz
             int val = GetIntParameter(C_ATTR_DOWN_SIM_COMMAND_TYPE);
             if (val == C_INT_INVALID_PARAM_VALUE)
             {
-                val = (int)EnumOlpUtilSimCommandsDownloadType.WITH_VRC_AND_CONTROLLER;
+                val = (int)EnumOlpUtilSimCommandsDownloadType.REMOVE;
             }
             return (EnumOlpUtilSimCommandsDownloadType)val;
         }
@@ -3507,7 +3507,7 @@ public abstract class COlpUtilRobotSystem : COlpUtilTxObject, IOlpUtilParametriz
         return rob;
     }
     //-----------------------------------------------
-    internal string GetAsciiProgramTemplateName( int templateIndex, string sExtension)
+    internal string GetAsciiProgramTemplateName( int templateIndex, string sExtension = null)
     {
         string sName = string.Format(C_ATTR_SELECTED_PROGRAM_TEMPLATE_FMT, templateIndex.ToString());
         string sVal = GetStringParameter(sName);

@@ -115,7 +115,7 @@ namespace TxEuOlpUtil
               || (TxRRSMotionType.Circular == motionType && m_currentSimulatedLoc.IsCircular)
              )
           {
-            if (TxRRSCircularSimulationMode.Junction == this.CircularSimulationMode 
+            if (EnumOlpUtilCircularSimulationMode.WITH_TWO_TARGETS == this.CircularSimulationMode 
                 && !m_currentSimulatedLoc.IsCustomized
                 && !position.Equals(m_currentBreakPointSimulationStep)) // Locations that are traversed campus style are not executed but appear as a breakpoint position.
             {
@@ -742,7 +742,7 @@ namespace TxEuOlpUtil
       }
 
       if (m_iStartLocationIndex >= 0
-          && EnumOlpUtilReturnCode.SUCCESS != CurrentLocationsAndCommandsTraverser.JumpBeforeNextLocation(m_iStartLocationIndex))
+          && EnumOlpUtilSimulateGotoReturnValue.OK != CurrentLocationsAndCommandsTraverser.JumpBeforeNextLocation(m_iStartLocationIndex))
       {
         ReportInternalError("COlpUtilMopSim.Init: start location index {0} not found", m_iStartLocationIndex);
       }

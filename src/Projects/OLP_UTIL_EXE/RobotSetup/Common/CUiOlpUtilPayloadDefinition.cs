@@ -250,7 +250,7 @@ namespace TxEuOlpUtil
 			UpdateButtons();	
 
 			// Read payload model type
-			if (Robot.PayloadDefType != EnumOlpUtilLoadType.NAMEONLY)
+			if (Robot.PayloadDefType != EnumOlpUtilToolUframeType.NAME)
 			{
 				m_cbxPayloadName.DropDownStyle = ComboBoxStyle.DropDownList;
 				this.m_lblPayloadName.Text = "Number:";
@@ -279,7 +279,7 @@ namespace TxEuOlpUtil
 			// Update all items, that is, remove all first 
 			m_cbxPayloadName.Items.Clear();
 			m_cbxPayloadName.BeginUpdate();
-			if (Robot.PayloadDefType != EnumOlpUtilLoadType.NAMEONLY && Robot.PayloadNameType != EnumOlpUtilLoadToolName.SAME)	// Payload are numbers
+			if (Robot.PayloadDefType != EnumOlpUtilToolUframeType.NAME && Robot.PayloadNameType != EnumOlpUtilLoadToolName.SAME)	// Payload are numbers
 			{
 				SortedList aNewSet = new SortedList();
 				int n;
@@ -319,13 +319,13 @@ namespace TxEuOlpUtil
 					if (wf.IsFrame)
 					{
 						sName = sName.Substring(m_app.RobotSystem.Robot.ToolFramePrefix.Length);
-						if (Robot.PayloadDefType != EnumOlpUtilLoadType.NAMEONLY && ! COlpUtilMath.IsInteger(sName))
+						if (Robot.PayloadDefType != EnumOlpUtilToolUframeType.NAME && ! COlpUtilMath.IsInteger(sName))
 							continue;
 					}
 					else
 					{
 						sName = sName.Substring(m_app.RobotSystem.Robot.WorkToolPrefix.Length);
-						if (Robot.PayloadDefType != EnumOlpUtilLoadType.NAMEONLY && ! COlpUtilMath.IsInteger(sName))
+						if (Robot.PayloadDefType != EnumOlpUtilToolUframeType.NAME && ! COlpUtilMath.IsInteger(sName))
 							continue;
 					}
 					sKey = KeyNumber(sName);
@@ -471,7 +471,7 @@ namespace TxEuOlpUtil
 		private void OnKeyUpCb(object sender, KeyEventArgs e)
 		{
 			// In TP defined payloads you must select item from list
-			if (Robot.PayloadDefType != EnumOlpUtilLoadType.NAMEONLY)
+			if (Robot.PayloadDefType != EnumOlpUtilToolUframeType.NAME)
 			{
 				m_cbxPayloadName.Text = "";
 				return;
@@ -608,7 +608,7 @@ namespace TxEuOlpUtil
 		}
 		private string KeyNumber(string sName)
 		{
-			if (Robot.PayloadDefType != EnumOlpUtilLoadType.NAMEONLY && COlpUtilMath.IsInteger(sName))
+			if (Robot.PayloadDefType != EnumOlpUtilToolUframeType.NAME && COlpUtilMath.IsInteger(sName))
 			{
 				sName = KeyNumber(COlpUtilMisc.StringToInt(sName));
 			}

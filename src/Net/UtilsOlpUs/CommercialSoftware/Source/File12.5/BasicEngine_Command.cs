@@ -531,7 +531,7 @@ public EnumOlpUtilSimulationStatus SimulateGotoBefore( COlpUtilRoboticCommand cm
 				m_sim.PopCurrentLocationsAndCommandsTraverser();
 			}
 
-			if( eResult != EnumOlpUtilSimulateGotoReturnValue.SUCCESS)
+			if( eResult != EnumOlpUtilSimulateGotoReturnValue.OK)
 			{
                 m_sim.ReportError("SIM_GOTO_LOCATION_NOT_FOUND", loc.Name);
                 return EnumOlpUtilSimulationStatus.FAILURE;
@@ -557,7 +557,7 @@ public EnumOlpUtilSimulationStatus SimulateGotoBefore( COlpUtilRoboticCommand cm
 				m_sim.PopCurrentLocationsAndCommandsTraverser();
 			}
 
-			if( eResult != EnumOlpUtilSimulateGotoReturnValue.SUCCESS)
+			if( eResult != EnumOlpUtilSimulateGotoReturnValue.OK)
 			{
                 m_sim.ReportError("SIM_GOTO_LOCATION_NOT_FOUND", loc.Name);
                 return EnumOlpUtilSimulationStatus.FAILURE;

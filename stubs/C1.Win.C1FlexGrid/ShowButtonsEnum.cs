@@ -1,0 +1,9 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+namespace C1.Win.C1FlexGrid
+{
+    /// <summary>When the grid shows the drop-down buttons of the cells.</summary>
+    public enum ShowButtonsEnum
+    {
+        WhenEditing
+    }
+}

@@ -1,9 +1,0 @@
-// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
-using System;
-
-namespace Tecnomatix.Engineering.Olp
-{
-    public class TxOlpDownloadTemplateServices
-    {
-    }
-}

@@ -1,0 +1,10 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering.PrivateImplementationDetails
+{
+    public interface ITxCooperativeRoboticOperation : ITxSynchronizedRoboticOperation
+    {
+        ITxOperation MasterOperation { get; }
+    }
+}

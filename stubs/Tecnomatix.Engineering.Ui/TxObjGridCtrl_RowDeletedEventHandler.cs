@@ -1,0 +1,5 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+namespace Tecnomatix.Engineering.Ui
+{
+    public delegate void TxObjGridCtrl_RowDeletedEventHandler(object sender, TxObjGridCtrl_RowDeletedEventArgs args);
+}

@@ -1,0 +1,9 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public interface ITxPaintGun : ITxGun
+    {
+    }
+}

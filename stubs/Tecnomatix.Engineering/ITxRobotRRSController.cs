@@ -1,0 +1,12 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public interface ITxRobotRRSController : ITxRobotController
+    {
+        string Version { get; }
+
+        string ManipulatorType { get; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public class TxChangePaintGunBrushActionData
+    {
+        public TxChangePaintGunBrushActionData(ITxPaintGun paintGun, string brushName)
+        {
+            PaintGun = paintGun;
+            BrushName = brushName;
+        }
+
+        public ITxPaintGun PaintGun { get; private set; }
+
+        /// <summary>True when the gun acts on a workpiece the robot carries (remote TCP).</summary>
+        public bool IsMountedWorkpieceOperation { get; set; }
+
+        public string BrushName { get; private set; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public delegate void TxControllerMessage_EventHandler(object sender, TxControllerMessage_EventArgs args);
+}

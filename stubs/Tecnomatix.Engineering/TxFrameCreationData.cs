@@ -1,0 +1,13 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    public class TxFrameCreationData : TxObjectCreationData
+    {
+        public TxFrameCreationData(string name)
+            : base(name)
+        {
+        }
+    }
+}

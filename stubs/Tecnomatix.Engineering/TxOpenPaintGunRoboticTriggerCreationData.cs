@@ -1,0 +1,19 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    /// <summary>The data a trigger that opens the paint gun is created from.</summary>
+    public class TxOpenPaintGunRoboticTriggerCreationData : TxRoboticTriggerCreationData
+    {
+        public TxOpenPaintGunRoboticTriggerCreationData(string name, TxTransformation absoluteLocation)
+            : base(name, absoluteLocation)
+        {
+        }
+
+        internal override TxRoboticPaintTrigger CreateTrigger()
+        {
+            return new TxOpenPaintGunRoboticTrigger(this);
+        }
+    }
+}

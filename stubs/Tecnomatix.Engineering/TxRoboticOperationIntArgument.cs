@@ -1,0 +1,14 @@
+// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+using System;
+
+namespace Tecnomatix.Engineering
+{
+    /// <summary>A int argument of a robotic operation.</summary>
+    public class TxRoboticOperationIntArgument : TxRoboticOperationArgument
+    {
+        public TxRoboticOperationIntArgument(string name, TxRoboticOperationArgumentDirection direction, bool isOptional)
+            : base(name, direction, isOptional)
+        {
+        }
+    }
+}
