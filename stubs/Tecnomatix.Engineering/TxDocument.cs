@@ -7,10 +7,10 @@ namespace Tecnomatix.Engineering
     /// <summary>The open study: its roots (resources, operations, programs, manufacturing features) and players.</summary>
     public class TxDocument
     {
-        private readonly TxPhysicalRoot m_physicalRoot = new TxPhysicalRoot();
-        private readonly TxOperationRoot m_operationRoot = new TxOperationRoot();
-        private readonly TxRoboticProgramRoot m_roboticProgramRoot = new TxRoboticProgramRoot();
-        private readonly TxMfgRoot m_mfgRoot = new TxMfgRoot();
+        private TxPhysicalRoot m_physicalRoot = new TxPhysicalRoot();
+        private TxOperationRoot m_operationRoot = new TxOperationRoot();
+        private TxRoboticProgramRoot m_roboticProgramRoot = new TxRoboticProgramRoot();
+        private TxMfgRoot m_mfgRoot = new TxMfgRoot();
         private readonly TxSimulationPlayer m_simulationPlayer = new TxSimulationPlayer();
         private readonly TxUndoManager m_undoManager = new TxUndoManager();
         private readonly TxStudy m_currentStudy = new TxStudy("Study");
@@ -91,13 +91,18 @@ namespace Tecnomatix.Engineering
             set { m_platformGlobalServicesProvider = value; }
         }
 
-        /// <summary>Closes the study: the Unloading event fires first.</summary>
+        /// <summary>Closes the study: the Unloading event fires first, then the document is left empty.</summary>
         public void Unload()
         {
             if (Unloading != null)
             {
                 Unloading(this, new TxDocument_UnloadingEventArgs());
             }
+            m_physicalRoot = new TxPhysicalRoot();
+            m_operationRoot = new TxOperationRoot();
+            m_roboticProgramRoot = new TxRoboticProgramRoot();
+            m_mfgRoot = new TxMfgRoot();
+            m_currentOperation = null;
         }
     }
 }
