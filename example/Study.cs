@@ -14,6 +14,10 @@ namespace OlpUtilExample
     ///   operation NAME                   a robotic operation of the robot (in the program, if any)
     ///   location NAME x y z rx ry rz     a via location of the last operation (mm, degrees)
     ///   command TEXT                     an OLP command on the last location
+    ///   gun|gripper|device NAME          a tool or device with one sliding joint (mm), in the cell
+    ///   pose NAME VALUE                  a pose of the last gun, gripper or device (joint value, mm)
+    ///   weldpoint NAME x y z             a weld point (mm)
+    ///   file PATH                        a file of the user's that the job reads (relative to the study file)
     /// Blank lines and lines starting with ';' are skipped.
     /// </summary>
     public class Study
@@ -23,6 +27,8 @@ namespace OlpUtilExample
         public List<TxPlcSignalBase> Signals = new List<TxPlcSignalBase>();
         public List<TxGenericRoboticOperation> Operations = new List<TxGenericRoboticOperation>();
         public List<TxRoboticViaLocationOperation> Locations = new List<TxRoboticViaLocationOperation>();
+        public List<string> Files = new List<string>();
+        public List<TxDevice> Devices = new List<TxDevice>();
 
         public static Study Load(string path)
         {
@@ -45,6 +51,12 @@ namespace OlpUtilExample
                     case "operation": study.AddOperation(words[1]); break;
                     case "location": study.AddLocation(words[1], Numbers(words, 2, 6)); break;
                     case "command": study.AddCommand(rest); break;
+                    case "gun": study.AddDevice(new TxServoGun(words[1])); break;
+                    case "gripper": study.AddDevice(new TxGripper(words[1])); break;
+                    case "device": study.AddDevice(new TxDevice(words[1])); break;
+                    case "pose": study.AddPose(words[1], Numbers(words, 2, 1)[0]); break;
+                    case "weldpoint": AddWeldPoint(words[1], Numbers(words, 2, 3)); break;
+                    case "file": study.Files.Add(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(path)), rest))); break;
                     default: throw new FormatException(string.Format("{0}({1}): unknown object '{2}'", path, lineNumber, words[0]));
                 }
             }
@@ -69,10 +81,27 @@ namespace OlpUtilExample
             TxTransformation frame = new TxTransformation();
             for (int i = 0; i < 6; i++)
             {
-                frame = frame * Frame(chain[i, 0], chain[i, 1], chain[i, 2], chain[i, 3], chain[i, 4], chain[i, 5]);
+                frame = Frame(chain[i, 0], chain[i, 1], chain[i, 2], chain[i, 3], chain[i, 4], chain[i, 5]);
                 new TxJoint(Robot, "j" + (i + 1), TxJoint.TxJointType.Revolute, new TxTransformation(frame), -Math.PI, Math.PI);
             }
             TxApplication.ActiveDocument.PhysicalRoot.AddObject(Robot);
+        }
+
+        private void AddDevice(TxDevice device)
+        {
+            new TxJoint(device, "j1", TxJoint.TxJointType.Prismatic, new TxTransformation(), 0, 200);
+            TxApplication.ActiveDocument.PhysicalRoot.AddObject(device);
+            Devices.Add(device);
+        }
+
+        private void AddPose(string name, double value)
+        {
+            Devices[Devices.Count - 1].CreatePose(new TxPoseCreationData(name, new TxPoseData(new System.Collections.ArrayList { value })));
+        }
+
+        private static void AddWeldPoint(string name, double[] v)
+        {
+            TxApplication.ActiveDocument.MfgRoot.AddObject(new TxWeldPoint(new TxWeldPointCreationData(name, new TxVector(v[0], v[1], v[2]))));
         }
 
         private void AddSignal(string name, bool bInput)

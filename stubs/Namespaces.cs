@@ -1,6 +1,5 @@
 // Stand-in for Process Simulate: the namespaces that the library imports and that hold none of the types it calls.
 // A namespace exists in an assembly only through a type, so each gets an internal marker.
-namespace EngineeringInternalExtension { internal static class NamespaceMarker { } }
 namespace EngineeringInternalExtension.DataStructures { internal static class NamespaceMarker { } }
 namespace EngineeringInternalExtension.ModelObjects { internal static class NamespaceMarker { } }
 namespace EngineeringInternalExtension.OLP { internal static class NamespaceMarker { } }
@@ -14,7 +13,6 @@ namespace EMPAPPCLIENTMANAGERLib { internal static class NamespaceMarker { } }
 namespace DN.Analytics.Handlers { internal static class NamespaceMarker { } }
 namespace DN.SoftwareAnalyticsServices { internal static class NamespaceMarker { } }
 namespace DnSoftwareAnalyticsServices { internal static class NamespaceMarker { } }
-namespace Tecnomatix.DnSoftwareAnalyticsServices { internal static class NamespaceMarker { } }
 namespace PunchListData { internal static class NamespaceMarker { } }
 namespace TecnomatixEngineeringExtensionsObjects { internal static class NamespaceMarker { } }
 namespace TxEu.EngineeringExtensions { internal static class NamespaceMarker { } }
@@ -25,10 +23,8 @@ namespace Tecnomatix.FileIO { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Ui.Controls { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.CommandParameters { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.DataTypes { internal static class NamespaceMarker { } }
-namespace Tecnomatix.Engineering.Olp.CustomizedTemplate { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.Olp.MotionSimulationFramework.Gun { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.Olp.Optimizer { internal static class NamespaceMarker { } }
-namespace Tecnomatix.Engineering.Olp.PrivateImplementationDetails { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.Ui.BrowseServices { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.Ui.Grip { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.Ui.Main { internal static class NamespaceMarker { } }
@@ -36,5 +32,3 @@ namespace Tecnomatix.Engineering.Ui.PropertyEditor { internal static class Names
 namespace Tecnomatix.Engineering.Utilities { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.ViewModelObjects.OlpSimulation { internal static class NamespaceMarker { } }
 namespace Tecnomatix.Engineering.ViewModelObjects.PathEditorViewer { internal static class NamespaceMarker { } }
-namespace Tecnomatix.Engineering.Plc { internal static class NamespaceMarker { } }
-namespace C1.Win.C1FlexGrid { internal static class NamespaceMarker { } }

@@ -9,13 +9,12 @@ namespace TxEuOlpUtil
         private long m_lStopTime;
         private long m_lFreq;
 
-        [DllImport("Kernel32.dll")]
-        private static extern bool QueryPerformanceCounter(
-            out long lpPerformanceCount);
+        // Kernel32's performance counter through Stopwatch (the same counter on Windows; also under mono).
+        private static bool QueryPerformanceCounter(
+            out long lpPerformanceCount) { lpPerformanceCount = System.Diagnostics.Stopwatch.GetTimestamp(); return true; }
 
-        [DllImport("Kernel32.dll")]
-        private static extern bool QueryPerformanceFrequency(
-            out long lpFrequency);
+        private static bool QueryPerformanceFrequency(
+            out long lpFrequency) { lpFrequency = System.Diagnostics.Stopwatch.Frequency; return true; }
 
         public COlpUtilPerformance()
         {

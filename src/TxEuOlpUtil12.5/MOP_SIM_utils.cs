@@ -578,7 +578,7 @@ namespace TxEuOlpUtil
                 }
             }
 
-            if (loc.SwArrivalGunState != EnumOlpUtilSwGunState.NO_CHANGE)
+            if (loc.SwArrivalGunState != EnumOlpUtilSwGunState.NO_CHANGE && loc.SwArrivalGunState != EnumOlpUtilSwGunState.UNDEFINED)
             {
                 COlpUtilKinematicGun pKinGun = null;
                 try

@@ -137,7 +137,6 @@ namespace TxEuOlpUtil
                 return st;
 
             }
-            ReportAllMessages(lstMessageOutput);
             if (strDbgNote.Contains("${ActiveGun}"))
             {
                 m_currentSimulatedCommand.SetSimKeyword("${ActiveGun}", (COlpUtilTxObject)m_commandExecutor.GetActiveGun(m_currentSimulatedLoc));

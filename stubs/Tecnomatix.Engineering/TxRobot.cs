@@ -143,6 +143,10 @@ namespace Tecnomatix.Engineering
                     for (int i = 0; i < n; i++)
                     {
                         TxJoint joint = (TxJoint)joints[i];
+                        if (joint.Type != TxJoint.TxJointType.Prismatic)
+                        {
+                            q[i] = Math.IEEERemainder(q[i], 2 * Math.PI); // a revolute joint reaches the same pose every turn
+                        }
                         if (q[i] < joint.LowerSoftLimit - 1e-9 || q[i] > joint.UpperSoftLimit + 1e-9)
                         {
                             inLimits = false;

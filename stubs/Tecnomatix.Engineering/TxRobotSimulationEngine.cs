@@ -28,6 +28,15 @@ namespace Tecnomatix.Engineering
         public bool Run(ITxRobotSimulationController controller, int maxSteps)
         {
             controller.Start();
+            return Continue(controller, maxSteps);
+        }
+
+        /// <summary>
+        /// Goes on dispatching the controller's notifications after Run stopped with nothing left to wait for
+        /// (e.g. once the host changed a signal the controller waits for). Returns true when the simulation ended.
+        /// </summary>
+        public bool Continue(ITxRobotSimulationController controller, int maxSteps)
+        {
             for (int i = 0; i < maxSteps && !m_servicesProvider.HasEnded && !m_servicesProvider.HasFailed; i++)
             {
                 if (!m_servicesProvider.DispatchNext(controller))

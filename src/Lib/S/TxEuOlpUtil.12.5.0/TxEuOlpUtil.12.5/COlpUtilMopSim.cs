@@ -111,7 +111,7 @@ namespace TxEuOlpUtil
             m_currentSimulatedLoc.SetTaughtPoseData(m_currentSimulatedLoc.CheckGetTaughtPoseData(false), true);
           }
 
-          if (TxRRSMotionType.Joint == motionType
+          if (TxRRSMotionType.CircularVia == motionType
               || (TxRRSMotionType.Circular == motionType && m_currentSimulatedLoc.IsCircular)
              )
           {

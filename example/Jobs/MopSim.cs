@@ -1,0 +1,49 @@
+using System;
+using Tecnomatix.Engineering;
+
+namespace OlpUtilExample.Jobs
+{
+    /// <summary>
+    /// MOP simulation of the study's first operation with its OLP commands: the host plays the simulation engine
+    /// and, when the robot waits for an input signal, the PLC that sets it.
+    /// </summary>
+    public static class MopSim
+    {
+        public static int Run(Study study, string outDir)
+        {
+            MopSimController controller = new MopSimController();
+            TxRobotSimulationMOPServicesProvider refused = new TxRobotSimulationMOPServicesProvider(study.Robot);
+            controller.Init(study.Operations[0], new TxRobotSimulationEngine(refused));
+            int nPrinted = Print(refused, 0);
+
+            // Behind the check, on a new run of the engine.
+            TxRobotSimulationMOPServicesProvider services = new TxRobotSimulationMOPServicesProvider(study.Robot);
+            TxRobotSimulationEngine engine = new TxRobotSimulationEngine(services);
+            controller.App.InitBehindLicenceCheck(services);
+            bool bEnded = engine.Run(controller, 1000);
+            nPrinted = Print(services, 0);
+            foreach (TxPlcSignalBase signal in study.Signals)
+            {
+                if (bEnded || services.HasFailed || !(signal is TxPlcToRobotSignal))
+                    continue;
+                Console.WriteLine("host: input signal {0} = 1", signal.Name);
+                services.SendSignal(signal.Name, 1);
+                bEnded = engine.Continue(controller, 1000);
+                nPrinted = Print(services, nPrinted);
+            }
+            foreach (TxPlcSignalBase signal in study.Signals)
+                Console.WriteLine("signal {0} = {1}", signal.Name, services.GetSignalValue(signal.Name));
+            foreach (string name in new string[] { "count", "i", "mode" })
+                Console.WriteLine("variable {0} = {1}", name, controller.GetSimulationVariableValueAsString(name));
+            Console.WriteLine("simulation {0} at {1} s", bEnded ? "ended" : services.HasFailed ? "failed" : "stopped", services.CurrentSimulationTime);
+            return bEnded ? 0 : 1;
+        }
+
+        private static int Print(TxRobotSimulationEngineServicesProvider services, int nFrom)
+        {
+            for (int i = nFrom; i < services.Errors.Count; i++)
+                Console.WriteLine(services.Errors[i]);
+            return services.Errors.Count;
+        }
+    }
+}

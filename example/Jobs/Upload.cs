@@ -1,0 +1,49 @@
+using System;
+using Tecnomatix.Engineering;
+using TxEuOlpUtil;
+
+namespace OlpUtilExample.Jobs
+{
+    /// <summary>Uploads each program file the study names (file lines) into the study, then prints what was created.</summary>
+    public static class Upload
+    {
+        public static int Run(Study study, string outDir)
+        {
+            int failed = 0;
+            foreach (string file in study.Files)
+            {
+                UploadController upload = new UploadController();
+                Console.WriteLine("init: {0}", upload.Init(study.Robot));
+
+                // Behind the check: the host's open file dialog (filter, start folder), then the upload.
+                upload.App.InitBehindLicenceCheck(study.Robot);
+                bool bUploaded = upload.CheckSelectedUploadFolder(file) && upload.Upload(file, null);
+                Console.WriteLine("upload {0} ({1}, from {2}): {3}", file, upload.FilesFilter, upload.InitialDirectory, bUploaded);
+                foreach (string report in upload.App.Reports)
+                    Console.WriteLine("  " + report);
+                failed += bUploaded ? 0 : 1;
+                Print(upload.App.RootUploadCompoundOperation);
+            }
+            foreach (TxRoboticProgram program in TxApplication.ActiveDocument.RoboticProgramRoot.DirectChildPrograms)
+                Console.WriteLine("robotic program {0}: {1} elements", program.Name, program.GetDirectChildElements(new TxNoTypeFilter()).Count);
+            return failed;
+        }
+
+        private static void Print(COlpUtilCompoundOperation root)
+        {
+            if (root == null)
+                return;
+            Console.WriteLine("compound operation {0}", root.Name);
+            foreach (COlpUtilRoboticOperation op in root.OperationList)
+            {
+                Console.WriteLine("  operation {0}", op.Name);
+                foreach (COlpUtilLocation loc in op.LocationList)
+                {
+                    Console.WriteLine("    location {0} at {1}", loc.Name, loc.AbsoluteLocation);
+                    foreach (COlpUtilRoboticCommand cmd in loc.RoboticCommands)
+                        Console.WriteLine("      command {0}", cmd.Text);
+                }
+            }
+        }
+    }
+}
