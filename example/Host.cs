@@ -12,6 +12,7 @@ namespace OlpUtilExample
     /// </summary>
     public static class Host
     {
+        [ThreadStatic] // a timer ticks on the thread that started it: one for each thread that shows forms (tests)
         private static Timer s_timer;
         private static readonly HashSet<Form> s_seen = new HashSet<Form>();
 
@@ -20,6 +21,9 @@ namespace OlpUtilExample
 
         /// <summary>The forms shown so far, by title.</summary>
         public static readonly List<string> FormsShown = new List<string>();
+
+        /// <summary>The texts of the message boxes shown so far.</summary>
+        public static readonly List<string> Messages = new List<string>();
 
         /// <summary>Closes each form the library shows, after picturing it; call once before the job starts.</summary>
         public static void CloseFormsWhenShown()
@@ -39,21 +43,59 @@ namespace OlpUtilExample
                 forms.Add(form);
             foreach (Form form in forms)
             {
-                if (!form.Visible || !s_seen.Add(form))
+                if (!form.Visible || !Picture(form))
                     continue;
-                FormsShown.Add(form.Text);
-                Console.WriteLine("form shown: {0} ({1})", form.Text, form.GetType().Name);
-                if (PictureFolder != null)
-                {
-                    Directory.CreateDirectory(PictureFolder);
-                    using (Bitmap bitmap = new Bitmap(Math.Max(form.Width, 1), Math.Max(form.Height, 1)))
-                    {
-                        form.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
-                        bitmap.Save(Path.Combine(PictureFolder, form.GetType().Name + ".png"));
-                    }
-                }
                 form.DialogResult = DialogResult.Cancel;
                 form.Close();
+            }
+        }
+
+        /// <summary>Pictures a shown form into the output folder and lists it, once; false if it was already.</summary>
+        public static bool Picture(Form form)
+        {
+            if (!s_seen.Add(form))
+                return false;
+            FormsShown.Add(form.Text);
+            Console.WriteLine("form shown: {0} ({1})", form.Text, form.GetType().Name);
+            System.Reflection.FieldInfo message = form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            if (message != null) // a message box (mono): its text
+            {
+                Messages.Add((string)message.GetValue(form));
+                Console.WriteLine("  message: {0}", message.GetValue(form));
+            }
+            if (PictureFolder != null)
+            {
+                Directory.CreateDirectory(PictureFolder);
+                using (Bitmap bitmap = new Bitmap(Math.Max(form.Width, 1), Math.Max(form.Height, 1)))
+                {
+                    using (Graphics graphics = Graphics.FromImage(bitmap))
+                        Draw(form, graphics, Point.Empty);
+                    bitmap.Save(Path.Combine(PictureFolder, form.GetType().Name + ".png"));
+                }
+            }
+            return true;
+        }
+
+        // DrawToBitmap (mono) paints the control alone: its children are painted over it, bottom one first
+        private static void Draw(Control control, Graphics graphics, Point at)
+        {
+            using (Bitmap bitmap = new Bitmap(Math.Max(control.Width, 1), Math.Max(control.Height, 1)))
+            {
+                try
+                {
+                    control.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
+                    graphics.DrawImage(bitmap, at);
+                }
+                catch (Exception)
+                {
+                    // a control that can't paint itself off screen stays blank in the picture
+                }
+            }
+            for (int i = control.Controls.Count - 1; i >= 0; i--)
+            {
+                Control child = control.Controls[i];
+                if (child.Visible)
+                    Draw(child, graphics, new Point(at.X + child.Left, at.Y + child.Top));
             }
         }
 

@@ -18,6 +18,7 @@ namespace OlpUtilExample
     ///   pose NAME VALUE                  a pose of the last gun, gripper or device (joint value, mm)
     ///   weldpoint NAME x y z             a weld point (mm)
     ///   file PATH                        a file of the user's that the job reads (relative to the study file)
+    ///   attribute NAME VALUE             a robot attribute (an integer value is kept as an integer)
     /// Blank lines and lines starting with ';' are skipped.
     /// </summary>
     public class Study
@@ -56,6 +57,7 @@ namespace OlpUtilExample
                     case "device": study.AddDevice(new TxDevice(words[1])); break;
                     case "pose": study.AddPose(words[1], Numbers(words, 2, 1)[0]); break;
                     case "weldpoint": AddWeldPoint(words[1], Numbers(words, 2, 3)); break;
+                    case "attribute": study.AddAttribute(words[1], words.Length > 2 ? words[2] : ""); break;
                     case "file": study.Files.Add(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(path)), rest))); break;
                     default: throw new FormatException(string.Format("{0}({1}): unknown object '{2}'", path, lineNumber, words[0]));
                 }
@@ -102,6 +104,12 @@ namespace OlpUtilExample
         private static void AddWeldPoint(string name, double[] v)
         {
             TxApplication.ActiveDocument.MfgRoot.AddObject(new TxWeldPoint(new TxWeldPointCreationData(name, new TxVector(v[0], v[1], v[2]))));
+        }
+
+        private void AddAttribute(string name, string value)
+        {
+            int n;
+            Robot.SetParameter(int.TryParse(value, out n) ? (TxRoboticParam)new TxRoboticIntParam(name, n) : new TxRoboticStringParam(name, value));
         }
 
         private void AddSignal(string name, bool bInput)

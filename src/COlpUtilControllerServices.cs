@@ -221,9 +221,9 @@ namespace TxEuOlpUtil
                     this.m_bLicenseCheckFailed = true;
                     return false;
                 }
+                this.m_bLicenseCheckFailed = false;
             }
 
-            this.m_bLicenseCheckFailed = false;
             if ((this.m_robotSystem == null) || (this.m_robotSystem.IsValid() == false) || (this.m_robotSystem.Equals(robot) == false))
             {
                 this.m_robotSystem = COlpUtilRobotSystem.WrapRobot(robot, this);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
 
@@ -12,40 +13,53 @@ namespace OlpUtilExample.Jobs
         public static int Run(Study study, string outDir)
         {
             TxRoboticViaLocationOperation loc = study.Locations[0];
-            Console.WriteLine("editor form: {0}", new OlpEditor().GetOLPCommandsEditor(loc) == null ? "none" : "opened");
+            OlpEditor refused = new OlpEditor();
+            Console.WriteLine("editor form: {0}", refused.GetOLPCommandsEditor(loc) == null ? "none" : "opened");
+            List<TxRoboticCommand> first = new List<TxRoboticCommand> { (TxRoboticCommand)loc.Commands[0] };
+            Console.WriteLine("copied to clipboard: {0}", refused.CopyToClipboard(
+                new List<Tuple<ITxRoboticOperation, List<TxRoboticCommand>>> { Tuple.Create((ITxRoboticOperation)loc, first) }));
 
             // Behind the check: the robot system a passed check sets up, no robot extraction from operations.
             OlpEditor editor = new OlpEditor();
             editor.App.GetRobotFromMotionObject(loc);
             editor.App.DisableRobotExtractionFromOperation();
             Form form = editor.GetOLPCommandsEditor(loc);
-            Console.WriteLine("editor form: {0}, list: [{1}]", form.Text, string.Join(" | ", Items(form)));
+            Console.WriteLine("editor form: {0}, list: [{1}]", form.Text, string.Join(" | ", Commands(form).Items.Cast<string>()));
 
             AddThroughDialog(editor, loc, "SetSignal", "m_cbxSignal", "gripClosed", "m_ctrlExpression", "1");
             Print("SetSignal added", loc);
-            AddThroughDialog(editor, loc, "WaitSignal", "m_cbxSignal", "start", "m_numValue", "0");
+            AddThroughDialog(editor, loc, "WaitSignal", "m_cbxSignal", "start", "m_numValue", "1");
             Print("WaitSignal added", loc);
+            AddThroughDialog(editor, loc, "TCPTracker", "m_radTcpfResume", "", "m_txtColor", "Blue");
+            Print("TCPTracker added", loc);
+            editor.EditCommand(loc, (TxRoboticCommand)loc.Commands[loc.Commands.Count - 1]);
+            Form tcp = Application.OpenForms[Application.OpenForms.Count - 1];
+            System.Drawing.Color color = tcp.Controls.Find("m_txtColor", true)[0].BackColor;
+            Console.WriteLine("TCPTracker edited: resume {0}, color {1},{2},{3}",
+                              ((RadioButton)tcp.Controls.Find("m_radTcpfResume", true)[0]).Checked, color.R, color.G, color.B);
+            tcp.Close();
             AddThroughDialog(editor, loc, "SendSignal", "m_cbxSignalName", "  ", "m_numSignalValue", "1");
             Print("SendSignal with an empty signal name", loc);
 
-            List<TxRoboticCommand> copied = new List<TxRoboticCommand> { (TxRoboticCommand)loc.Commands[0] };
-            editor.CopyToClipboard(new List<Tuple<ITxRoboticOperation, List<TxRoboticCommand>>> {
-                Tuple.Create((ITxRoboticOperation)loc, copied) });
+            ListBox list = Commands(editor.GetOLPCommandsEditor(loc));
+            list.SelectedIndex = 0;
+            Click(list.ContextMenuStrip.Items, "Copy");
             editor.PasteClipboardAfter(loc, (TxRoboticCommand)loc.Commands[loc.Commands.Count - 1]);
             Print("first command copied, pasted after the last", loc);
 
-            form = editor.GetOLPCommandsEditor(loc);
-            ListBox list = (ListBox)form.Controls.Find("m_lbxCommands", true)[0];
+            list = Commands(editor.GetOLPCommandsEditor(loc));
             list.SelectedIndex = 1;
             Click(list.ContextMenuStrip.Items, "Delete");
             Print("second command deleted", loc);
 
-            Host.Show(editor.GetOLPCommandsEditor(loc));
+            form = editor.GetOLPCommandsEditor(loc);
+            Console.WriteLine("editor list: [{0}]", string.Join(" | ", Commands(form).Items.Cast<string>()));
+            Host.Show(form);
             return 0;
         }
 
         /// <summary>Add menu after the location's last command -> ITEM -> its dialog: fields filled, OK.</summary>
-        private static void AddThroughDialog(OlpEditor editor, TxRoboticViaLocationOperation loc, string item, params string[] fields)
+        public static void AddThroughDialog(OlpEditor editor, TxRoboticViaLocationOperation loc, string item, params string[] fields)
         {
             ContextMenuStrip menu = editor.GetAddCommandAfterMenu(loc, (TxRoboticCommand)loc.Commands[loc.Commands.Count - 1]);
             Click(menu.Items, item);
@@ -53,20 +67,24 @@ namespace OlpUtilExample.Jobs
             for (int i = 0; i < fields.Length; i += 2)
             {
                 Control field = dialog.Controls.Find(fields[i], true)[0];
-                if (field is NumericUpDown)
+                if (field is RadioButton)
+                    ((RadioButton)field).Checked = true;
+                else if (field.Name == "m_txtColor")
+                    field.BackColor = System.Drawing.Color.FromName(fields[i + 1]);
+                else if (field is NumericUpDown)
                     ((NumericUpDown)field).Value = decimal.Parse(fields[i + 1]);
                 else if (field is TxEuOlpUtil.CCtrlOlpUtilExpressionEditor)
                     ((TxEuOlpUtil.CCtrlOlpUtilExpressionEditor)field).Expression = fields[i + 1];
                 else
                     field.Text = fields[i + 1];
             }
-            Console.WriteLine("{0} dialog: OK", dialog.Text);
-            ((Button)dialog.AcceptButton).PerformClick();
+            Console.WriteLine("{0} dialog: OK", item);
+            ((Button)(dialog.AcceptButton ?? (IButtonControl)dialog.Controls.Find("OkBtn", true)[0])).PerformClick();
             if (!dialog.IsDisposed)
                 dialog.Close();
         }
 
-        private static bool Click(ToolStripItemCollection items, string text)
+        public static bool Click(ToolStripItemCollection items, string text)
         {
             foreach (ToolStripItem menuItem in items)
             {
@@ -82,12 +100,9 @@ namespace OlpUtilExample.Jobs
             return false;
         }
 
-        private static List<string> Items(Form form)
+        public static ListBox Commands(Form form)
         {
-            List<string> items = new List<string>();
-            foreach (object item in ((ListBox)form.Controls.Find("m_lbxCommands", true)[0]).Items)
-                items.Add(item.ToString());
-            return items;
+            return (ListBox)form.Controls.Find("m_lbxCommands", true)[0];
         }
 
         private static void Print(string step, TxRoboticViaLocationOperation loc)

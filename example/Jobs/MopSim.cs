@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Tecnomatix.Engineering;
 
 namespace OlpUtilExample.Jobs
@@ -33,10 +35,32 @@ namespace OlpUtilExample.Jobs
             }
             foreach (TxPlcSignalBase signal in study.Signals)
                 Console.WriteLine("signal {0} = {1}", signal.Name, services.GetSignalValue(signal.Name));
-            foreach (string name in new string[] { "count", "i", "mode" })
-                Console.WriteLine("variable {0} = {1}", name, controller.GetSimulationVariableValueAsString(name));
+            List<string> variables = new List<string>();
+            foreach (TxRoboticViaLocationOperation location in study.Locations)
+            {
+                foreach (TxRoboticCommand command in location.Commands)
+                {
+                    Match match = Regex.Match(command.Text, @"^#\s*(SetVariable|For)\s+(\w+)", RegexOptions.IgnoreCase);
+                    if (match.Success && !variables.Contains(match.Groups[2].Value))
+                        variables.Add(match.Groups[2].Value);
+                }
+            }
+            foreach (string name in variables)
+                Console.WriteLine("variable {0} = {1}", name, Value(controller, name));
             Console.WriteLine("simulation {0} at {1} s", bEnded ? "ended" : services.HasFailed ? "failed" : "stopped", services.CurrentSimulationTime);
             return bEnded ? 0 : 1;
+        }
+
+        private static string Value(MopSimController controller, string sName)
+        {
+            try
+            {
+                return controller.GetSimulationVariableValueAsString(sName);
+            }
+            catch (TxControllerVariableDoesNotExistException)
+            {
+                return "(not set)";
+            }
         }
 
         private static int Print(TxRobotSimulationEngineServicesProvider services, int nFrom)

@@ -13,18 +13,18 @@ namespace OlpUtilExample.Jobs
             ControllerServices services = new ControllerServices();
             services.Init(study.Robot);
             TxRCSParamResults refusal = services.ValidateRCSParametersSilently(study.Robot);
-            Console.WriteLine("Init: robot {0}; {1}: {2}", services.App.RobotSystem == null ? "not initialized" : "initialized", refusal.Severity, refusal.Message);
+            Console.WriteLine("Init: {0}: {1}", refusal.Severity, refusal.Message);
+            services.GetAvailableControllerVersions(study.Robot);
+            Console.WriteLine("jump without licence: {0}", services.JumpToLocation(study.Locations[0], null));
 
             // Behind the check: the services of a robot whose Init ran past the licence check.
             services = new ControllerServices();
             services.App.Init(study.Robot, false, true);
-            Console.WriteLine("DBG flange {0} tcpf {1}", study.Robot.Toolframe.AbsoluteLocation.Translation, study.Robot.TCPF.AbsoluteLocation.Translation);
-            foreach (TxRoboticViaLocationOperation l in study.Locations) Console.WriteLine("DBG {0} {1} {2}", l.Name, l.AbsoluteLocation.Translation, study.Robot.CalcInverseSolutions(new TxRobotInverseData(l.AbsoluteLocation, TxRobotInverseData.TxInverseType.NEAREST_CIRCULAR)).Count);
             TxJumpToLocationData data = services.App.JumpToLocEngine.CreateDefaultJumpToLocationData();
             for (int i = 0; i < 2 && i < study.Locations.Count; i++)
             {
                 TxJumpToLocationStatus status = services.JumpToLocation(study.Locations[i], data);
-                Console.WriteLine("jump to {0}: {1}, joints {2}", study.Locations[i].Name, status, Joints(study.Robot.CurrentPose));
+                Console.WriteLine("jump to {0}: {1}, robot joints {2}", study.Locations[i].Name, status, Joints(study.Robot.CurrentPose));
             }
             foreach (TxRoboticViaLocationOperation loc in study.Locations)
             {
@@ -34,13 +34,14 @@ namespace OlpUtilExample.Jobs
                 Console.WriteLine("inverse of {0}: {1}, {2} solution(s), joints {3}", loc.Name, status, all.Count, Joints(solution));
             }
             services.CreateUpdateSystemFrames();
-            Console.WriteLine("system frames: {0}", study.Robot.GetAllSystemFrames().Count);
-            Console.WriteLine("active gun: {0}, active gripper: {1}", services.GetActiveGun(study.Locations[0]), services.GetActiveGripper(study.Locations[0]));
+            Console.WriteLine("system frames after create/update: {0}", study.Robot.GetAllSystemFrames().Count);
+            ITxObject gun = services.GetActiveGun(study.Locations[0]), gripper = services.GetActiveGripper(study.Locations[0]);
+            Console.WriteLine("active gun: {0}, active gripper: {1}", gun == null ? "none" : gun.Name, gripper == null ? "none" : gripper.Name);
             Console.WriteLine("controller versions: [{0}]", string.Join(", ", services.GetAvailableControllerVersions(study.Robot)));
             Console.WriteLine("manipulator types: [{0}]", string.Join(", ", services.GetAvailableManipulatorTypes(study.Robot)));
             services.App.SilentReport = true;
             bool bValid = services.App.ValidateStandardRCSParameters() && services.App.ValidateControllerSpecificRCSParameters();
-            Console.WriteLine("RCS parameters of {0}: {1}", study.Robot.Controller.Name, bValid ? "valid" : "rejected");
+            Console.WriteLine("RCS parameters of controller {0}: {1}", study.Robot.Controller.Name, bValid ? "valid" : "rejected");
             foreach (TxRCSParamResults result in services.App.GetAllErrorWarningNotes())
                 Console.WriteLine("  {0}: {1}", result.Severity, result.Message);
             return 0;

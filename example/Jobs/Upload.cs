@@ -37,9 +37,12 @@ namespace OlpUtilExample.Jobs
             foreach (COlpUtilRoboticOperation op in root.OperationList)
             {
                 Console.WriteLine("  operation {0}", op.Name);
+                foreach (COlpUtilRoboticCommand cmd in op.RoboticCommands)
+                    Console.WriteLine("    command {0}", cmd.Text);
                 foreach (COlpUtilLocation loc in op.LocationList)
                 {
-                    Console.WriteLine("    location {0} at {1}", loc.Name, loc.AbsoluteLocation);
+                    Console.WriteLine("    location {0} at {1} mm, {2} deg", loc.Name, loc.AbsoluteLocation.Translation,
+                                      COlpUtilMath.RadToDeg(loc.AbsoluteLocation.RotationRPY_XYZ));
                     foreach (COlpUtilRoboticCommand cmd in loc.RoboticCommands)
                         Console.WriteLine("      command {0}", cmd.Text);
                 }

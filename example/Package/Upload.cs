@@ -21,10 +21,10 @@ namespace OlpUtilExample
     }
 
     /// <summary>
-    /// The robot package's upload layer. Its program format, a line each (';' starts a comment):
-    ///   OPERATION NAME                 a robotic operation
+    /// The robot package's upload layer. Its program format (the download job's), a line each, ';' starts a comment:
+    ///   PROGRAM NAME ... END NAME      a robotic operation
     ///   MOVE NAME x y z rx ry rz       a via location of it (mm, degrees)
-    ///   anything else                  an OLP command on the last location
+    ///   anything else                  an OLP command on the last location (or on the operation)
     /// </summary>
     public class UploadApp : COlpUtilUpload
     {
@@ -58,22 +58,28 @@ namespace OlpUtilExample
             while ((line = reader.NextCleanLine) != null)
             {
                 string[] w = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (w[0] == "OPERATION")
+                if (w[0] == "PROGRAM")
                 {
                     CurrentUploadedLocation = null;
                     CurrentUploadedOperation = RootUploadCompoundOperation.CreateAndAppendGenericRoboticOperation(w[1], RobotSystem.Robot, "");
+                }
+                else if (CurrentUploadedOperation == null)
+                {
+                    ReportError("Not in a PROGRAM: {0}", line);
+                    reader.Close();
+                    return false;
                 }
                 else if (w[0] == "MOVE")
                 {
                     double[] v = new double[6];
                     for (int i = 0; i < 6; i++)
                         v[i] = COlpUtilMisc.StringToDouble(w[i + 2]);
-                    const double C_DEG = Math.PI / 180.0;
-                    TxTransformation frame = new TxTransformation(new TxVector(v[0], v[1], v[2]), new TxVector(v[3] * C_DEG, v[4] * C_DEG, v[5] * C_DEG), TxTransformation.TxRotationType.RPY_XYZ);
+                    TxVector r = COlpUtilMath.DegToRad(new TxVector(v[3], v[4], v[5]));
+                    TxTransformation frame = new TxTransformation(new TxVector(v[0], v[1], v[2]), r, TxTransformation.TxRotationType.RPY_XYZ);
                     CurrentUploadedLocation = CurrentUploadedOperation.CreateAndAppendViaLocation(w[1], frame, RobotSystem.Robot);
                 }
-                else
-                    CurrentUploadedLocation.AppendCommand(line);
+                else if (w[0] != "END")
+                    ((IOlpUtilObjectWithCommands)CurrentUploadedLocation ?? CurrentUploadedOperation).AppendCommand(line);
             }
             reader.Close();
             return true;

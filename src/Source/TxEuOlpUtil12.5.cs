@@ -556,6 +556,55 @@ namespace TxEuOlpUtil
 			return loc;
 		}
 
+		/// <summary>
+		/// Simulates the current location through the RRS engine: the location is handed to the RCS module as the next
+		/// target (with its motion type and configuration), mapped to its target id, and the motion to it is started.
+		/// Unless told not to wait, the simulation goes on when the target is reached.
+		/// </summary>
+		/// <param name="bWaitReached">FALSE to go on without waiting for the target to be reached.</param>
+		/// <returns>Status indicating whether the location was simulated or not</returns>
+		public override EnumOlpUtilSimulationStatus SimulateLocation(EnumOlpUtilBool bWaitReached)
+		{
+			COlpUtilLocation loc = m_currentSimulatedLoc;
+			try
+			{
+				RrsEngineServices.SelectMotionType(CurrentMotionType);
+				SetInformationForRRSMotionKey(loc, loc.SimProgramView);
+				IncrementRrsTargetId();
+				RrsEngineServices.SetNextTarget(CreateRrsLocationTarget(m_targetId, loc, m_rrsHandler.GetRobotConfiguration(loc, AutoTeach)));
+				MapTargetIdToLocation(m_targetId, loc);
+				m_currentSimulatedLocForcedToFullArrival = false;
+				RrsEngineServices.StartMotion();
+			}
+			catch (Exception e)
+			{
+				ReportError("FAILED_TO_START_MOTION", m_robotSystem.GetRrsExceptionMessage(e));
+				return EnumOlpUtilSimulationStatus.FAILURE;
+			}
+
+			if (EnumOlpUtilBool.FALSE == bWaitReached)
+				return EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;
+			RegisterToLocationReachedNotification(TxRobotTargetReachAccuracy.WithFullArrival, null, null);
+			return EnumOlpUtilSimulationStatus.WAIT_CALLBACK;
+		}
+
+		/// <summary>
+		/// The RCS module itself ends the motion to the last target: no motion to full arrival is forced here (the MOP
+		/// one is made of MOP motion parameters).
+		/// </summary>
+		protected override bool SimulationProcessEnded()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// The RCS module reaches each target with full arrival (see SimulateLocation): the action is performed at once.
+		/// </summary>
+		public override EnumOlpUtilSimulationStatus PerformActionAfterFullArrival(COlpUtilLocation loc, OlpUtilOnLocationReachedDelegate callback, ArrayList actionParams)
+		{
+			return null != callback ? callback(loc, actionParams) : EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;
+		}
+
 		protected bool DoesCoreCompleteRrsGetNextStepLoopAutomatically
 		{
 			get

@@ -9,7 +9,6 @@ namespace Tecnomatix.Engineering
     {
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            Console.WriteLine("{0}: {1}", caption, text);
             return MessageBox.Show(text, caption, buttons, icon);
         }
     }

@@ -9,8 +9,6 @@ namespace Tecnomatix.Engineering
     public enum TxRRSMode
     {
         Recording,
-        Recorded,
-        /// <summary>Same as Recorded.</summary>
-        RECORDED_SIMULATION = Recorded
+        Recorded
     }
 }

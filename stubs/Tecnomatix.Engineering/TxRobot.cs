@@ -370,6 +370,7 @@ namespace Tecnomatix.Engineering
             if (!m_systemFrames.Contains(frame))
             {
                 m_systemFrames.Add(frame);
+                frame.Deleted += delegate { m_systemFrames.Remove(frame); };
             }
         }
 
@@ -476,7 +477,7 @@ namespace Tecnomatix.Engineering
         /// </summary>
         public string ComputePathName()
         {
-            return Path.Combine(Environment.CurrentDirectory, Name);
+            return Path.Combine(TxApplication.SystemRootDirectory, Name);
         }
 
         /// <summary>

@@ -134,10 +134,12 @@ namespace Tecnomatix.Engineering
         }
 
         /// <summary>
-        /// Called when a motion ends, before the controller is told the location is reached.
+        /// Called when a motion ends, before the controller is told the location is reached; false when the motion
+        /// failed (the location is not reached).
         /// </summary>
-        protected virtual void OnMotionEnded(ITxRobotSimulationController controller)
+        protected virtual bool OnMotionEnded(ITxRobotSimulationController controller)
         {
+            return true;
         }
 
         public void StopMotion()
@@ -270,10 +272,27 @@ namespace Tecnomatix.Engineering
 
         #region Signals
 
+        /// <summary>
+        /// The value last sent on the signal; 0 for a signal of the robot that nothing set yet; null for no signal.
+        /// </summary>
         public object GetSignalValue(string signalName)
         {
             object value;
-            return m_signalValues.TryGetValue(signalName, out value) ? value : null;
+            if (m_signalValues.TryGetValue(signalName, out value))
+            {
+                return value;
+            }
+            if (m_robot != null)
+            {
+                foreach (ITxObject signal in m_robot.GetDirectDescendants(new TxTypeFilter(typeof(TxPlcSignalBase))))
+                {
+                    if (signal.Name == signalName)
+                    {
+                        return 0;
+                    }
+                }
+            }
+            return null;
         }
 
         public void SendSignal(string signalName, object value)
@@ -403,8 +422,10 @@ namespace Tecnomatix.Engineering
                 {
                     case NotificationKind.LocationReached:
                         m_bMotionPending = false;
-                        OnMotionEnded(controller);
-                        controller.OnLocationReached();
+                        if (OnMotionEnded(controller))
+                        {
+                            controller.OnLocationReached();
+                        }
                         break;
                     case NotificationKind.DeviceReachedPose:
                         controller.OnDeviceReachedPose(n.Device, n.Pose);

@@ -1,4 +1,4 @@
-// Stand-in for Process Simulate (Tecnomatix API): a plain replacement written from the library's callers.
+// Stand-in for Process Simulate (Tecnomatix API): RRS simulation services; the RRS controller module (RCS) always refuses.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -7,12 +7,14 @@ namespace Tecnomatix.Engineering
 {
     /// <summary>
     /// The services of RRS simulation: targets handed to the robot's RCS module, which moves to them when a motion
-    /// is started. The host's RCS module cannot be had here: this stand-in keeps the settings it is given, reaches the
-    /// targets set at the end of each motion (external axes set to their values), then calls an RRS controller back
-    /// for the events defined on the reached target and for the target reached.
+    /// is started. The RCS module is the controller's and cannot be had: this stand-in keeps the settings and targets
+    /// it is given and always refuses the motion (the RRS controller is told the motion failed at its first target).
     /// </summary>
     public class TxRobotSimulationRRSServicesProvider : TxRobotSimulationEngineServicesProvider
     {
+        /// <summary>Status code of a motion that the RCS module refused.</summary>
+        public const int C_NUM_MOTION_REFUSED = 1;
+
         private readonly List<object> m_pendingTargets = new List<object>();
         private readonly SortedDictionary<int, TxRRSEventArgs> m_events = new SortedDictionary<int, TxRRSEventArgs>();
         private readonly Dictionary<string, string> m_robotData = new Dictionary<string, string>();
@@ -98,44 +100,24 @@ namespace Tecnomatix.Engineering
             m_jointThresholds.Remove(joint);
         }
 
-        /// <summary>
-        /// Reaches the targets set: the external axes targets set their joints; then the RRS controller is called
-        /// for the events defined on the last target and for the target reached.
-        /// </summary>
-        protected override void OnMotionEnded(ITxRobotSimulationController controller)
+        /// <summary>The RCS module refuses the motion: the RRS controller is told it failed at the first target.</summary>
+        protected override bool OnMotionEnded(ITxRobotSimulationController controller)
         {
             if (m_pendingTargets.Count == 0)
             {
-                return;
+                return true;
             }
-            foreach (object target in m_pendingTargets)
-            {
-                TxRRSExternalsTargetParameters externals = target as TxRRSExternalsTargetParameters;
-                if (externals != null)
-                {
-                    SetExternals(externals.Externals);
-                    m_currentTargetId = externals.TargetId;
-                }
-                else
-                {
-                    m_currentTargetId = ((TxRRSLocationTargetParameters)target).TargetId;
-                }
-            }
+            object first = m_pendingTargets[0];
             m_pendingTargets.Clear();
+            TxRRSLocationTargetParameters location = first as TxRRSLocationTargetParameters;
             ITxRRSController rrsController = controller as ITxRRSController;
-            if (rrsController == null)
+            if (rrsController != null)
             {
-                return;
+                rrsController.OnMotionFailed(new TxRRSErrorData(location != null
+                    ? string.Format("The RCS module refused target {0} ({1})", location.TargetId, location.Location.Name)
+                    : "The RCS module refused the motion", C_NUM_MOTION_REFUSED));
             }
-            foreach (KeyValuePair<int, TxRRSEventArgs> pair in new List<KeyValuePair<int, TxRRSEventArgs>>(m_events))
-            {
-                if (pair.Value.TargetId == (int)m_currentTargetId)
-                {
-                    m_events.Remove(pair.Key);
-                    rrsController.OnEventReached(pair.Key);
-                }
-            }
-            rrsController.OnTargetReached();
+            return false;
         }
 
         private int[] SetExternals(TxRobotExternalAxisData[] externals)

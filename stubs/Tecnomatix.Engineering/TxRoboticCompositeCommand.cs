@@ -5,7 +5,7 @@ using System.Text;
 
 namespace Tecnomatix.Engineering
 {
-    /// An OLP command made of typed elements (strings, numbers, objects); its text is the elements' texts.
+    /// An OLP command made of typed elements (strings, numbers, objects); its text is the elements' texts, read apart.
     public class TxRoboticCompositeCommand : TxRoboticCommand
     {
         private readonly ArrayList m_elements;
@@ -17,7 +17,7 @@ namespace Tecnomatix.Engineering
         {
             m_elements = data.Elements == null ? new ArrayList() : new ArrayList(data.Elements);
             m_customizedXmlReference = data.Name ?? string.Empty;
-            Name = m_customizedXmlReference.Length > 0 ? m_customizedXmlReference : ElementsText();
+            Name = m_customizedXmlReference; // a plain composite command has no name: a named one is a customized command
         }
 
         public ArrayList Elements
@@ -44,10 +44,13 @@ namespace Tecnomatix.Engineering
             foreach (object element in m_elements)
             {
                 TxRoboticCompositeCommandElement el = element as TxRoboticCompositeCommandElement;
-                if (el != null)
+                string text = el == null ? string.Empty : el.Text();
+                // elements read apart: a blank between two that don't bring one of their own
+                if (sb.Length > 0 && text.Length > 0 && !char.IsWhiteSpace(sb[sb.Length - 1]) && !char.IsWhiteSpace(text[0]))
                 {
-                    sb.Append(el.Text());
+                    sb.Append(' ');
                 }
+                sb.Append(text);
             }
             return sb.ToString();
         }

@@ -3,10 +3,16 @@ using System;
 
 namespace Tecnomatix.Engineering
 {
-    /// <summary>The objects the user has selected.</summary>
+    /// <summary>The objects the user has selected; tells its listeners (the command enablers) when they change.</summary>
     public class TxSelection
     {
         private readonly TxObjectList m_items = new TxObjectList();
+
+        /// <summary>Raised when the selection was emptied.</summary>
+        public event EventHandler Cleared;
+
+        /// <summary>Raised when the selection was set to new items.</summary>
+        public event EventHandler ItemsSet;
 
         public TxObjectList GetItems()
         {
@@ -20,11 +26,19 @@ namespace Tecnomatix.Engineering
             {
                 m_items.AddRange(items);
             }
+            if (ItemsSet != null)
+            {
+                ItemsSet(this, EventArgs.Empty);
+            }
         }
 
         public void Clear()
         {
             m_items.Clear();
+            if (Cleared != null)
+            {
+                Cleared(this, EventArgs.Empty);
+            }
         }
     }
 }

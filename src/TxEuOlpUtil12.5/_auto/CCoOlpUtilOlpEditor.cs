@@ -403,7 +403,7 @@ namespace TxEuOlpUtil
 
                 if (pairTemp.Item1 as ITxRoboticLocationOperation != null)
                 {
-                    m_app.Init(((ITxRoboticLocationOperation)pairTemp.Item1).ParentRoboticOperation.Robot as TxRobot);
+                    if (!m_app.Init(((ITxRoboticLocationOperation)pairTemp.Item1).ParentRoboticOperation.Robot as TxRobot)) return (false);
 
                     foreach (TxRoboticCommand cmd in pairTemp.Item2)
                     {
@@ -415,7 +415,7 @@ namespace TxEuOlpUtil
                 }
                 else
                 {
-                    m_app.Init((pairTemp.Item1 as ITxRoboticOrderedCompoundOperation).Robot as TxRobot);
+                    if (!m_app.Init((pairTemp.Item1 as ITxRoboticOrderedCompoundOperation).Robot as TxRobot)) return (false);
 
                     foreach (TxRoboticCommand cmd in pairTemp.Item2)
                     {

@@ -1873,7 +1873,7 @@ namespace TxEuOlpUtil
       }
 
       TxColor col = null;
-      if (ttcpfStat == TxTcpfTrackerStatusType.EnabledWithOffset || ttcpfStat == TxTcpfTrackerStatusType.EnabledWithOffsetAndMessage)
+      if (ttcpfStat == TxTcpfTrackerStatusType.TX_TCPF_START || ttcpfStat == TxTcpfTrackerStatusType.TX_TCPF_RESUME)
         if (param.Length >= 4)
           col = COlpUtilMisc.RgbStringToColor(param[3].ToUpperInvariant());
 
@@ -2818,7 +2818,7 @@ namespace TxEuOlpUtil
 			string sCmd = C_STR_TCP_TRACKER_PREFIX;
       CUiOlpUtilNewTCPTrackerCmdEditor dlg = m_currDlg as CUiOlpUtilNewTCPTrackerCmdEditor;
       sCmd += dlg.Status.ToString().ToUpperInvariant();
-      if (dlg.Status == TxTcpfTrackerStatusType.EnabledWithOffset || dlg.Status == TxTcpfTrackerStatusType.EnabledWithOffsetAndMessage)
+      if (dlg.Status == TxTcpfTrackerStatusType.TX_TCPF_START || dlg.Status == TxTcpfTrackerStatusType.TX_TCPF_RESUME)
         sCmd += " " + COlpUtilMisc.ColorToRgbString(dlg.Color);
       this.InsertReplaceCommand(sCmd);
 		}

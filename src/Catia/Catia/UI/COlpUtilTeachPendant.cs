@@ -94,22 +94,25 @@ namespace TxEuOlpUtil
         /// \endif
         public virtual bool LoadOperations(TxObjectList operations)
         {
-            if (operations == null || operations.Count == 0)
+            if (operations == null || operations.Count == 0 || !CheckLicense())
             {
                 return false;
             }
+            return LoadLicensedOperations(operations);
+        }
 
+        /// \if EnglishDoc
+        /// \brief What LoadOperations does once the licence is checked out: wraps the robot that
+        /// runs the first operation and makes its operation the current one.
+        /// \endif
+        protected internal bool LoadLicensedOperations(TxObjectList operations)
+        {
             ITxOperation op = operations[0] as ITxOperation;
             if (op is ITxRoboticLocationOperation)
             {
                 op = (op as ITxRoboticLocationOperation).Collection as ITxOperation;
             }
-            if (op == null)
-            {
-                return false;
-            }
-
-            if (!Init(COlpUtilMisc.GetTxRobotFromSimulationRoot(op)))
+            if (op == null || !InitRobot(COlpUtilMisc.GetTxRobotFromSimulationRoot(op)))
             {
                 return false;
             }
@@ -124,22 +127,22 @@ namespace TxEuOlpUtil
 
         public override void ReportError(string messageFormat, params object[] args)
         {
-            MessageBox.Show(BuildMessage(messageFormat, args), GetString("ERROR_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            TxMessageBox.Show(BuildMessage(messageFormat, args), GetString("ERROR_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public override void ReportInternalError(string messageFormat, params object[] args)
         {
-            MessageBox.Show(GetString("INTERNAL_ERROR") + string.Format(messageFormat, args), GetString("ERROR_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+            TxMessageBox.Show(GetString("INTERNAL_ERROR") + string.Format(messageFormat, args), GetString("ERROR_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public override void ReportWarning(string messageFormat, params object[] args)
         {
-            MessageBox.Show(BuildMessage(messageFormat, args), GetString("WARNING_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            TxMessageBox.Show(BuildMessage(messageFormat, args), GetString("WARNING_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
         public override void ReportNote(string messageFormat, params object[] args)
         {
-            MessageBox.Show(BuildMessage(messageFormat, args), GetString("NOTE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            TxMessageBox.Show(BuildMessage(messageFormat, args), GetString("NOTE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public override void ReportDebugNote(string messageFormat, params object[] args)
@@ -148,7 +151,7 @@ namespace TxEuOlpUtil
             {
                 return;
             }
-            MessageBox.Show("[DBG] " + string.Format(messageFormat, args), GetString("NOTE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+            TxMessageBox.Show("[DBG] " + string.Format(messageFormat, args), GetString("NOTE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public override void DisplayMessage(string messageFormat, params object[] args)
@@ -189,9 +192,9 @@ namespace TxEuOlpUtil
         }
 
         /// \if EnglishDoc
-        /// \brief Checks the licence (once) and wraps the robot.
+        /// \brief Checks the licence out (once; a refusal is reported once and kept).
         /// \endif
-        private bool Init(TxRobot robot)
+        private bool CheckLicense()
         {
             if (!m_bLicenseChecked)
             {
@@ -201,14 +204,16 @@ namespace TxEuOlpUtil
                 {
                     ReportError("CHECK_LICENSE_FAILED", key);
                     m_bLicenseCheckFailed = true;
-                    return false;
                 }
             }
-            else if (m_bLicenseCheckFailed)
-            {
-                return false;
-            }
+            return !m_bLicenseCheckFailed;
+        }
 
+        /// \if EnglishDoc
+        /// \brief Wraps the robot (again when it changed).
+        /// \endif
+        private bool InitRobot(TxRobot robot)
+        {
             if (robot == null)
             {
                 ReportError("NO_ROBOT_FOUND");

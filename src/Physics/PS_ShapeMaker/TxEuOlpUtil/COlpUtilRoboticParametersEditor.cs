@@ -272,7 +272,7 @@ namespace TxEuOlpUtil
             {
                 m_sLastColumnHeader = null;
                 m_lastMotionObj = null;
-                m_eLayerRepresentation = 0;
+                m_eLastLayerRepresentation = 0;
                 return m_sLastGetComplexRepresentation;
             }
             m_sLastColumnHeader = columnHeader;

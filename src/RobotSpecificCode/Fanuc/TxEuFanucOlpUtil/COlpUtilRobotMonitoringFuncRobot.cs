@@ -27,7 +27,7 @@ namespace TxEuOlpUtil
         /// <summary>
         /// The public constructor.
         /// </summary>
-        public COlpUtilRobotMonitoringFuncRobot(COlpUtilRobot robot) : base(robot) { }
+        public COlpUtilRobotMonitoringFuncRobot(COlpUtilRobot robot) : base(robot) { m_tcpClient = new COlpUtilTcpClient(m_app, ServerHostName, ServerPortNumber); }
 
 
         /// <summary>

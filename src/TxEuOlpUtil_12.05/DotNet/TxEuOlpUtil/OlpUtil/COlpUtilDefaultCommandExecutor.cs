@@ -374,7 +374,7 @@ namespace TxEuOlpUtil
 
             // for circle and tracer states the color can be specified
             TxColor pColor = null;
-            if (eStatusType == TxTcpfTrackerStatusType.TcpfTrackerStatus_CIRCLE || eStatusType == TxTcpfTrackerStatusType.TcpfTrackerStatus_TRACER)
+            if (eStatusType == TxTcpfTrackerStatusType.TX_TCPF_START || eStatusType == TxTcpfTrackerStatusType.TX_TCPF_RESUME)
             {
                 if (astrCommandTokens.Length >= 4)
                 {

@@ -29,7 +29,7 @@ namespace TxEuOlpUtil
 
         public void OnEventReached(int eventId)
         {
-            if(this.RrsSim.RrsSimulationMode == TxRRSMode.RECORDED_SIMULATION)
+            if(this.RrsSim.RrsSimulationMode == TxRRSMode.Recorded)
             {
                 eventId = this.RrsSim.RrsEngineServices.GetEventIdForRecordedMode(eventId);
             }

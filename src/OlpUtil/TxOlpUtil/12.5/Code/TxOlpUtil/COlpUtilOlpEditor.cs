@@ -121,7 +121,7 @@ namespace TxEuOlpUtil
       if (m_bExtractRobotFromOperation == false) //check the license only - there is no robot extraction
         return (!m_bLicenseCheckFailed);
 
-      if (m_path.TxOperation == m_lastOp) return true; //same operation
+      if (m_path.TxOperation == m_lastOp) return !m_bLicenseCheckFailed; //same operation
       m_lastOp = m_path.TxOperation;
       Sg.TxRobot robot = COlpUtilMisc.GetTxRobotFromSimulationRoot(m_path.TxOperation);
       return Init(robot);

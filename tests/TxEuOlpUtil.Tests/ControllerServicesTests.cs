@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using OlpUtilExample;
+using Tecnomatix.Engineering;
+using Xunit;
+
+namespace TxEuOlpUtil.Tests
+{
+    [Collection("Study")]
+    public class ControllerServicesTests
+    {
+        private const string C_STUDY = "robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\n" +
+            "location Pick 800 200 600 180 0 0\nlocation Far 2500 0 600 180 0 0\n";
+
+        private static Study Load()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ControllerServicesTests-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, C_STUDY);
+            return Study.Load(file);
+        }
+
+        // The services of the study's robot, initialized past the licence check as the example does.
+        private static ControllerServices Behind(Study study)
+        {
+            ControllerServices services = new ControllerServices();
+            services.App.Init(study.Robot, false, true);
+            return services;
+        }
+
+        [Fact]
+        public void ExampleShowsTheRefusalThenJumpsChecksInversesAndValidates()
+        {
+            Study study = Load();
+            Host.CloseFormsWhenShown();
+            StringWriter console = new StringWriter();
+            TextWriter previous = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                Assert.Equal(0, OlpUtilExample.Jobs.Services.Run(study, Path.GetTempPath()));
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+            string output = console.ToString();
+            Assert.Contains("Failed to check out license OLP_EXAMPLE.", output);
+            Assert.Contains("jump without licence: Failure", output);
+            Assert.Contains("jump to Home: Success, robot joints [0.0 11.4 -104.7", output);
+            Assert.Contains("jump to Pick: Success", output);
+            Assert.Contains("inverse of Far: Error, 0 solution(s), joints -", output);
+            Assert.Contains("RCS parameters of controller Default: rejected", output);
+        }
+
+        [Fact]
+        public void LocationBeyondTheJointLimitsIsUnreachableAndLeavesTheRobotWhereItIs()
+        {
+            Study study = Load();
+            ControllerServices services = Behind(study);
+            TxJumpToLocationData data = services.App.JumpToLocEngine.CreateDefaultJumpToLocationData();
+            Assert.Equal(TxJumpToLocationStatus.Success, services.JumpToLocation(study.Locations[0], data));
+            TxPoseData home = study.Robot.CurrentPose;
+            TxJoint joint1 = (TxJoint)study.Robot.DrivingJoints[0];
+            joint1.LowerSoftLimit = -0.1; // Pick needs joint 1 at 14 or -166 degrees
+            joint1.UpperSoftLimit = 0.1;
+            TxPoseData solution;
+            Assert.Equal(TxJumpToLocationStatus.Error, services.CheckInverse(study.Locations[1], data, TxRobotInverseData.TxInverseType.NEAREST_CIRCULAR, out solution));
+            Assert.Null(solution);
+            Assert.Empty(services.CalculateInverseSolutions(study.Locations[1], data, TxRobotInverseData.TxInverseType.NEAREST_CIRCULAR));
+            Assert.Equal(TxJumpToLocationStatus.Error, services.JumpToLocation(study.Locations[1], data));
+            Assert.Equal(home.JointValues, study.Robot.CurrentPose.JointValues);
+        }
+
+        [Fact]
+        public void StandardRcsParametersNeedTheRefusingRcsModuleUnlessRcsIsTurnedOff()
+        {
+            Study study = Load();
+            ControllerServices services = Behind(study);
+            Assert.False(services.App.ValidateStandardRCSParameters());
+            study.Robot.IsRCSTurnedOffForNonSimulationActions = true;
+            Assert.True(services.App.ValidateStandardRCSParameters());
+            study.Robot.IsRCSTurnedOffForNonSimulationActions = false;
+            study.Robot.Controller = new TxRobotRRSController("Default", "V1", "M1");
+            Assert.False(services.App.ValidateStandardRCSParameters());
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using OlpUtilExample;
+using Xunit;
+
+namespace TxEuOlpUtil.Tests
+{
+    [Collection("Study")]
+    public class RobotMonitoringTests
+    {
+        private static Study Load(string attributes)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "RobotMonitoringTests-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, "robot R1 Default\n" + attributes + "operation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n");
+            return Study.Load(file);
+        }
+
+        [Fact]
+        public void ExampleConnectsToTheRefusingServerThenReportsTheUnsetPort()
+        {
+            Study study = Load("attribute OLP_ROBOT_MONITORING_SERVER_HOST localhost\nattribute OLP_ROBOT_MONITORING_SERVER_PORT 47812\n");
+            StringWriter console = new StringWriter();
+            TextWriter previous = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                Assert.Equal(0, OlpUtilExample.Jobs.Monitoring.Run(study, Path.GetTempPath()));
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+            string output = console.ToString();
+            Assert.Contains("connected: True", output);
+            Assert.Contains("connection alive: False (the monitoring server refused it)", output);
+            Assert.Contains("connected: False", output);
+            Assert.Contains("port attribute unset: connected: False\n  MessageError: TCP/IP connection failed: host or port not set.", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void ConnectReportsAnUnsetHostAndARefusedConnection()
+        {
+            ControllerServicesApp app = new ControllerServicesApp();
+            app.SilentReport = true;
+            Study study = Load("attribute OLP_ROBOT_MONITORING_SERVER_PORT 47813\n");
+            Assert.False(new MonitoringRobot(new COlpUtilRobot(study.Robot, app)).TcpClient.Connect());
+            study = Load("attribute OLP_ROBOT_MONITORING_SERVER_HOST localhost\nattribute OLP_ROBOT_MONITORING_SERVER_PORT 47813\n");
+            Assert.False(new MonitoringRobot(new COlpUtilRobot(study.Robot, app)).TcpClient.Connect());
+            var notes = app.GetAllErrorWarningNotes();
+            Assert.Equal(2, notes.Count);
+            Assert.Equal("TCP/IP connection failed: host or port not set.", notes[0].Message);
+            Assert.StartsWith("TCP/IP connection failed: ", notes[1].Message);
+            Assert.NotEqual(notes[0].Message, notes[1].Message);
+        }
+    }
+}

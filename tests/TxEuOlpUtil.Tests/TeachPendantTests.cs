@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using OlpUtilExample;
+using OlpUtilExample.Jobs;
+using Tecnomatix.Engineering;
+using Xunit;
+
+namespace TxEuOlpUtil.Tests
+{
+    [Collection("Study")]
+    public class TeachPendantTests
+    {
+        private static Study Load(string text)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "TeachPendantTests-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(file, text);
+            Host.CloseFormsWhenShown();
+            Setup.CloseAll();
+            return Study.Load(file);
+        }
+
+        private static string Run(Action action)
+        {
+            StringWriter console = new StringWriter();
+            TextWriter previous = Console.Out;
+            Console.SetOut(console);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
+            return console.ToString().Replace("\r", "");
+        }
+
+        [Fact]
+        public void JobShowsTheRefusalThenBrowsesAndChangesLocationsInTheGrids()
+        {
+            Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n");
+            string output = Run(delegate { Assert.Equal(0, TeachPendant.Run(study, Path.GetTempPath())); });
+            Assert.Contains("Failed to check out license OLP_EXAMPLE.\npendant: not loaded\npendant: Op1\n", output.Replace("  message: ", ""));
+            Assert.Contains("location Home: motion [Loc Name  = Home, X  = 700  mm, Y  = 0  mm, Z  = 900  mm]", output);
+            Assert.Contains("location Pick: motion [Loc Name  = Pick, X  = 800  mm", output);
+            Assert.Equal("PlaceTaught", study.Locations[1].Name);
+            Assert.Contains("location SW_GUN_WAIT = True, process [Gun Wait  = Wait", output);
+        }
+
+        [Fact]
+        public void LicenceIsAskedOnceAndALocationLoadsItsOperationAndRobot()
+        {
+            Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\n");
+            TeachPendantApp app = new TeachPendantApp();
+            string output = Run(delegate
+            {
+                Assert.False(app.LoadOperations(new TxObjectList { study.Operations[0] }));
+                Assert.False(app.LoadOperations(new TxObjectList { study.Operations[0] }));
+            });
+            Assert.Equal(output.IndexOf("Failed to check out license"), output.LastIndexOf("Failed to check out license"));
+            Assert.True(app.LoadLicensedOperations(new TxObjectList { study.Locations[0] }));
+            Assert.Equal("Op1", app.CurrOperation.Name);
+            Assert.Equal("R1", app.RobotSystem.Name);
+        }
+
+        [Fact]
+        public void AnOperationWithoutRobotIsNotLoaded()
+        {
+            Study study = Load("operation Op1\nlocation Home 700 0 900 180 0 0\n");
+            TeachPendantApp app = new TeachPendantApp();
+            string output = Run(delegate { Assert.False(app.LoadLicensedOperations(new TxObjectList { study.Operations[0] })); });
+            Assert.Null(app.CurrOperation);
+            Assert.Contains("form shown: Error (MessageBoxForm)", output);
+        }
+    }
+}
