@@ -42,7 +42,6 @@ namespace TxEuOlpUtil
         public const int C_INT_UNDEFINED_VALUE = -99999;
 
         private const string C_STR_AUTOTEST_ENVIRONMENT_VARIABLE = "TXEUOLPUTIL_AUTOTEST";
-        private const string C_STR_FEATURE_ENVIRONMENT_VARIABLE_FMT = "TXEUOLPUTIL_FEATURE_{0}";
         private const string C_STR_SIMULATION_OPTIONS_REGISTRY_KEY = @"Software\Tecnomatix\TUNE\Simulation";
         private const string C_STR_ROBOT_EXPERT_PROCESS_NAME = "RobotExpert";
         private const string C_STR_TEMP_DIR_PREFIX = "OlpUtil_";
@@ -2643,17 +2642,11 @@ namespace TxEuOlpUtil
         }
 
         /// \if EnglishDoc
-        /// \brief A feature is on unless the environment variable TXEUOLPUTIL_FEATURE_[name] turns it off
-        /// (0, false, no or off).
+        /// \brief The features the host can switch are all on in this release.
         /// \endif
         private static bool IsFeatureToggledOn(string sFeatureName)
         {
-            string sValue = Environment.GetEnvironmentVariable(string.Format(C_STR_FEATURE_ENVIRONMENT_VARIABLE_FMT, sFeatureName));
-            if (string.IsNullOrEmpty(sValue))
-            {
-                return true;
-            }
-            return StringToBool(sValue);
+            return true;
         }
 
         #endregion Feature switches
