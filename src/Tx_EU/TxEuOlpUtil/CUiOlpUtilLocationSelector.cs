@@ -1,7 +1,3 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-
 using Tecnomatix.Engineering;
 
 namespace TxEuOlpUtil
@@ -9,22 +5,8 @@ namespace TxEuOlpUtil
     /// \if EnglishDoc
     /// \brief Selects a robotic location of the study, e.g. the target of a "# Move" command.
     /// \endif
-    public class CUiOlpUtilLocationSelector : CUiOlpUtilTxForm
+    public class CUiOlpUtilLocationSelector : CUiOlpUtilObjectListSelector
     {
-        #region Members
-
-        private OlpUtilVoidDelegate m_okCallback;
-        private ITxRoboticLocationOperation m_selectedObject;
-
-        private Label m_lblSelectedObject;
-        private ComboBox m_cbxSelectedObject;
-        private Button m_btnOk;
-        private Button m_btnCancel;
-
-        #endregion
-
-        #region Constructors
-
         public CUiOlpUtilLocationSelector(string sCaption, OlpUtilVoidDelegate okCallback)
             : this(sCaption, null, okCallback)
         {
@@ -34,121 +16,17 @@ namespace TxEuOlpUtil
         /// \brief Starts from the given location.
         /// \endif
         public CUiOlpUtilLocationSelector(string sCaption, ITxRoboticLocationOperation location, OlpUtilVoidDelegate okCallback)
+            : base(sCaption, Properties.Resources.LOCATION_LABEL + ":", TxApplication.ActiveDocument.OperationRoot,
+                   typeof(ITxRoboticLocationOperation), location, okCallback)
         {
-            InitializeComponent();
-            m_selectedObject = location;
-            m_okCallback = okCallback;
-            InitUi(sCaption);
         }
-
-        #endregion
-
-        #region Public members
 
         /// \if EnglishDoc
         /// \brief The selected location.
         /// \endif
         public ITxRoboticLocationOperation SelectedObject
         {
-            get { return m_selectedObject; }
+            get { return SelectedTxObject as ITxRoboticLocationOperation; }
         }
-
-        #endregion
-
-        #region Implementation
-
-        private void InitUi(string sCaption)
-        {
-            Text = sCaption;
-            foreach (ITxObject obj in TxApplication.ActiveDocument.OperationRoot.GetAllDescendants(new TxTypeFilter(typeof(ITxRoboticLocationOperation))))
-            {
-                m_cbxSelectedObject.Items.Add(obj);
-            }
-            if (m_selectedObject != null)
-            {
-                m_cbxSelectedObject.SelectedItem = m_selectedObject;
-            }
-            EnableDisableOkButton();
-        }
-
-        private void EnableDisableOkButton()
-        {
-            m_btnOk.Enabled = m_cbxSelectedObject.SelectedItem != null;
-        }
-
-        private void OnSelectionChangedCb(object sender, EventArgs e)
-        {
-            EnableDisableOkButton();
-        }
-
-        private void OnOkClickCb(object sender, EventArgs e)
-        {
-            m_selectedObject = m_cbxSelectedObject.SelectedItem as ITxRoboticLocationOperation;
-            m_okCallback();
-            Close();
-        }
-
-        private void OnCancelClickCb(object sender, EventArgs e)
-        {
-            Close();
-        }
-
-        private void InitializeComponent()
-        {
-            this.m_lblSelectedObject = new Label();
-            this.m_cbxSelectedObject = new ComboBox();
-            this.m_btnOk = new Button();
-            this.m_btnCancel = new Button();
-            this.SuspendLayout();
-            //
-            // m_lblSelectedObject
-            //
-            this.m_lblSelectedObject.Location = new Point(12, 15);
-            this.m_lblSelectedObject.Size = new Size(80, 20);
-            this.m_lblSelectedObject.Text = Properties.Resources.LOCATION_LABEL + ":";
-            //
-            // m_cbxSelectedObject
-            //
-            this.m_cbxSelectedObject.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.m_cbxSelectedObject.DisplayMember = "Name";
-            this.m_cbxSelectedObject.Sorted = false;
-            this.m_cbxSelectedObject.Location = new Point(98, 12);
-            this.m_cbxSelectedObject.Size = new Size(200, 21);
-            this.m_cbxSelectedObject.TabIndex = 0;
-            this.m_cbxSelectedObject.Name = "m_cbxSelectedObject";
-            this.m_cbxSelectedObject.SelectedIndexChanged += new EventHandler(this.OnSelectionChangedCb);
-            //
-            // m_btnOk
-            //
-            this.m_btnOk.Location = new Point(132, 48);
-            this.m_btnOk.Size = new Size(80, 24);
-            this.m_btnOk.Text = "OK";
-            this.m_btnOk.TabIndex = 1;
-            this.m_btnOk.Name = "m_btnOk";
-            this.m_btnOk.Click += new EventHandler(this.OnOkClickCb);
-            //
-            // m_btnCancel
-            //
-            this.m_btnCancel.Location = new Point(218, 48);
-            this.m_btnCancel.Size = new Size(80, 24);
-            this.m_btnCancel.Text = "Cancel";
-            this.m_btnCancel.TabIndex = 2;
-            this.m_btnCancel.Name = "m_btnCancel";
-            this.m_btnCancel.Click += new EventHandler(this.OnCancelClickCb);
-            //
-            // CUiOlpUtilLocationSelector
-            //
-            this.Controls.AddRange(new Control[] { this.m_lblSelectedObject, this.m_cbxSelectedObject, this.m_btnOk, this.m_btnCancel });
-            this.AcceptButton = this.m_btnOk;
-            this.CancelButton = this.m_btnCancel;
-            this.ClientSize = new Size(310, 84);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.Name = "CUiOlpUtilLocationSelector";
-            this.ResumeLayout(false);
-        }
-
-        #endregion
     }
 }
