@@ -17,7 +17,7 @@ namespace TxEuOlpUtil
         /// \endif
         public CUiOlpUtilLocationSelector(string sCaption, ITxRoboticLocationOperation location, OlpUtilVoidDelegate okCallback)
             : base(sCaption, Properties.Resources.LOCATION_LABEL + ":", TxApplication.ActiveDocument.OperationRoot,
-                   typeof(ITxRoboticLocationOperation), location, okCallback)
+                   typeof(ITxRoboticLocationOperation), null, location, okCallback)
         {
         }
 

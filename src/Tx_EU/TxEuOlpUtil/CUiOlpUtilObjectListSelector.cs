@@ -27,10 +27,11 @@ namespace TxEuOlpUtil
         #region Constructors
 
         /// \if EnglishDoc
-        /// \brief Lists the objects of objectType under root, starting from obj (none when null).
+        /// \brief Lists the objects of objectType under root (those isListed accepts, all when it is null), starting
+        /// from obj (none when null).
         /// \endif
         protected CUiOlpUtilObjectListSelector(string sCaption, string sLabel, ITxObjectCollection root, Type objectType,
-            ITxObject obj, OlpUtilVoidDelegate okCallback)
+            Predicate<ITxObject> isListed, ITxObject obj, OlpUtilVoidDelegate okCallback)
         {
             InitializeComponent(sLabel);
             m_selectedObject = obj;
@@ -38,7 +39,10 @@ namespace TxEuOlpUtil
             Text = sCaption;
             foreach (ITxObject candidate in root.GetAllDescendants(new TxTypeFilter(objectType)))
             {
-                m_cbxSelectedObject.Items.Add(candidate);
+                if (isListed == null || isListed(candidate))
+                {
+                    m_cbxSelectedObject.Items.Add(candidate);
+                }
             }
             if (m_selectedObject != null)
             {

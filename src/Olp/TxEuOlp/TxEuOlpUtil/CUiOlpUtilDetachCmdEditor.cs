@@ -18,7 +18,7 @@ namespace TxEuOlpUtil
         /// \endif
         public CUiOlpUtilDetachCmdEditor(string sCaption, COlpUtilRobotSystem robotSystem, ITxObject detachedObject,
             OlpUtilVoidDelegate okCallback, IOlpUtilMotionParametrizableObjectWithCommands currObj)
-            : base(sCaption, "Detach:", TxApplication.ActiveDocument.PhysicalRoot, typeof(ITxLocatableObject), detachedObject, okCallback)
+            : base(sCaption, "Detach:", TxApplication.ActiveDocument.PhysicalRoot, typeof(ITxLocatableObject), null, detachedObject, okCallback)
         {
         }
 

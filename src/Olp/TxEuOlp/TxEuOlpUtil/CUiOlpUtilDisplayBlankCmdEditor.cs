@@ -17,7 +17,7 @@ namespace TxEuOlpUtil
         /// \endif
         public CUiOlpUtilDisplayBlankCmdEditor(string sCaption, ITxObject obj, OlpUtilVoidDelegate okCallback,
             IOlpUtilMotionParametrizableObjectWithCommands currObj)
-            : base(sCaption, "Object:", TxApplication.ActiveDocument.PhysicalRoot, typeof(ITxDisplayableObject), obj, okCallback)
+            : base(sCaption, "Object:", TxApplication.ActiveDocument.PhysicalRoot, typeof(ITxDisplayableObject), null, obj, okCallback)
         {
         }
 
