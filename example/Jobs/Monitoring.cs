@@ -1,5 +1,5 @@
 using System;
-using System.Threading;
+using System.Net;
 using RobotMonitoring;
 using Tecnomatix.Engineering;
 using TxEuOlpUtil;
@@ -8,8 +8,8 @@ namespace OlpUtilExample.Jobs
 {
     /// <summary>
     /// Robot monitoring: the package's logic behaviour connects the robot to the monitoring server named by the robot's
-    /// attributes (the stand-in server refuses the connection), disconnects; then connects once more with the port
-    /// attribute unset.
+    /// attributes (the stand-in server sends back what it receives), sends the robot's joint values at two locations and
+    /// reads the answers, disconnects; then connects once more with the port attribute unset.
     /// </summary>
     public static class Monitoring
     {
@@ -19,15 +19,24 @@ namespace OlpUtilExample.Jobs
             app.SilentReport = true;
             MonitoringRobot robot = new MonitoringRobot(new COlpUtilRobot(study.Robot, app));
             Console.WriteLine("monitoring server {0} port {1}", robot.ServerHostName, robot.ServerPortNumber);
-            using (new RobotMonitoringServer(robot.ServerHostName, robot.ServerPortNumber))
+            // the stand-in server is started only where one can listen: the library checks the attributes itself
+            bool bServer = !string.IsNullOrEmpty(robot.ServerHostName) && robot.ServerPortNumber > 0 && robot.ServerPortNumber <= IPEndPoint.MaxPort;
+            using (bServer ? new RobotMonitoringServer(robot.ServerHostName, robot.ServerPortNumber) : null)
             {
                 robot.ConnectSignalValue = true;
                 robot.Connected = robot.TcpClient.Connect();
                 Console.WriteLine("connected: {0}", robot.Connected);
-                bool bAlive = robot.Connected;
-                for (int i = 0; i < 40 && bAlive; i++, Thread.Sleep(50))
-                    bAlive = robot.TcpClient.IsConnectionAlive;
-                Console.WriteLine("connection alive: {0}{1}", bAlive, bAlive ? "" : " (the monitoring server refused it)");
+                Console.WriteLine("connection alive: {0}", robot.Connected && robot.TcpClient.IsConnectionAlive);
+                for (int i = 0; i < 2 && i < study.Locations.Count && robot.Connected; i++)
+                {
+                    Console.WriteLine("jump to {0}: {1}", study.Locations[i].Name, app.JumpToLocEngine.Jump(new COlpUtilLocation(study.Locations[i], app, robot)));
+                    string sJoints = "";
+                    foreach (double value in robot.CurrentPose.JointValues)
+                        sJoints += string.Format(" {0:0.000}", value * 180.0 / Math.PI);
+                    bool bSent = robot.TcpClient.SendMessage("{0}", sJoints.Trim());
+                    Console.WriteLine("sent: {0} (SendMessage: {1})", sJoints.Trim(), bSent);
+                    Console.WriteLine("received: {0}", robot.TcpClient.ReceiveMessage(true));
+                }
                 robot.ConnectSignalValue = false;
                 robot.Connected = !robot.TcpClient.Disconnect();
                 Console.WriteLine("connected: {0}", robot.Connected);

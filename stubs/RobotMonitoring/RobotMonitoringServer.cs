@@ -1,5 +1,6 @@
-// Stand-in for the robot monitoring server (a device outside Process Simulate): it always refuses. It listens on this
-// machine at the host and port it is given and resets every connection at once, unanswered.
+// Stand-in for the robot monitoring server (a device outside Process Simulate). It listens on this machine at the
+// host and port it is given, keeps each connection open and answers each message it receives by sending it back;
+// it closes a connection when the client closes it.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -7,7 +8,7 @@ using System.Threading;
 
 namespace RobotMonitoring
 {
-    /// <summary>The robot monitoring server stand-in: accepts each connection only to refuse it (a reset).</summary>
+    /// <summary>The robot monitoring server stand-in: answers each message of a connection with the same message.</summary>
     public class RobotMonitoringServer : IDisposable
     {
         private readonly TcpListener m_listener;
@@ -18,7 +19,7 @@ namespace RobotMonitoring
             IPAddress address = Array.Find(Dns.GetHostAddresses(host), a => a.AddressFamily == AddressFamily.InterNetwork);
             m_listener = new TcpListener(address, port);
             m_listener.Start();
-            Thread thread = new Thread(Refuse);
+            Thread thread = new Thread(Answer);
             thread.IsBackground = true;
             thread.Start();
         }
@@ -28,20 +29,24 @@ namespace RobotMonitoring
             m_listener.Stop();
         }
 
-        private void Refuse()
+        private void Answer()
         {
             try
             {
                 while (true)
                 {
-                    Socket socket = m_listener.AcceptSocket();
-                    socket.LingerState = new LingerOption(true, 0);
-                    socket.Close();
+                    using (Socket socket = m_listener.AcceptSocket())
+                    {
+                        byte[] data = new byte[4096];
+                        int iBytes;
+                        while ((iBytes = socket.Receive(data)) > 0)
+                            socket.Send(data, iBytes, SocketFlags.None);
+                    }
                 }
             }
             catch (Exception)
             {
-                // the listener was stopped
+                // the listener was stopped (or a client reset its connection)
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using OlpUtilExample;
 using Xunit;
 
@@ -15,10 +16,8 @@ namespace TxEuOlpUtil.Tests
             return Study.Load(file);
         }
 
-        [Fact]
-        public void ExampleConnectsToTheRefusingServerThenReportsTheUnsetPort()
+        private static string Run(Study study)
         {
-            Study study = Load("attribute OLP_ROBOT_MONITORING_SERVER_HOST localhost\nattribute OLP_ROBOT_MONITORING_SERVER_PORT 47812\n");
             StringWriter console = new StringWriter();
             TextWriter previous = Console.Out;
             Console.SetOut(console);
@@ -30,11 +29,28 @@ namespace TxEuOlpUtil.Tests
             {
                 Console.SetOut(previous);
             }
-            string output = console.ToString();
-            Assert.Contains("connected: True", output);
-            Assert.Contains("connection alive: False (the monitoring server refused it)", output);
-            Assert.Contains("connected: False", output);
-            Assert.Contains("port attribute unset: connected: False\n  MessageError: TCP/IP connection failed: host or port not set.", output.Replace("\r", ""));
+            return console.ToString().Replace("\r", "");
+        }
+
+        [Fact]
+        public void ExampleSendsTheJointsAtTwoLocationsAndReceivesThemBackThenReportsTheUnsetPort()
+        {
+            string output = Run(Load("attribute OLP_ROBOT_MONITORING_SERVER_HOST localhost\nattribute OLP_ROBOT_MONITORING_SERVER_PORT 47814\n"));
+            Assert.Contains("connected: True\nconnection alive: True\n", output);
+            MatchCollection messages = Regex.Matches(output, "sent: (.+) \\(SendMessage: True\\)\nreceived: (.+)\n");
+            Assert.Equal(2, messages.Count);
+            Assert.Equal(messages[0].Groups[1].Value, messages[0].Groups[2].Value);
+            Assert.Equal(messages[1].Groups[1].Value, messages[1].Groups[2].Value);
+            Assert.NotEqual(messages[0].Groups[1].Value, messages[1].Groups[1].Value);
+            Assert.Contains("connected: False\nport attribute unset: connected: False\n  MessageError: TCP/IP connection failed: host or port not set.", output);
+        }
+
+        [Fact]
+        public void ExampleLeavesAPortThatIsNoNumberToTheLibrarysCheck()
+        {
+            string output = Run(Load("attribute OLP_ROBOT_MONITORING_SERVER_HOST localhost\nattribute OLP_ROBOT_MONITORING_SERVER_PORT abc\n"));
+            Assert.StartsWith("monitoring server localhost port -99999\nconnected: False\n", output);
+            Assert.Contains("  MessageError: TCP/IP connection failed: host or port not set.", output);
         }
 
         [Fact]
