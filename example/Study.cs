@@ -9,6 +9,8 @@ namespace OlpUtilExample
     /// <summary>
     /// The host's part: loads a study that the user writes, one object a line, into the Process Simulate stand-in.
     ///   robot NAME CONTROLLER            a six-axis robot
+    ///   robot NAME CONTROLLER VERSION MANIPULATOR
+    ///                                    the same with an RRS controller of that version and manipulator type
     ///   signal NAME in|out               a robot signal
     ///   program NAME                     a robotic program of the robot
     ///   operation NAME                   a robotic operation of the robot (in the program, if any)
@@ -16,6 +18,7 @@ namespace OlpUtilExample
     ///   command TEXT                     an OLP command on the last location
     ///   gun|gripper|device NAME          a tool or device with one sliding joint (mm), in the cell
     ///   pose NAME VALUE                  a pose of the last gun, gripper or device (joint value, mm)
+    ///   mount NAME                       the named gun or gripper mounted on the robot (attached to its tool frame)
     ///   weldpoint NAME x y z             a weld point (mm)
     ///   file PATH                        a file of the user's that the job reads (relative to the study file)
     ///   attribute NAME VALUE             a robot attribute (an integer value is kept as an integer)
@@ -46,7 +49,7 @@ namespace OlpUtilExample
                 string rest = line.Substring(words[0].Length).Trim();
                 switch (words[0])
                 {
-                    case "robot": study.AddRobot(words[1], words.Length > 2 ? words[2] : "default"); break;
+                    case "robot": study.AddRobot(words[1], words.Length > 2 ? words[2] : "default", words.Length > 3 ? words[3] : null, words.Length > 4 ? words[4] : ""); break;
                     case "signal": study.AddSignal(words[1], words.Length > 2 && words[2] == "in"); break;
                     case "program": study.AddProgram(words[1]); break;
                     case "operation": study.AddOperation(words[1]); break;
@@ -56,6 +59,7 @@ namespace OlpUtilExample
                     case "gripper": study.AddDevice(new TxGripper(words[1])); break;
                     case "device": study.AddDevice(new TxDevice(words[1])); break;
                     case "pose": study.AddPose(words[1], Numbers(words, 2, 1)[0]); break;
+                    case "mount": study.Mount(words[1]); break;
                     case "weldpoint": AddWeldPoint(words[1], Numbers(words, 2, 3)); break;
                     case "attribute": study.AddAttribute(words[1], words.Length > 2 ? words[2] : ""); break;
                     case "file": study.Files.Add(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(path)), rest))); break;
@@ -73,10 +77,10 @@ namespace OlpUtilExample
             return values;
         }
 
-        private void AddRobot(string name, string controller)
+        private void AddRobot(string name, string controller, string version, string manipulator)
         {
             Robot = new TxRobot(name);
-            Robot.Controller = new TxRobotController(controller);
+            Robot.Controller = version == null ? new TxRobotController(controller) : new TxRobotRRSController(controller, version, manipulator);
             // A plain six-axis arm: each joint turns about the Z axis of its frame, given relative to the previous joint.
             double[,] chain = { { 0, 0, 0, 0, 0, 0 }, { 150, 0, 450, -90, 0, 0 }, { 600, 0, 0, 0, 0, 0 },
                                 { 120, 0, 0, 0, 90, 0 }, { 0, 0, 550, 0, -90, 0 }, { 100, 0, 0, 0, 90, 0 } };
@@ -99,6 +103,13 @@ namespace OlpUtilExample
         private void AddPose(string name, double value)
         {
             Devices[Devices.Count - 1].CreatePose(new TxPoseCreationData(name, new TxPoseData(new System.Collections.ArrayList { value })));
+        }
+
+        private void Mount(string name)
+        {
+            TxDevice tool = Devices.Find(device => device.Name == name);
+            tool.AttachTo(Robot.Toolframe);
+            Robot.MountTool(tool);
         }
 
         private static void AddWeldPoint(string name, double[] v)

@@ -409,17 +409,6 @@ namespace Tecnomatix.Engineering
             }
         }
 
-        /// <summary>
-        /// Unmounts a tool from the robot (fires ComponentUnmounted).
-        /// </summary>
-        public void UnmountTool(ITxObject tool)
-        {
-            if (m_mountedTools.Remove(tool) && ComponentUnmounted != null)
-            {
-                ComponentUnmounted(this, new TxRobot_ComponentUnmountedEventArgs(tool));
-            }
-        }
-
         public TxRobotToolbox Toolbox { get; private set; }
 
         public TxRobotToolbox CreateToolbox()

@@ -5,11 +5,5 @@ namespace Tecnomatix.Engineering
 {
     public class TxRobot_ComponentUnmountedEventArgs : EventArgs
     {
-        public TxRobot_ComponentUnmountedEventArgs(ITxObject component)
-        {
-            Component = component;
-        }
-
-        public ITxObject Component { get; private set; }
     }
 }

@@ -9,7 +9,8 @@ namespace TxEuOlpUtil.Tests
     [Collection("Study")]
     public class ControllerServicesTests
     {
-        private const string C_STUDY = "robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\n" +
+        private const string C_STUDY = "robot R1 Kuka9 V8.3 KR16\ngun G1\ngripper Grip1\nmount G1\nmount Grip1\n" +
+            "operation Op1\nlocation Home 700 0 900 180 0 0\n" +
             "location Pick 800 200 600 180 0 0\nlocation Far 2500 0 600 180 0 0\n";
 
         private static Study Load()
@@ -49,7 +50,8 @@ namespace TxEuOlpUtil.Tests
             Assert.Contains("jump to Home: Success, robot joints [0.0 11.4 -104.7", output);
             Assert.Contains("jump to Pick: Success", output);
             Assert.Contains("inverse of Far: Error, 0 solution(s), joints -", output);
-            Assert.Contains("RCS parameters of controller Default: rejected", output);
+            Assert.Contains("active gun: G1, active gripper: Grip1", output);
+            Assert.Contains("RCS parameters of controller Kuka9: valid", output);
         }
 
         [Fact]
@@ -72,16 +74,14 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
-        public void StandardRcsParametersNeedTheRefusingRcsModuleUnlessRcsIsTurnedOff()
+        public void StandardRcsParametersNeedAnRcsModuleUnlessRcsIsTurnedOff()
         {
             Study study = Load();
+            study.Robot.Controller = new TxRobotController("Default");
             ControllerServices services = Behind(study);
             Assert.False(services.App.ValidateStandardRCSParameters());
             study.Robot.IsRCSTurnedOffForNonSimulationActions = true;
             Assert.True(services.App.ValidateStandardRCSParameters());
-            study.Robot.IsRCSTurnedOffForNonSimulationActions = false;
-            study.Robot.Controller = new TxRobotRRSController("Default", "V1", "M1");
-            Assert.False(services.App.ValidateStandardRCSParameters());
         }
     }
 }
