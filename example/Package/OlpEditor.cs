@@ -21,7 +21,7 @@ namespace OlpUtilExample
     {
         public OlpEditorApp() : base(EnumOlpUtilSimulationEngine.MOP)
         {
-            m_roboticParametersEditor = new RoboticParametersEditor(this);
+            m_roboticParametersEditor = new COlpUtilRoboticParametersEditor(this);
             NewCommandsEditorForm();
         }
 
@@ -53,16 +53,6 @@ namespace OlpUtilExample
                                         | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             Controls.Add(m_ctrlCommandsEditor);
             m_ctrlCommandsEditor.Init(app);
-        }
-    }
-
-    /// <summary>The location/path parameters of the path editor's columns, through the library's editors.</summary>
-    public class RoboticParametersEditor : COlpUtilRoboticParametersEditor
-    {
-        public RoboticParametersEditor(COlpUtilOperationEditor app) : base(app)
-        {
-            m_motionParametersEditor = new COlpUtilMotionParametersEditor(app);
-            m_processParametersEditor = new COlpUtilProcessParametersEditor(app);
         }
     }
 }

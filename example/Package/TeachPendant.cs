@@ -62,7 +62,7 @@ namespace OlpUtilExample
             m_ctrlLocationBrowser.InitApp(m_app);
             Motion.Init(m_app);
             Process.Init(m_app);
-            m_ctrlLocationBrowser.InitOperations(operations, DisplayLocationParameters, null);
+            m_ctrlLocationBrowser.InitOperations(operations, DisplayLocationParameters, JumpToLocCheckChanged);
             DisplayOperationParameters();
             return true;
         }
@@ -84,17 +84,17 @@ namespace OlpUtilExample
             Process.DisplayParameters(m_app, loc);
             return true;
         }
+
+        // the Jump box checked: the robot jumps to the location shown
+        private bool JumpToLocCheckChanged(bool bChecked)
+        {
+            return !m_app.JumpToLocChecked || m_app.JumpToLocEngine.Jump(m_ctrlLocationBrowser.CurrLoc);
+        }
     }
 
     /// <summary>The location's name and position; its name can be changed.</summary>
     public class MotionParametersGrid : CCtrlOlpUtilMotionParametersEditor
     {
-        internal new void Init(COlpUtilOperationEditor app)
-        {
-            base.Init(app);
-            m_roboticParametersEditor = new RoboticParametersEditor(app);
-        }
-
         protected override void DisplayParameters()
         {
             AddStringParameter(COlpUtilMotionParametersEditor.C_STR_LOC_NAME_PARAM, OnStringParamValueChanged, null);
@@ -108,12 +108,6 @@ namespace OlpUtilExample
     /// <summary>The location's process parameters.</summary>
     public class ProcessParametersGrid : CCtrlOlpUtilProcessParametersEditor
     {
-        internal new void Init(COlpUtilOperationEditor app)
-        {
-            base.Init(app);
-            m_roboticParametersEditor = new RoboticParametersEditor(app);
-        }
-
         protected override void DisplayParameters()
         {
             DisplayStringParam(COlpUtilProcessParametersEditor.C_STR_GUN_WAIT_PARAM);

@@ -57,10 +57,11 @@ namespace C1.Win.C1FlexGrid
             }
         }
 
-        /// <summary>Height the row is drawn with.</summary>
+        /// <summary>Height the row is drawn with: at least the font's height plus the cell's borders and padding
+        /// (a DataGridView under mono draws no text in a lower row).</summary>
         public int HeightDisplay
         {
-            get { return m_nHeight < 0 ? m_grid.Rows.DefaultSize : m_nHeight; }
+            get { return System.Math.Max(m_nHeight < 0 ? m_grid.Rows.DefaultSize : m_nHeight, m_grid.Font.Height + 6); }
         }
 
         /// <summary>Top of the row from the top of the grid's content (rows hidden take no room).</summary>

@@ -36,15 +36,18 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
-        public void JobShowsTheRefusalThenBrowsesAndChangesLocationsInTheGrids()
+        public void JobShowsTheRefusalThenBrowsesChangesAndJumpsToTheOperationsLocations()
         {
-            Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n");
+            Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n" +
+                               "location Place 800 -200 600 180 0 0\noperation Op2\nlocation Away 600 300 800 180 0 0\n");
             string output = Run(delegate { Assert.Equal(0, TeachPendant.Run(study, Path.GetTempPath())); });
             Assert.Contains("Failed to check out license OLP_EXAMPLE.\npendant: not loaded\npendant: Op1\n", output.Replace("  message: ", ""));
             Assert.Contains("location Home: motion [Loc Name  = Home, X  = 700  mm, Y  = 0  mm, Z  = 900  mm]", output);
-            Assert.Contains("location Pick: motion [Loc Name  = Pick, X  = 800  mm", output);
-            Assert.Equal("PlaceTaught", study.Locations[1].Name);
+            Assert.Contains("location Place: motion [Loc Name  = Place, X  = 800  mm, Y  = -200  mm", output);
+            Assert.DoesNotContain("location Away", output);
+            Assert.Equal("PlaceTaught", study.Locations[2].Name);
             Assert.Contains("location SW_GUN_WAIT = True, process [Gun Wait  = Wait", output);
+            Assert.Contains("jump box checked: robot TCP at (800.0, -200.0, 600.0) for location PlaceTaught", output);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace TxEuOlpUtil
         private bool m_bLicenseChecked = false;
         private bool m_bLicenseCheckFailed = false;
         private COlpUtilRobotSystemRoboticOperation m_currOperation;
+        private CCtrlOlpUtilOperationBrowser m_ctrlLocationBrowser;
 
         /// \if EnglishDoc
         /// \brief The robot setup opened from the pendant (set by the robot package).
@@ -74,11 +75,20 @@ namespace TxEuOlpUtil
         }
 
         /// \if EnglishDoc
-        /// \brief The pendant itself does not jump to locations: its location browser does.
+        /// \brief The pendant's location browser (set by the pendant form when it opens), null when there is none.
+        /// \endif
+        public CCtrlOlpUtilOperationBrowser LocationBrowser
+        {
+            get { return m_ctrlLocationBrowser; }
+            set { m_ctrlLocationBrowser = value; }
+        }
+
+        /// \if EnglishDoc
+        /// \brief Whether the Jump box of the pendant's location browser is checked.
         /// \endif
         public override bool JumpToLocChecked
         {
-            get { return false; }
+            get { return m_ctrlLocationBrowser != null && m_ctrlLocationBrowser.JumpToLocChecked; }
         }
 
         public override EnumOlpUtilSimulationEngine SimulationEngine

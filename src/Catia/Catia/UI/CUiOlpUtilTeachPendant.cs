@@ -175,6 +175,8 @@ namespace TxEuOlpUtil
 
             RestoreApplicationSettings();
 
+            m_app.LocationBrowser = m_ctrlLocationBrowser;
+
             InitButtonIcons();
 
             InitToolTips();

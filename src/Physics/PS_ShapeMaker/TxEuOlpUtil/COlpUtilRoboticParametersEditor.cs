@@ -60,6 +60,8 @@ namespace TxEuOlpUtil
         public COlpUtilRoboticParametersEditor(COlpUtilOperationEditor app)
         {
             m_app = app;
+            m_motionParametersEditor = new COlpUtilMotionParametersEditor(app);
+            m_processParametersEditor = new COlpUtilProcessParametersEditor(app);
         }
 
         public TxOlpCommandLayerRepresentation LayerRepresentation
