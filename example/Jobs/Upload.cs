@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Windows.Forms;
 using Tecnomatix.Engineering;
 using TxEuOlpUtil;
 
@@ -16,7 +18,7 @@ namespace OlpUtilExample.Jobs
                 Console.WriteLine("init: {0}", upload.Init(study.Robot));
 
                 // Behind the check: the host's open file dialog (filter, start folder), then the upload.
-                upload.App.InitBehindLicenceCheck(study.Robot);
+                upload.App.InitLicensed(study.Robot);
                 bool bUploaded = upload.CheckSelectedUploadFolder(file) && upload.Upload(file, null);
                 Console.WriteLine("upload {0} ({1}, from {2}): {3}", file, upload.FilesFilter, upload.InitialDirectory, bUploaded);
                 foreach (string report in upload.App.Reports)
@@ -26,16 +28,28 @@ namespace OlpUtilExample.Jobs
             }
             foreach (TxRoboticProgram program in TxApplication.ActiveDocument.RoboticProgramRoot.DirectChildPrograms)
                 Console.WriteLine("robotic program {0}: {1} elements", program.Name, program.GetDirectChildElements(new TxNoTypeFilter()).Count);
+            while (Application.OpenForms.Count > 0) // the host pictures the upload reports shown
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
             return failed;
         }
 
-        private static void Print(COlpUtilCompoundOperation root)
+        /// <summary>Prints the operations, locations and OLP commands under the compound operation of an upload.</summary>
+        public static void Print(COlpUtilCompoundOperation root)
         {
             if (root == null)
                 return;
             Console.WriteLine("compound operation {0}", root.Name);
-            foreach (COlpUtilRoboticOperation op in root.OperationList)
+            foreach (COlpUtilOperation child in root.OperationList)
             {
+                COlpUtilRoboticOperation op = child as COlpUtilRoboticOperation;
+                if (op == null) // the compound operation of a program uploaded from the VRC
+                {
+                    Print(child as COlpUtilCompoundOperation);
+                    continue;
+                }
                 Console.WriteLine("  operation {0}", op.Name);
                 foreach (COlpUtilRoboticCommand cmd in op.RoboticCommands)
                     Console.WriteLine("    command {0}", cmd.Text);

@@ -90,13 +90,5 @@ namespace OlpUtilExample
         {
             get { return m_errorsWarningsAndNotes; }
         }
-
-        /// <summary>What Init does once the licence check passed.</summary>
-        public void InitBehindLicenceCheck(ITxRobot robot)
-        {
-            m_robotSystem = COlpUtilRobotSystem.WrapRobot(robot, this);
-            WrapRobotSystem(ref m_robotSystem);
-            m_robotSystem.Init();
-        }
     }
 }

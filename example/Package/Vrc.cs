@@ -1,13 +1,16 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
-using System.Threading;
 using TxEuOlpUtil;
 using Tecnomatix.Engineering;
 
 namespace OlpUtilExample
 {
-    /// <summary>The package's robot: its VRC is reached over TCP at the robot's VRC_HOST_NAME / VRC_PORT_NUMBER settings.</summary>
+    /// <summary>
+    /// The package's robot: its VRC is reached over TCP at the robot's VRC_HOST_NAME / VRC_PORT_NUMBER settings, a request
+    /// a line (PUT NAME COUNT and the program's lines, LIST, GET NAME), each answer closed by a line ".".
+    /// </summary>
     public class VrcRobot : COlpUtilRobot, IOlpUtilVrcTecnomatixServiceHandler
     {
         private COlpUtilTcpClient m_tcp;
@@ -16,28 +19,41 @@ namespace OlpUtilExample
         {
         }
 
-        /// <summary>Connects to the VRC; null (reported) when it can't be reached or resets the connection.</summary>
+        /// <summary>Connects to the VRC; null (the library reports why) when it can't be reached.</summary>
         public override IOlpUtilVrcTecnomatixServiceHandler InitVrcClient()
         {
             m_tcp = new COlpUtilTcpClient(App, VrcHostName, VrcPortNumber);
-            if (!m_tcp.Connect())
-                return null;
-            bool bAlive = true;
-            for (int i = 0; i < 20 && bAlive; i++, Thread.Sleep(50))
-                bAlive = m_tcp.IsConnectionAlive;
-            if (bAlive)
-                return this;
-            m_tcp.Disconnect();
-            App.ReportError("TCP_IP_CONNECTION_FAILED_EXCEPTION", "the VRC reset the connection");
-            return null;
+            return m_tcp.Connect() ? this : null;
         }
 
+        /// <summary>The connection is valid when the VRC lists its programs.</summary>
         public override bool ValidateVrcConnection()
         {
-            IOlpUtilVrcTecnomatixServiceHandler client = InitVrcClient();
-            if (client != null)
-                client.Disconnect();
-            return client != null;
+            return GetAvailableProgramsFromVrc() != null;
+        }
+
+        public override List<TxVRCProgram> GetAvailableProgramsFromVrc()
+        {
+            if (InitVrcClient() == null)
+                return null;
+            List<TxVRCProgram> programs = new List<TxVRCProgram>();
+            foreach (string sName in Request("LIST"))
+                programs.Add(new TxVRCProgram { Name = sName });
+            Disconnect();
+            return programs;
+        }
+
+        /// <summary>Sends the request line (and lines after it); the lines of the VRC's answer.</summary>
+        public List<string> Request(string sRequest, params string[] lines)
+        {
+            m_tcp.SendMessage("{0}\n", sRequest);
+            foreach (string sLine in lines)
+                m_tcp.SendMessage("{0}\n", sLine);
+            string sAnswer = "\n", sPart = null;
+            while (!sAnswer.EndsWith("\n.\n") && sPart != "")
+                sAnswer += sPart = m_tcp.ReceiveMessage(true);
+            List<string> answer = new List<string>(sAnswer.Split('\n')); // "", the lines, ".", ""
+            return answer.GetRange(1, Math.Max(answer.Count - 3, 0));
         }
 
         public void Disconnect()
@@ -78,33 +94,13 @@ namespace OlpUtilExample
             VrcRobot.Wrap(ref robotSystem);
         }
 
-        /// <summary>What DownloadToVrc does behind a passed licence check, the user sending the files to the VRC.</summary>
-        public bool DownloadToVrcBehindLicenceCheck()
+        /// <summary>Sends the program file to the VRC: the file's name (no extension) and lines.</summary>
+        protected override bool SendProgramFileToVrc(IOlpUtilVrcTecnomatixServiceHandler vrcClient, string sFullProgramFilePath, StringCollection content)
         {
-            m_mainProgramFile = Path.Combine(COlpUtilMisc.CreateUniqueTempDir(), m_tunePrograms.First.Name + "." + MainProgramFileDefaultExtension);
-            ExecuteDownload();
-            UpdateGeneratedTabsAndFiles();
-            Dictionary<string, StringCollection> files;
-            using (CUiOlpUtilMultiFilesViewer view = new CUiOlpUtilMultiFilesViewer(this, "", m_generatedTabsAndFiles, EnumOlpUtilMultiFileMode.DOWNLOAD_WITH_SEND_TO_VRC))
-            {
-                view.VrcPostDownloadAction();
-                files = view.FileNamesFileContents;
-            }
-            ResetReports();
-            IOlpUtilVrcTecnomatixServiceHandler vrcClient = m_robotSystem.InitVrcClient();
-            if (vrcClient == null)
-            {
-                ShowVrcDownloadReports();
-                return false;
-            }
-            bool bRet = true;
-            foreach (KeyValuePair<string, StringCollection> item in files)
-            {
-                if (Path.GetExtension(item.Key).ToUpperInvariant() != ".LOG")
-                    bRet = SendProgramFileToVrc(vrcClient, item.Key, item.Value);
-            }
-            vrcClient.Disconnect();
-            return bRet;
+            string[] lines = new string[content.Count];
+            content.CopyTo(lines, 0);
+            ((VrcRobot)vrcClient).Request(string.Format("PUT {0} {1}", Path.GetFileNameWithoutExtension(sFullProgramFilePath), lines.Length), lines);
+            return true;
         }
 
         /// <summary>The errors, warnings and notes of the last download (the VRC download report).</summary>
@@ -128,7 +124,7 @@ namespace OlpUtilExample
         }
     }
 
-    /// <summary>The package's VRC simulation layer: at each time interval of the player, the VRC is reached.</summary>
+    /// <summary>The package's VRC simulation layer: the library steps the robot's pose by hand (the number-pad keys).</summary>
     public class VrcSimApp : COlpUtilVrcSim
     {
         public VrcSimApp() : base(null, typeof(VrcSimApp).Assembly)
@@ -143,23 +139,6 @@ namespace OlpUtilExample
         protected internal override void WrapRobotSystem(ref COlpUtilRobotSystem robotSystem)
         {
             VrcRobot.Wrap(ref robotSystem);
-        }
-
-        protected internal override void OnTimeIntervalReached()
-        {
-            // the VRC (always refusing here) would give the pose to StoreVrcPose; no pose protocol is written for it
-            IOlpUtilVrcTecnomatixServiceHandler client = RobotSystem == null ? null : RobotSystem.InitVrcClient();
-            if (client != null)
-                client.Disconnect();
-        }
-
-        /// <summary>What Init(robot) does once the licence check passed.</summary>
-        public void InitBehindLicenceCheck(TxRobot robot)
-        {
-            m_robotSystem = COlpUtilRobotSystem.WrapRobot(robot, this);
-            WrapRobotSystem(ref m_robotSystem);
-            m_robotSystem.Init();
-            m_bSimulationHasBeenResetSinceLastStart = true;
         }
     }
 
@@ -204,6 +183,15 @@ namespace OlpUtilExample
         protected internal override void WrapRobotSystem(ref COlpUtilRobotSystem robotSystem)
         {
             VrcRobot.Wrap(ref robotSystem);
+        }
+
+        /// <summary>Writes the VRC's program into the folder as NAME.prg, the file the upload reads; false if the VRC has none.</summary>
+        protected override bool ExportFromVrc(IOlpUtilVrcTecnomatixServiceHandler vrcClient, TxVRCProgram prog, string sTmpProgramDir, out string sMainProgramFile)
+        {
+            List<string> lines = ((VrcRobot)vrcClient).Request("GET " + prog.Name);
+            sMainProgramFile = Path.Combine(sTmpProgramDir, prog.Name + ".prg");
+            File.WriteAllLines(sMainProgramFile, lines);
+            return lines.Count > 0;
         }
     }
 }

@@ -1045,6 +1045,15 @@ namespace TxEuOlpUtil
                 return false;
             }
 
+            return DownloadToVrcLicensed();
+        }
+
+        /// \if EnglishDoc
+        /// \brief What DownloadToVrc does once the licence is checked out: downloads the programs, shows the
+        /// results (from which the user sends them to the VRC) and sends the program files to the VRC.
+        /// \endif
+        internal bool DownloadToVrcLicensed()
+        {
             COlpUtilOperation.ResetCachedOperations();
 
             //  - checking for valid OLP-name as the file name

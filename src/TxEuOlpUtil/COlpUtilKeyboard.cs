@@ -31,15 +31,33 @@ namespace TxEuOlpUtil
 
         private const int C_KEY_DOWN_MASK = 0x8000;
 
+        private const int C_X11_KEYSYM_KP_1 = 0xFFB1;
+        private const int C_X11_KEYSYM_CONTROL_L = 0xFFE3;
+        private const int C_X11_KEYSYM_CONTROL_R = 0xFFE4;
+
         private static bool m_bNativeKeyStateAvailable = true;
+
+        private static bool m_bX11KeyStateAvailable = true;
+
+        private static IntPtr m_x11Display = IntPtr.Zero;
 
         [DllImport("user32.dll")]
         private static extern short GetAsyncKeyState(int vKey);
 
+        [DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(IntPtr displayName);
+
+        [DllImport("libX11.so.6")]
+        private static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+
+        [DllImport("libX11.so.6")]
+        private static extern int XQueryKeymap(IntPtr display, byte[] keys);
+
         /// \if EnglishDoc
         /// \brief Tells whether the given key is held down right now.
         /// Where the Windows key state can't be read (e.g. under mono on another system),
-        /// the Ctrl key is read from Windows Forms and the other keys count as released.
+        /// the key state of the X display (DISPLAY) is read; without one, the Ctrl key is read
+        /// from Windows Forms and the other keys count as released.
         /// \param key the key to check
         /// \return true if the key is down
         /// \endif
@@ -61,6 +79,34 @@ namespace TxEuOlpUtil
                 }
             }
 
+            if (m_bX11KeyStateAvailable)
+            {
+                try
+                {
+                    if (m_x11Display == IntPtr.Zero)
+                        m_x11Display = XOpenDisplay(IntPtr.Zero);
+                    m_bX11KeyStateAvailable = (m_x11Display != IntPtr.Zero);
+                }
+                catch (DllNotFoundException)
+                {
+                    m_bX11KeyStateAvailable = false;
+                }
+                if (m_bX11KeyStateAvailable)
+                {
+                    switch (key)
+                    {
+                        case EnumOlpUtilVirtualKeyState.VK_CONTROL:
+                            return IsX11KeyDown(C_X11_KEYSYM_CONTROL_L) || IsX11KeyDown(C_X11_KEYSYM_CONTROL_R);
+                        case EnumOlpUtilVirtualKeyState.VK_LCONTROL:
+                            return IsX11KeyDown(C_X11_KEYSYM_CONTROL_L);
+                        case EnumOlpUtilVirtualKeyState.VK_RCONTROL:
+                            return IsX11KeyDown(C_X11_KEYSYM_CONTROL_R);
+                        default:
+                            return IsX11KeyDown(C_X11_KEYSYM_KP_1 + (int)key - (int)EnumOlpUtilVirtualKeyState.VK_NUMPAD1);
+                    }
+                }
+            }
+
             Keys modifiers = Control.ModifierKeys;
             switch (key)
             {
@@ -71,6 +117,15 @@ namespace TxEuOlpUtil
                 default:
                     return false;
             }
+        }
+
+        // Whether the key of the X keysym is down on the X display (the keymap holds a bit per key code).
+        private static bool IsX11KeyDown(int iKeysym)
+        {
+            byte[] keys = new byte[32];
+            XQueryKeymap(m_x11Display, keys);
+            int iKeycode = XKeysymToKeycode(m_x11Display, (IntPtr)iKeysym);
+            return iKeycode != 0 && (keys[iKeycode / 8] & (1 << (iKeycode % 8))) != 0;
         }
     }
 }

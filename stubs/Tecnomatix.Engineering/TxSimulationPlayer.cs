@@ -69,16 +69,6 @@ namespace Tecnomatix.Engineering
             m_bPlaying = true;
         }
 
-        /// <summary>Advances the simulation by one time interval.</summary>
-        public void Step()
-        {
-            m_dCurrentTime += m_dTimeInterval;
-            if (TimeIntervalReached != null)
-            {
-                TimeIntervalReached(this, new TxSimulationPlayer_TimeIntervalReachedEventArgs());
-            }
-        }
-
         public void Pause()
         {
             m_bPlaying = false;

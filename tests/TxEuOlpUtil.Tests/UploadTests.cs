@@ -53,7 +53,7 @@ namespace TxEuOlpUtil.Tests
             Study study = Load(null, out file);
             UploadController upload = new UploadController();
             Assert.False(upload.Init(study.Robot));
-            upload.App.InitBehindLicenceCheck(study.Robot);
+            upload.App.InitLicensed(study.Robot);
             Assert.False(upload.Init(study.Robot));
 
             Assert.False(upload.Upload(file, null));

@@ -1755,6 +1755,14 @@ namespace TxEuOlpUtil
 				return false;
 			}
 
+			return InitLicensed(robot);
+		}
+
+		/// <summary>
+		/// What Init does once the licence is checked out: wraps the robot (unless it is the one wrapped already).
+		/// </summary>
+		internal bool InitLicensed(ITxRobot robot)
+		{
 			if (m_robotSystem == null || !m_robotSystem.Equals(robot))
 			{
 				m_robotSystem = COlpUtilRobotSystem.WrapRobot(robot, this);

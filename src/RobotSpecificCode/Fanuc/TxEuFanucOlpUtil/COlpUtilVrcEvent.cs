@@ -84,6 +84,14 @@ namespace TxEuOlpUtil
 			}
 			m_bLicenseCheckFailed = false;
 
+			return InitLicensed(robot);
+		}
+
+		/// <summary>
+		/// What Init(robot) does once the licence is checked out: wraps the robot, ready to simulate.
+		/// </summary>
+		internal bool InitLicensed(TxRobot robot)
+		{
 			// Init robot and store object normally
 			// (COlpUtilVrcSim assumes that a robot is defined for the robot configuration of the robot).
 			// We can safely re-init the robot system if the player was re-played or reset.
