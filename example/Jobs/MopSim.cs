@@ -17,6 +17,8 @@ namespace OlpUtilExample.Jobs
             TxRobotSimulationMOPServicesProvider refused = new TxRobotSimulationMOPServicesProvider(study.Robot);
             controller.Init(study.Operations[0], new TxRobotSimulationEngine(refused));
             int nPrinted = Print(refused, 0);
+            if (controller.App.RobotSystem == null)
+                return 1;
 
             // Behind the check, on a new run of the engine.
             TxRobotSimulationMOPServicesProvider services = new TxRobotSimulationMOPServicesProvider(study.Robot);

@@ -48,12 +48,16 @@ namespace OlpUtilExample
         {
         }
 
-        /// <summary>What Init does once the licence check passed, on a new run of the engine.</summary>
+        /// <summary>
+        /// A new run of the engine right behind the refused licence check: what the refusal's failure cleared is set
+        /// anew (the run's engine services, its traverser), then the library's own steps behind the check run.
+        /// </summary>
         public void InitBehindLicenceCheck(TxRobotSimulationEngineServicesProvider engineServices)
         {
             m_bSimulationProcessFailed = false;
             m_engineServices = engineServices;
             PushCurrentLocationsAndCommandsTraverser(new COlpUtilLocationsAndCommandsTraverser(this, m_simulationRoot));
+            InitBehindLicenceCheck();
         }
     }
 }

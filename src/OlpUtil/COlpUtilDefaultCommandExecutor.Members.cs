@@ -370,7 +370,7 @@ namespace TxEuOlpUtil
                 }
                 if (elements.Length >= 3)
                 {
-                    sValue = string.Join(" ", elements, 2, elements.Length - 2);
+                    sValue = string.Join(" ", elements, 2, elements.Length - 2).TrimStart('=');
                 }
             }
 

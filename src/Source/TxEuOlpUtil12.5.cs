@@ -573,8 +573,7 @@ namespace TxEuOlpUtil
 				IncrementRrsTargetId();
 				RrsEngineServices.SetNextTarget(CreateRrsLocationTarget(m_targetId, loc, m_rrsHandler.GetRobotConfiguration(loc, AutoTeach)));
 				MapTargetIdToLocation(m_targetId, loc);
-				m_currentSimulatedLocForcedToFullArrival = false;
-				RrsEngineServices.StartMotion();
+				RrsStartMotion();
 			}
 			catch (Exception e)
 			{

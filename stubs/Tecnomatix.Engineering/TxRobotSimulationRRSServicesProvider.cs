@@ -1,4 +1,4 @@
-// Stand-in for Process Simulate (Tecnomatix API): RRS simulation services; the RRS controller module (RCS) always refuses.
+// Stand-in for Process Simulate (Tecnomatix API): RRS simulation services and the robot's RRS controller module (RCS).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -7,13 +7,18 @@ namespace Tecnomatix.Engineering
 {
     /// <summary>
     /// The services of RRS simulation: targets handed to the robot's RCS module, which moves to them when a motion
-    /// is started. The RCS module is the controller's and cannot be had: this stand-in keeps the settings and targets
-    /// it is given and always refuses the motion (the RRS controller is told the motion failed at its first target).
+    /// is started. The stand-in keeps the settings and targets it is given; at the motion's end it moves the robot to
+    /// each target in turn (a location through the stand-in's inverse, external axes to their values), the simulation
+    /// time going forward by the largest joint move at C_DOUBLE_JOINT_SPEED, and tells the RRS controller each target
+    /// reached, then asks it for the next one. A location with no inverse solution fails the motion.
     /// </summary>
     public class TxRobotSimulationRRSServicesProvider : TxRobotSimulationEngineServicesProvider
     {
-        /// <summary>Status code of a motion that the RCS module refused.</summary>
-        public const int C_NUM_MOTION_REFUSED = 1;
+        /// <summary>Status code of a motion to a location that no robot pose reaches.</summary>
+        private const int C_NUM_NO_INVERSE_SOLUTION = 1;
+
+        /// <summary>The speed of every joint in a motion (rad/s, or mm/s for a sliding joint).</summary>
+        private const double C_DOUBLE_JOINT_SPEED = Math.PI / 2;
 
         private readonly List<object> m_pendingTargets = new List<object>();
         private readonly SortedDictionary<int, TxRRSEventArgs> m_events = new SortedDictionary<int, TxRRSEventArgs>();
@@ -100,24 +105,59 @@ namespace Tecnomatix.Engineering
             m_jointThresholds.Remove(joint);
         }
 
-        /// <summary>The RCS module refuses the motion: the RRS controller is told it failed at the first target.</summary>
+        /// <summary>
+        /// Moves the robot to the targets set, in turn, selecting the robot as the active arm of a multi-arm
+        /// controller first; false (the motion failed) at a location with no inverse solution.
+        /// </summary>
         protected override bool OnMotionEnded(ITxRobotSimulationController controller)
         {
-            if (m_pendingTargets.Count == 0)
+            ITxRRSController rrsController = controller as ITxRRSController;
+            if (rrsController == null)
             {
                 return true;
             }
-            object first = m_pendingTargets[0];
-            m_pendingTargets.Clear();
-            TxRRSLocationTargetParameters location = first as TxRRSLocationTargetParameters;
-            ITxRRSController rrsController = controller as ITxRRSController;
-            if (rrsController != null)
+            if (controller is ITxMultiArmRRSController)
             {
-                rrsController.OnMotionFailed(new TxRRSErrorData(location != null
-                    ? string.Format("The RCS module refused target {0} ({1})", location.TargetId, location.Location.Name)
-                    : "The RCS module refused the motion", C_NUM_MOTION_REFUSED));
+                ((ITxMultiArmRRSController)controller).SelectActiveArm(Robot);
             }
-            return false;
+            List<object> targets = new List<object>(m_pendingTargets);
+            m_pendingTargets.Clear();
+            foreach (object target in targets)
+            {
+                TxRRSLocationTargetParameters location = target as TxRRSLocationTargetParameters;
+                TxRRSExternalsTargetParameters externals = target as TxRRSExternalsTargetParameters;
+                double dMove = 0;
+                if (location != null)
+                {
+                    TxPoseData pose = new TxOLPUtilities().GetRobotPose(location.Location, null);
+                    if (pose == null)
+                    {
+                        rrsController.OnMotionFailed(new TxRRSErrorData(string.Format("No inverse solution for target {0} ({1})",
+                            location.TargetId, location.Location.Name), C_NUM_NO_INVERSE_SOLUTION));
+                        return false;
+                    }
+                    System.Collections.ArrayList from = Robot.CurrentPose.JointValues;
+                    for (int i = 0; i < pose.JointValues.Count; i++)
+                    {
+                        dMove = Math.Max(dMove, Math.Abs(Convert.ToDouble(pose.JointValues[i]) - Convert.ToDouble(from[i])));
+                    }
+                    Robot.CurrentPose = pose;
+                    m_currentTargetId = location.TargetId;
+                }
+                else
+                {
+                    foreach (TxRobotExternalAxisData axis in externals.Externals ?? new TxRobotExternalAxisData[0])
+                    {
+                        dMove = axis.Joint == null ? dMove : Math.Max(dMove, Math.Abs(axis.JointValue - axis.Joint.CurrentValue));
+                    }
+                    SetExternals(externals.Externals);
+                    m_currentTargetId = externals.TargetId;
+                }
+                CurrentSimulationTime += dMove / C_DOUBLE_JOINT_SPEED;
+                rrsController.OnTargetReached();
+            }
+            rrsController.OnNextTargetRequested();
+            return true;
         }
 
         private int[] SetExternals(TxRobotExternalAxisData[] externals)

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using OlpUtilExample;
 using Tecnomatix.Engineering;
 using Xunit;
@@ -36,35 +38,61 @@ namespace TxEuOlpUtil.Tests
             return string.Join("\n", engine.GetSimulationServicesProvider().Errors);
         }
 
-        [Fact]
-        public void ExampleShowsTheRefusalThenSimulatesTheProgramToItsEnd()
+        // Runs the example's job on the study; output gets what it printed.
+        internal static int RunJob(Func<Study, string, int> job, Study study, out string output)
         {
-            Study study = Load("robot R1 Default\nsignal start in\nsignal gripClosed out\noperation Op1\n" +
-                "location Home 700 0 900 180 0 0\ncommand # SetVariable count 0\ncommand # For i From 1 To 3 Do\n" +
-                "command # SetVariable count count + i\ncommand # EndFor\nlocation Pick 800 200 600 180 0 0\n" +
-                "command # If count > 5 Then\ncommand # SetSignal gripClosed 1\ncommand # Endif\n" +
-                "command # WaitSignal start 1\ncommand # WaitTime 0.5\n");
             StringWriter console = new StringWriter();
             TextWriter previous = Console.Out;
             Console.SetOut(console);
             int rc;
             try
             {
-                rc = OlpUtilExample.Jobs.MopSim.Run(study, Path.GetTempPath());
+                rc = job(study, Path.GetTempPath());
             }
             finally
             {
                 Console.SetOut(previous);
             }
-            string output = console.ToString();
-            Assert.Equal(0, rc);
+            output = console.ToString();
+            return rc;
+        }
+
+        // Asserts that the TCP the library noted ("# Note TCP at LOC: \"tcp\"") is at x, y, z (mm).
+        internal static void AssertTcpNoted(string output, string sLocation, double x, double y, double z)
+        {
+            string[] tcp = Regex.Match(output, "TCP at " + sLocation + @": TR\{\{([^}]*)\}").Groups[1].Value.Split(',');
+            Assert.Equal(x, double.Parse(tcp[0], CultureInfo.InvariantCulture), 3);
+            Assert.Equal(y, double.Parse(tcp[1], CultureInfo.InvariantCulture), 3);
+            Assert.Equal(z, double.Parse(tcp[2], CultureInfo.InvariantCulture), 3);
+        }
+
+        [Fact]
+        public void ExampleShowsTheRefusalThenSimulatesTheProgramToItsEnd()
+        {
+            Study study = Load("robot R1 Default\nsignal start in\nsignal gripClosed out\noperation Op1\n" +
+                "location Home 700 0 900 180 0 0\ncommand # SetVariable count 0\ncommand # For i From 1 To 3 Do\n" +
+                "command # SetVariable count count + i\ncommand # EndFor\nlocation Pick 800 200 600 180 0 0\n" +
+                "command # TransformationInitFromRobotSystemFrame tcp TCPF\ncommand # Note TCP at Pick: \"tcp\"\n" +
+                "command # If count > 5 Then\ncommand # SetSignal gripClosed = 1\ncommand # Endif\n" +
+                "command # WaitSignal start 1\ncommand # WaitTime 0.5\n");
+            string output;
+            Assert.Equal(0, RunJob(OlpUtilExample.Jobs.MopSim.Run, study, out output));
             Assert.Contains("[Error] (Op1): Failed to check out license OLP_EXAMPLE.", output);
             Assert.True(output.IndexOf("Reached location Home") < output.IndexOf("Reached location Pick"));
+            AssertTcpNoted(output, "Pick", 800, 200, 600);
             Assert.Contains("Sending gripClosed = 1", output);
             Assert.True(output.IndexOf("Waiting for start == 1") < output.IndexOf("host: input signal start = 1"));
             Assert.Contains("variable count = 6", output);
             Assert.Contains("Simulation completed", output);
             Assert.Contains("simulation ended at 0.5 s", output);
+        }
+
+        [Fact]
+        public void ExampleStopsOnTheLibrarysMessageForAnOperationWithNoRobot()
+        {
+            string output;
+            Assert.Equal(1, RunJob(OlpUtilExample.Jobs.MopSim.Run, Load("operation Op1\nlocation L1 700 0 900 180 0 0\n"), out output));
+            Assert.EndsWith("[Error] (Op1): No robot found." + Environment.NewLine, output);
         }
 
         [Fact]
@@ -100,7 +128,7 @@ namespace TxEuOlpUtil.Tests
         {
             MopSimController controller;
             bool bEnded;
-            TxRobotSimulationEngine engine = Simulate(out controller, out bEnded, "# WaitSignal start 1", "# SetSignal out1 1", "# WaitTime 0.25 + 0.25");
+            TxRobotSimulationEngine engine = Simulate(out controller, out bEnded, "# WaitSignal start 1", "# SetSignal out1 = 1", "# WaitTime 0.25 + 0.25");
             TxRobotSimulationEngineServicesProvider services = engine.GetSimulationServicesProvider();
             Assert.False(bEnded);
             services.SendSignal("start", 2);

@@ -10,7 +10,8 @@ namespace TxEuOlpUtil.Tests
     public class RrsSimTests
     {
         private const string C_STUDY = "robot R1 Default\nsignal gripClosed out\noperation Op1\nlocation Home 700 0 900 180 0 0\n" +
-            "command # SetSignal gripClosed 1\nlocation Pick 800 200 600 180 0 0\ncommand # WaitSignal gripClosed 1\n";
+            "command # SetSignal gripClosed = 1\nlocation Pick 800 200 600 180 0 0\ncommand # WaitSignal gripClosed 1\n" +
+            "location Place 800 -200 600 180 0 0\ncommand # TransformationInitFromRobotSystemFrame tcp TCPF\ncommand # Note TCP at Place: \"tcp\"\n";
 
         private static Study Load(string text)
         {
@@ -30,26 +31,30 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
-        public void ExampleShowsTheRefusalThenHandsTheFirstTargetToTheRefusingRcsModule()
+        public void ExampleShowsTheRefusalThenReachesEveryLocationSingleAndMultiArm()
         {
-            Study study = Load(C_STUDY);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, OlpUtilExample.Jobs.RrsSim.Run(study, Path.GetTempPath()));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string output = console.ToString();
+            string output;
+            Assert.Equal(0, MopSimTests.RunJob(OlpUtilExample.Jobs.RrsSim.Run, Load(C_STUDY), out output));
             Assert.Contains("[Error] (Op1): Failed to check out license OLP_EXAMPLE.", output);
-            Assert.True(output.IndexOf("Moving toward location Home") < output.IndexOf("Motion failed: The RCS module refused target 1 (Home)"));
-            Assert.DoesNotContain("Sending gripClosed", output);
-            Assert.Contains("simulation failed", output);
-            Assert.Contains("multi-arm controller, active arm R1: simulation failed", output);
+            int iHome = output.IndexOf("Reached location Home");
+            Assert.True(iHome > 0 && iHome < output.IndexOf("Sending gripClosed = 1"));
+            Assert.True(output.IndexOf("Evaluate signal gripClosed: 1") < output.IndexOf("Reached location Place"));
+            MopSimTests.AssertTcpNoted(output, "Place", 800, -200, 600);
+            Assert.Contains("(Place): Simulation completed" + Environment.NewLine + "multi-arm controller: ", output);
+            Assert.EndsWith("(Place): Simulation completed" + Environment.NewLine, output);
+        }
+
+        [Fact]
+        public void AnUnreachableLocationFailsTheMotionAndAnOperationWithNoRobotStopsOnTheLibrarysMessage()
+        {
+            string output;
+            Assert.Equal(1, MopSimTests.RunJob(OlpUtilExample.Jobs.RrsSim.Run, Load("robot R1 Default\noperation Op1\n" +
+                "location Home 700 0 900 180 0 0\nlocation Far 5000 0 900 180 0 0\ncommand # WaitTime 0.5\n"), out output));
+            Assert.Contains("Reached location Home", output);
+            Assert.Contains("(Far): Motion failed: No inverse solution for target 2 (Far) (error code 1)", output);
+            Assert.DoesNotContain("Waiting 0.5 s", output);
+            Assert.Equal(1, MopSimTests.RunJob(OlpUtilExample.Jobs.RrsSim.Run, Load("operation Op1\nlocation L1 700 0 900 180 0 0\n"), out output));
+            Assert.EndsWith("[Error] (Op1): No robot found." + Environment.NewLine, output);
         }
 
         [Fact]

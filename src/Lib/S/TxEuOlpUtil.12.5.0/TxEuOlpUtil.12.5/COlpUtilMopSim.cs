@@ -762,6 +762,14 @@ namespace TxEuOlpUtil
         return;
       }
 
+      InitBehindLicenceCheck();
+    }
+
+    /// <summary>
+    /// The steps of Init behind a passed licence check.
+    /// </summary>
+    internal void InitBehindLicenceCheck()
+    {
       m_currentWaitingExpression = null;
       m_currentSimulatedLocForcedToFullArrival = false;
       RegisterNotTriggeredGlobalInterrupts();
