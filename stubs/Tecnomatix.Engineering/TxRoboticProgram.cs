@@ -13,6 +13,11 @@ namespace Tecnomatix.Engineering
             : base(data.Name)
         {
             m_robot = data.Robot;
+            // a program created for a robot belongs to it
+            if (m_robot is TxRobot)
+            {
+                ((TxRobot)m_robot).AddRoboticProgram(this);
+            }
         }
 
         /// The robot that runs the program.

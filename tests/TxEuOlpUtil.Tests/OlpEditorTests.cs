@@ -12,8 +12,8 @@ namespace TxEuOlpUtil.Tests
     [Collection("Study")]
     public class OlpEditorTests
     {
-        private const string C_STUDY = "robot R1 Default\nsignal start in\nsignal gripClosed out\noperation Op1\n" +
-                                       "location Home 700 0 900 180 0 0\ncommand # SetSignal gripClosed 1\nlocation Pick 800 200 600 180 0 0\n";
+        private const string C_STUDY = "robot R1 Default\nsignal start in\nsignal gripClosed out\nprogram P1\noperation Op1\n" +
+                                       "location Home 700 0 900 180 0 0\ncommand # SetSignal gripClosed = 1\nlocation Pick 800 200 600 180 0 0\n";
 
         private static Study Load(string text)
         {
@@ -38,7 +38,7 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
-        public void ExampleShowsTheRefusalThenAddsCopiesPastesAndDeletesCommands()
+        public void ExampleShowsTheRefusalThenEditsAddsCutsAndPastesCommands()
         {
             Study study = Load(C_STUDY);
             StringWriter console = new StringWriter();
@@ -55,10 +55,12 @@ namespace TxEuOlpUtil.Tests
             string output = console.ToString().Replace("\r", "");
             Assert.StartsWith("form shown: Error (MessageBoxForm)\n  message: Failed to check out license OLP_EXAMPLE.\neditor form: none\n" +
                               "copied to clipboard: False\n", output);
+            Assert.Contains("# SetSignal gripClosed = 1 edited: signal gripClosed, value 1\n", output);
             Assert.Contains("TCPTracker edited: resume True, color 0,0,255\n", output);
             Assert.Contains("  message: Invalid signal name.\n", output);
-            Assert.Equal(new[] { "# SetSignal gripClosed 1", "# WaitSignal start 1", "# TCPTracker TX_TCPF_RESUME 0,0,255", "# SetSignal gripClosed 1" },
+            Assert.Equal(new[] { "# SetSignal gripClosed = 1", "# WaitSignal start 1", "# TCPTracker TX_TCPF_RESUME 0,0,255", "# CallProg P1" },
                          Texts(study.Locations[0]));
+            Assert.Equal(new[] { "# SetSignal gripClosed = 1" }, Texts(study.Locations[1]));
         }
 
         [Fact]
@@ -73,7 +75,7 @@ namespace TxEuOlpUtil.Tests
             TxRoboticCompositeCommand composite = (TxRoboticCompositeCommand)loc.Commands[1];
             Assert.Same(study.Signals[1], ((TxRoboticCompositeCommandTxObjectElement)composite.Elements[1]).Value);
             Assert.IsNotType<TxRoboticCompositeCommand>(loc.Commands[2]);
-            Assert.Equal(new[] { "# SetSignal gripClosed 1", "# SetSignal gripClosed = 1", "# SetSignal lamp = 0" }, Texts(loc));
+            Assert.Equal(new[] { "# SetSignal gripClosed = 1", "# SetSignal gripClosed = 1", "# SetSignal lamp = 0" }, Texts(loc));
             Assert.Equal("Invalid signal name.", Host.Messages.Last());
         }
 

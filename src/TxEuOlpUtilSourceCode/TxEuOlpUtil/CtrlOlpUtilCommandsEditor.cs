@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
@@ -3549,7 +3550,12 @@ namespace TxEuOlpUtil
     #region Copy & Paste
 
     internal static void CopyCommandsToClipboard(COlpUtilRoboticCommandList lstCommands) {
-      DataObject roboQueryDataObject = new DataObject(lstCommands);
+      // the clipboard gets a copy of the list: a cut deletes the commands the list holds
+      MemoryStream stream = new MemoryStream();
+      BinaryFormatter formatter = new BinaryFormatter();
+      formatter.Serialize(stream, lstCommands);
+      stream.Position = 0;
+      DataObject roboQueryDataObject = new DataObject(formatter.Deserialize(stream));
 
       string sText = string.Empty;
       foreach (COlpUtilRoboticCommand cmd in lstCommands) {
