@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
 using Tecnomatix.Engineering.Ui;
 using TxEuOlpUtil;
 using TxEuOlpUtil.Ui;
+using TxEuOlpUtil.Ui.Controls;
 
 namespace OlpUtilExample.Jobs
 {
@@ -15,7 +18,8 @@ namespace OlpUtilExample.Jobs
         {
             DialogsOlpEditor app = new DialogsOlpEditor();
             app.GetRobotFromMotionObject(study.Operations[0]);
-            // study.Devices: the gun, the gripper, the device of the study file, in its order
+            TxDevice gunDevice = study.Devices.Find(d => d is ITxGun), gripperDevice = study.Devices.Find(d => d is ITxGripper);
+            TxDevice device = study.Devices.Find(d => !(d is ITxTool));
 
             CUiOlpUtilSendSignalCmdEditor send = null;
             send = new CUiOlpUtilSendSignalCmdEditor(app, delegate { Console.WriteLine("send signal: {0} = {1} to '{2}'", send.SignalName, send.SignalValue, Name(send.Destination)); });
@@ -26,17 +30,17 @@ namespace OlpUtilExample.Jobs
 
             CUiOlpUtilGripReleaseCmdEditor grip = null;
             grip = new CUiOlpUtilGripReleaseCmdEditor(app, "Grip", "Gripping frame", delegate { Console.WriteLine("grip: {0} at {1}, drive to pose {2}: {3}", Name(grip.Gripper), Name(grip.Frame), grip.WithDriveToPose, grip.PoseName); });
-            Ok(grip, delegate { Get<TxObjComboBoxCtrl>(grip, "m_cbxGripper").Pick(study.Devices[1]); Get<ComboBox>(grip, "m_cbxPose").SelectedIndex = 1; Get<TxObjComboBoxCtrl>(grip, "m_cbxFrame").SelectedIndex = 0; });
+            Ok(grip, delegate { Get<TxObjComboBoxCtrl>(grip, "m_cbxGripper").Pick(gripperDevice); Get<ComboBox>(grip, "m_cbxPose").SelectedIndex = 1; Get<TxObjComboBoxCtrl>(grip, "m_cbxFrame").SelectedIndex = 0; });
 
             CUiOlpUtilConnectJointDeviceEditor connect = null;
             connect = new CUiOlpUtilConnectJointDeviceEditor(app, delegate { Console.WriteLine("connect joint: {0}.{1} index {2}", Name(connect.Device), Name(connect.Joint), connect.Index); });
-            Ok(connect, delegate { Get<TxObjComboBoxCtrl>(connect, "m_cbxDevice").Pick(study.Devices[2]); Get<ComboBox>(connect, "m_cbxJoint").SelectedIndex = 0; Get<NumericUpDown>(connect, "m_numJointIndex").Value = 7; });
+            Ok(connect, delegate { Get<TxObjComboBoxCtrl>(connect, "m_cbxDevice").Pick(device); Get<ComboBox>(connect, "m_cbxJoint").SelectedIndex = 0; Get<NumericUpDown>(connect, "m_numJointIndex").Value = 7; });
 
             CUiOlpUtilDriveDeviceToValues drive = null;
             drive = new CUiOlpUtilDriveDeviceToValues(app, delegate { Console.WriteLine("drive {0} (synchronized {1}): {2}", Name(drive.Device), drive.IsSynchronized, string.Join(", ", Pairs(drive.JointValuePairs))); });
             Ok(drive, delegate
             {
-                Get<TxObjComboBoxCtrl>(drive, "m_cbxDevice").SelectedIndex = 2;
+                Get<TxObjComboBoxCtrl>(drive, "m_cbxDevice").SelectedItem = device;
                 CCtrlOlpUtilJointValueEditor joint = Get<CCtrlOlpUtilJointValueEditor>(drive, null);
                 joint.IsUsed = true;
                 joint.Value = 120;
@@ -48,39 +52,72 @@ namespace OlpUtilExample.Jobs
 
             CUiOlpUtilTxObjectSelector objSelector = null;
             objSelector = new CUiOlpUtilTxObjectSelector("Select object", delegate { Console.WriteLine("object: {0}", Name(objSelector.SelectedObject)); });
-            Ok(objSelector, delegate { Get<TxObjEditBoxCtrl>(objSelector, "m_cbxObj").Pick(study.Devices[2]); });
+            Ok(objSelector, delegate { Get<TxObjEditBoxCtrl>(objSelector, "m_cbxObj").Pick(device); });
 
             CUiOlpUtilGunSelector gun = null;
             gun = new CUiOlpUtilGunSelector(app, "Select gun", delegate { Console.WriteLine("gun: {0}", Name(gun.Gun)); });
-            Ok(gun, delegate { Get<TxObjComboBoxCtrl>(gun, null).Pick(study.Devices[0]); });
+            Ok(gun, delegate { Get<TxObjComboBoxCtrl>(gun, null).Pick(gunDevice); });
 
             CUiOlpUtilGripperSelector gripper = null;
             gripper = new CUiOlpUtilGripperSelector(app, "Select gripper", delegate { Console.WriteLine("gripper: {0}", Name(gripper.Gripper)); });
-            Ok(gripper, delegate { Get<TxObjComboBoxCtrl>(gripper, null).Pick(study.Devices[1]); });
+            Ok(gripper, delegate { Get<TxObjComboBoxCtrl>(gripper, null).Pick(gripperDevice); });
 
             CUiOlpUtilMfgSelector mfg = null;
             mfg = new CUiOlpUtilMfgSelector(app, "Select manufacturing feature", delegate { Console.WriteLine("mfg: {0}", Name(mfg.MfgFeature)); });
             Ok(mfg, delegate { Get<TxObjComboBoxCtrl>(mfg, null).SelectedIndex = 0; });
+
+            // the library's controls on a plain host form: a vector in the robot's tool frame, a jogger on its first joint, a location list
+            CCtrlOlpUtilVectorEditor vector = new CCtrlOlpUtilVectorEditor();
+            vector.Init(app, null, "Vector", study.Robot.Toolframe, delegate(TxVector v) { Console.WriteLine("vector editor: {0} in the tool frame is at {1} (absolute)", Text(vector.UiVector), Text(v)); });
+            CCtrlOlpUtilJointJogger jogger = new CCtrlOlpUtilJointJogger();
+            TxJoint jogged = (TxJoint)study.Robot.DrivingJoints[0];
+            jogger.Joint = jogged;
+            CCtrlOlpUtilLocationListSelector locations = new CCtrlOlpUtilLocationListSelector(app);
+            Form host = new Form();
+            host.Text = "Controls";
+            host.ClientSize = new Size(320, 300);
+            vector.Location = new Point(4, 4);
+            jogger.Location = new Point(4, 56);
+            locations.Location = new Point(4, 92);
+            host.Controls.AddRange(new Control[] { vector, jogger, locations });
+            Ok(host, delegate
+            {
+                Get<TrackBar>(jogger, null).Value = 750;
+                Console.WriteLine("jogger: {0} at {1:0.###} (limits {2:0.###} to {3:0.###})", jogged.Name, jogged.CurrentValue, jogger.Min, jogger.Max);
+                vector.Reset(); // at the moved tool frame
+                Get<Tx3DVectorCtrl>(vector, null).Z = 100;
+                locations.AddLocations(new COlpUtilLocationList(new TxObjectList(study.Locations), app));
+                Console.WriteLine("location list: {0} location(s), the first {1}", locations.Count, locations.Locations[0].Name);
+            });
+
+            CUiOlpUtilConveyorOrientationMismatchSolver solver = new CUiOlpUtilConveyorOrientationMismatchSolver(app);
+            Console.WriteLine("{0}: {1}", solver.Text, Get<TextBox>(solver, "m_tbxQuestion").Text);
+            Console.WriteLine("answer: {0}", Ok(solver, delegate { }, "m_btnUpdateCell"));
             return 0;
         }
 
-        /// <summary>Shows the dialog; once it is shown, makes the user's choices, pictures it and presses OK.</summary>
-        public static void Ok(Form form, Action choose)
+        /// <summary>Shows the dialog; once it is shown, makes the user's choices, pictures it and presses OK (or the button named).</summary>
+        public static DialogResult Ok(Form form, Action choose, string button = "m_btnOk")
         {
-            form.Shown += delegate
-            {
-                choose();
-                form.Refresh();
-                Host.Picture(form);
-                Button ok = Get<Button>(form, "m_btnOk") ?? Get<Button>(form, "OkBtn");
-                if (!ok.Enabled)
-                    Console.WriteLine("{0}: OK is disabled", form.Text);
-                ok.PerformClick();
-                if (form.Visible)
-                    form.Close();
-            };
-            form.ShowDialog();
+            form.Shown += delegate { Press(form, choose, button); };
+            DialogResult result = form.ShowDialog();
             form.Dispose();
+            return result;
+        }
+
+        /// <summary>Makes the user's choices on the shown form, pictures it, presses the button named (else OkBtn) if any and closes it.</summary>
+        public static void Press(Form form, Action choose, string button)
+        {
+            choose();
+            form.Refresh();
+            Host.Picture(form);
+            Button ok = Get<Button>(form, button) ?? Get<Button>(form, "OkBtn");
+            if (ok != null && !ok.Enabled)
+                Console.WriteLine("{0}: OK is disabled", form.Text);
+            if (ok != null)
+                ok.PerformClick();
+            if (form.Visible)
+                form.Close();
         }
 
         /// <summary>The control of the form by name (the first of its type when name is null).</summary>
@@ -100,6 +137,11 @@ namespace OlpUtilExample.Jobs
         private static string Name(object obj)
         {
             return obj is ITxObject ? ((ITxObject)obj).Name : "(none)";
+        }
+
+        private static string Text(TxVector v)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0:0.###} {1:0.###} {2:0.###}", v.X, v.Y, v.Z);
         }
 
         private static IEnumerable<string> Pairs(Dictionary<string, double> pairs)

@@ -1,23 +1,30 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
+using TxEuOlpUtil;
 
 namespace OlpUtilExample.Jobs
 {
-    /// <summary>Downloads the study's program (else its first operation) into OUT/NAME.prg through the template the user keeps.</summary>
+    /// <summary>
+    /// Downloads the study's program (else its first operation) into OUT/NAME.prg through the template the user keeps:
+    /// the user selects it in the program templates selector and merges it with the program's paths first.
+    /// </summary>
     public static class Download
     {
+        private const string C_STR_SELECTED_TEMPLATE = "cases.tolp";
+
         public static int Run(Study study, string outDir)
         {
             if (study.Robot != null)
             {
-                // the user's program template, kept in <robot>\Templates\Programs
+                // the user's program templates, kept in <robot>\Templates\Programs
                 string templates = Path.Combine(study.Robot.ComputePathName(), "Templates", "Programs");
                 Directory.CreateDirectory(templates);
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Programs", "default.tolp"),
-                          Path.Combine(templates, "default.tolp"), true);
+                foreach (string template in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Programs")))
+                    File.Copy(template, Path.Combine(templates, Path.GetFileName(template)), true);
             }
             ITxObject program = study.Program != null ? (ITxObject)study.Program : study.Operations[0];
             ExampleDownload download = new ExampleDownload();
@@ -25,6 +32,7 @@ namespace OlpUtilExample.Jobs
             {
                 Console.WriteLine("Download({0}): the licence check", program.Name);
                 download.Download(new TxObjectList { program });
+                SelectAndMergeTemplate(download.App);
                 string file = Path.Combine(outDir, program.Name + ".prg");
                 Console.WriteLine("behind the check: download to {0}", file);
                 download.App.DownloadTo(file);
@@ -47,6 +55,55 @@ namespace OlpUtilExample.Jobs
                 Console.WriteLine(File.ReadAllText(written));
             }
             return 0;
+        }
+
+        /// <summary>
+        /// The robot's program template chosen in the selector (OK); the merger opened on it links its first case
+        /// to the first path (OK) and writes the merged template.
+        /// </summary>
+        public static void SelectAndMergeTemplate(ExampleDownloadApp app)
+        {
+            CUiOlpUtilProgramTemplatesSelector.tOlpUtilTemplateInfo[] info = CUiOlpUtilProgramTemplatesSelector.tOlpUtilTemplateInfo.InitNewArray(1);
+            info[0].Name = "Template";
+            info[0].RegexFilter = new Regex(@"\.tolp$");
+            CUiOlpUtilProgramTemplatesSelector selector = new CUiOlpUtilProgramTemplatesSelector(app, info);
+            Dialogs.Ok(selector, delegate { Dialogs.Get<CCtrlOlpUtilFileSelector>(selector, "m_ctrlFirstAsciiTemplate").SelectedFilename = C_STR_SELECTED_TEMPLATE; });
+            string template = app.RobotSystem.GetAsciiProgramTemplateName(0);
+            Console.WriteLine("program template selected: {0}", template);
+
+            // the merger shows itself as it is created: the user's steps run on its first message once it is shown
+            MergerUser user = new MergerUser();
+            user.m_sTemplate = template;
+            Application.AddMessageFilter(user);
+            ExampleTemplateMerger merged = new ExampleTemplateMerger(app);
+            Application.RemoveMessageFilter(user);
+            foreach (COlpUtilRoboticOperation linked in merged.SubstitutionInfo.RoboticOpLinked)
+                Console.WriteLine("path linked: {0}", linked.Name);
+            Console.WriteLine("merged template:{0}{1}", Environment.NewLine, File.ReadAllText(merged.SubstitutionInfo.TemplateFile));
+            merged.DeleteTemporaryFiles();
+        }
+
+        /// <summary>The user of the merger: loads the template, links its first case to the first path, OK.</summary>
+        private class MergerUser : IMessageFilter
+        {
+            public string m_sTemplate;
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                Form merger = Application.OpenForms[Application.OpenForms.Count - 1];
+                if (!(merger is ExampleTemplateMerger) || !merger.Visible)
+                    return false;
+                Application.RemoveMessageFilter(this);
+                Dialogs.Press(merger, delegate
+                {
+                    Dialogs.Get<ComboBox>(merger, "m_cbxTemplateFiles").Text = m_sTemplate;
+                    Dialogs.Get<Button>(merger, "m_btnLoad").PerformClick();
+                    Dialogs.Get<ListBox>(merger, "m_lbxCases").SelectedIndex = 0;
+                    Dialogs.Get<ListBox>(merger, "m_lbxPaths").SelectedIndex = 0;
+                    Dialogs.Get<Button>(merger, "m_btnLink").PerformClick();
+                }, "m_btnOK");
+                return false;
+            }
         }
     }
 }

@@ -14,8 +14,8 @@ namespace TxEuOlpUtil.Tests
     public class CommandDialogsTests
     {
         private const string C_STUDY = "robot R1 Default\nsignal gripClosed out\nsignal weldOn out\nprogram P\noperation Op1\n" +
-                                       "location Home 700 0 900 180 0 0\ngun G1\ngripper Gr1\npose OPEN 100\npose CLOSE 0\n" +
-                                       "device Clamp1\nweldpoint WP1 800 0 600\n";
+                                       "location Home 700 0 900 180 0 0\ndevice Clamp1\ngripper Gr1\npose OPEN 100\npose CLOSE 0\n" +
+                                       "gun G1\nweldpoint WP1 800 0 600\n";
 
         private static Study Load(out DialogsOlpEditor app)
         {
@@ -48,7 +48,9 @@ namespace TxEuOlpUtil.Tests
             foreach (string line in new[] { "send signal: weldOn = 1 to '(none)'", "  message: Invalid signal name.",
                                             "grip: Gr1 at Gr1_TCPF, drive to pose True: CLOSE", "connect joint: Clamp1.j1 index 7",
                                             "drive Clamp1 (synchronized False): j1=120", "TCP tracker: TX_TCPF_START, color 255 0 0",
-                                            "object: Clamp1", "gun: G1", "gripper: Gr1", "mfg: WP1" })
+                                            "object: Clamp1", "gun: G1", "gripper: Gr1", "mfg: WP1",
+                                            "jogger: j1 at 1.571 (limits -3.142 to 3.142)", "vector editor: 0 0 100 in the tool frame is at 0 1620 450 (absolute)",
+                                            "location list: 1 location(s), the first Home", "answer: Yes" })
                 Assert.Contains(line + Environment.NewLine, output);
             Assert.DoesNotContain("send signal: bad name", output);
         }
@@ -66,7 +68,7 @@ namespace TxEuOlpUtil.Tests
             Assert.False(ok.Enabled); // no pose yet
             Dialogs.Get<CheckBox>(grip, "m_chkDriveToPose").Checked = false;
             Assert.True(ok.Enabled);
-            Dialogs.Get<TxObjComboBoxCtrl>(grip, "m_cbxGripper").Pick(study.Devices[2]); // not a gripper
+            Dialogs.Get<TxObjComboBoxCtrl>(grip, "m_cbxGripper").Pick(study.Devices[0]); // not a gripper
             Assert.False(ok.Enabled);
             Assert.Equal("", Dialogs.Get<TxObjComboBoxCtrl>(grip, "m_cbxGripper").Text);
 

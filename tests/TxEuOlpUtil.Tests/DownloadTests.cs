@@ -50,7 +50,7 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
-        public void JobShowsTheRefusalThenWritesProgramAndLog()
+        public void JobShowsTheRefusalThenWritesProgramAndLogThroughTheTemplateSelectedAndMerged()
         {
             string dir;
             Study study = Load(C_STUDY, out dir);
@@ -66,9 +66,11 @@ namespace TxEuOlpUtil.Tests
                 Console.SetOut(previous);
             }
             Assert.Contains("Failed to check out license OLP_EXAMPLE", console.ToString());
-            Assert.Contains("PROGRAM P1\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 1\n" +
-                            "MOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\nEND P1", Read(dir, "P1.prg"));
-            Assert.Contains("No program template selected, using default template default.tolp", Read(dir, "P1.log"));
+            Assert.Contains("path linked: Op1" + Environment.NewLine, console.ToString());
+            Assert.Contains("CASE Approach\n<MainBody path=\"Op1\">\nENDCASE\nCASE Retreat\nENDCASE", console.ToString().Replace("\r", ""));
+            Assert.Contains("PROGRAM P1\nCASE Approach\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 1\n" +
+                            "MOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\nENDCASE\nCASE Retreat\nENDCASE\nEND P1", Read(dir, "P1.prg"));
+            Assert.Contains("Note: Using selected program template cases.tolp.", Read(dir, "P1.log"));
         }
 
         [Fact]

@@ -25,19 +25,6 @@ namespace TxEuOlpUtil.Ui.Controls
             InitLocationsList();
         } // c'tor
 
-        /// <summary>
-        /// Shows the locations of the list in the grid
-        /// </summary>
-        private void InitLocationsList()
-        {
-            TxObjectList objectList = new TxObjectList();
-            for (int i = 0; i < m_locList.Count; i++)
-            {
-                objectList.Add(m_locList[i].TxObject);
-            }
-            m_grid.Objects = objectList;
-        }
-
         protected override void Dispose(bool disposing)
         {
             m_grid.LoseFocus();
