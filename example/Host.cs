@@ -16,7 +16,7 @@ namespace OlpUtilExample
         private static Timer s_timer;
         private static readonly HashSet<Form> s_seen = new HashSet<Form>();
 
-        /// <summary>Folder that receives a PNG picture of each form shown (none when null).</summary>
+        /// <summary>Folder that receives a PNG picture of each form shown, numbered in the order shown (none when null).</summary>
         public static string PictureFolder;
 
         /// <summary>The forms shown so far, by title.</summary>
@@ -70,7 +70,7 @@ namespace OlpUtilExample
                 {
                     using (Graphics graphics = Graphics.FromImage(bitmap))
                         Draw(form, graphics, Point.Empty);
-                    bitmap.Save(Path.Combine(PictureFolder, form.GetType().Name + ".png"));
+                    bitmap.Save(Path.Combine(PictureFolder, FormsShown.Count.ToString("00") + "-" + form.GetType().Name + ".png"));
                 }
             }
             return true;

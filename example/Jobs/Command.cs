@@ -15,6 +15,8 @@ namespace OlpUtilExample.Jobs
             Select(enabler, study.Operations[0]);
             ButtonCommand command = new ButtonCommand();
             command.Execute(null);
+            if (!command.Opened)
+                return 1;
             Console.WriteLine("form on robot {0}: {1}", command.App.RobotSystem.Name, command.App.MainForm.Text);
             return 0;
         }

@@ -21,9 +21,9 @@ namespace OlpUtilExample.Jobs
         {
             Console.WriteLine("setup form: {0}", new RobotSetup().GetRobotSetupForm(study.Robot) == null ? "none" : "opened");
 
-            // Behind the check: the robot that a passed Init wraps, then the main form it hands out.
+            // Behind the check: the library's steps after a passed check in Init, then the main form it hands out.
             RobotSetupApp app = new RobotSetup().App;
-            app.InitRobot(COlpUtilRobotSystem.WrapRobot(study.Robot, app));
+            Console.WriteLine("robot initialized: {0}", app.InitLicensed(COlpUtilRobotSystem.WrapRobot(study.Robot, app)));
             COlpUtilRobot robot = app.RobotSystem.Robot;
             Form form = app.MainForm;
             form.Show();
@@ -52,7 +52,6 @@ namespace OlpUtilExample.Jobs
             Console.WriteLine("tool frames with an empty name: Apply {0}", Find(toolDialog, "m_btnApply").Enabled ? "enabled" : "disabled");
 
             Open(form, "Load backup").Close();
-            Console.WriteLine("load robot backup closed; data definitions reloaded");
 
             // The user's data file as an upload leaves it: in the robot's folder and listed on the robot.
             string dataFile = Path.Combine(app.RobotSystem.SystemFilesPrivateFolder, Path.GetFileName(study.Files[0]));

@@ -9,10 +9,13 @@ namespace OlpUtilExample
         /// <summary>The application layer of the last run.</summary>
         public ButtonCommandApp App;
 
+        /// <summary>Whether the last run opened its form (false: the library refused the selection).</summary>
+        public bool Opened;
+
         public override void Execute(object cmdParams)
         {
             App = new ButtonCommandApp();
-            App.Run();
+            Opened = App.Run();
         }
     }
 
@@ -27,13 +30,14 @@ namespace OlpUtilExample
         {
         }
 
-        public void Run()
+        public bool Run()
         {
             COlpUtilLocationList locations = GetSelectedLocations();
             if (locations.Count == 0 || !CheckLocationsBelongToSameRobot(locations))
-                return;
+                return false;
             MainForm.Text = RobotSystem.Name + ": " + locations.Count + " locations";
             MainForm.ShowDialog();
+            return true;
         }
     }
 

@@ -36,17 +36,6 @@ namespace OlpUtilExample
         protected internal override void WrapRobotSystem(ref COlpUtilRobotSystem robotSystem)
         {
         }
-
-        /// <summary>What Init does behind a passed licence check: the robot wrapped and initialized.</summary>
-        public void InitRobot(COlpUtilRobotSystem robot)
-        {
-            m_robotSystem = robot;
-            if (!IsInvokedFromTeachPendant)
-            {
-                WrapRobotSystem(ref m_robotSystem);
-                m_robotSystem.Init();
-            }
-        }
     }
 
     /// <summary>The setup form: a button for each of the library's setup dialogs.</summary>

@@ -15,7 +15,6 @@ namespace TxEuOlpUtil
         private ComboBox m_cmbOptions;
         private Button m_btnOk;
         private Button m_btnCancel;
-        private string m_sResultVarName;
 
         /// \if EnglishDoc
         /// \brief Creates the dialog with its title, the question, the variable that gets the choice, the options
@@ -23,8 +22,6 @@ namespace TxEuOlpUtil
         /// \endif
         public CUiOlpUtilSimComboValueSelector(string sTitle, string sQuestion, string sResultVarName, List<COlpUtilIntAndString> options, COlpUtilIntAndString defaultOption)
         {
-            m_sResultVarName = sResultVarName;
-
             m_lblQuestion = new Label();
             m_lblQuestion.AutoSize = false;
             m_lblQuestion.Location = new Point(12, 12);
@@ -76,17 +73,6 @@ namespace TxEuOlpUtil
             this.Controls.Add(m_cmbOptions);
             this.Controls.Add(m_btnOk);
             this.Controls.Add(m_btnCancel);
-        }
-
-        /// \if EnglishDoc
-        /// \brief The variable that gets the choice.
-        /// \endif
-        public string ResultVariableName
-        {
-            get
-            {
-                return m_sResultVarName;
-            }
         }
 
         /// \if EnglishDoc

@@ -15,7 +15,6 @@ namespace TxEuOlpUtil
         private TextBox m_txtValue;
         private Button m_btnOk;
         private Button m_btnCancel;
-        private string m_sResultVarName;
 
         /// \if EnglishDoc
         /// \brief Creates the dialog with its title, the question, the variable that gets the value and the
@@ -23,8 +22,6 @@ namespace TxEuOlpUtil
         /// \endif
         public CUiOlpUtilSimNumericValueSelector(string sTitle, string sQuestion, string sResultVarName, string sDefaultValue)
         {
-            m_sResultVarName = sResultVarName;
-
             m_lblQuestion = new Label();
             m_lblQuestion.AutoSize = false;
             m_lblQuestion.Location = new Point(12, 12);
@@ -63,17 +60,6 @@ namespace TxEuOlpUtil
             this.Controls.Add(m_btnCancel);
 
             OnValueChanged(this, EventArgs.Empty);
-        }
-
-        /// \if EnglishDoc
-        /// \brief The variable that gets the value.
-        /// \endif
-        public string ResultVariableName
-        {
-            get
-            {
-                return m_sResultVarName;
-            }
         }
 
         /// \if EnglishDoc

@@ -11,11 +11,6 @@ namespace Tecnomatix.DnSoftwareAnalyticsServices
     {
         private static readonly List<TxSoftwareAnalyticsServicesMsg> m_writtenMessages = new List<TxSoftwareAnalyticsServicesMsg>();
 
-        public static IList<TxSoftwareAnalyticsServicesMsg> WrittenMessages
-        {
-            get { return m_writtenMessages.AsReadOnly(); }
-        }
-
         public static void Write(TxSoftwareAnalyticsServicesMsg msg)
         {
             if (msg != null)

@@ -12,14 +12,6 @@ namespace Tecnomatix.Engineering
     {
         private readonly Dictionary<ITxObject, TxBreakPoint> m_breakPoints = new Dictionary<ITxObject, TxBreakPoint>();
 
-        /// <summary>Sets a break point on the object (the user's toggle in the host) and returns it.</summary>
-        public TxBreakPoint AddBreakPoint(ITxObject obj)
-        {
-            TxBreakPoint breakPoint = new TxBreakPoint(obj);
-            m_breakPoints[obj] = breakPoint;
-            return breakPoint;
-        }
-
         /// <summary>The break point set on the object, or null.</summary>
         public TxBreakPoint HasBreakPoint(ITxObject obj)
         {

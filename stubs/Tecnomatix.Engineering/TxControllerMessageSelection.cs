@@ -21,11 +21,6 @@ namespace Tecnomatix.Engineering
 
         public event TxControllerMessageSelection_SelectedEventHandler Selected;
 
-        public StringCollection Choices
-        {
-            get { return m_choices; }
-        }
-
         public string SelectedItem
         {
             get { return m_sSelectedItem; }

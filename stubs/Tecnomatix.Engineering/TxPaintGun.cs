@@ -13,8 +13,6 @@ namespace Tecnomatix.Engineering
         {
         }
 
-        public bool IsOpen { get; set; }
-
         public string ActiveBrush { get; set; }
     }
 }

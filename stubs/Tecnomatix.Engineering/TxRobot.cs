@@ -451,11 +451,6 @@ namespace Tecnomatix.Engineering
             }
         }
 
-        internal void AddSafetyObject(ITxObject safetyObject)
-        {
-            m_safetyObjects.Add(safetyObject);
-        }
-
         #endregion
 
         #region Controller, settings
@@ -519,16 +514,6 @@ namespace Tecnomatix.Engineering
         {
             TxPlcToRobotSignal signal;
             return m_conveyorPositionSignals.TryGetValue(number, out signal) ? signal : null;
-        }
-
-        /// <summary>
-        /// Connects a PLC conveyor to the robot under a number, with its trigger and position signals.
-        /// </summary>
-        public void SetPlcConveyor(ushort number, ITxPlcConveyor conveyor, TxPlcToRobotSignal triggerSignal, TxPlcToRobotSignal positionSignal)
-        {
-            m_plcConveyors[number] = conveyor;
-            m_conveyorTriggerSignals[number] = triggerSignal;
-            m_conveyorPositionSignals[number] = positionSignal;
         }
 
         #endregion

@@ -238,12 +238,10 @@ namespace Tecnomatix.Engineering
 
         public void OpenPaintGun(TxOpenPaintGunActionData actionData)
         {
-            ((TxPaintGun)actionData.PaintGun).IsOpen = true;
         }
 
         public void ClosePaintGun(TxClosePaintGunActionData actionData)
         {
-            ((TxPaintGun)actionData.PaintGun).IsOpen = false;
         }
 
         public void ChangePaintGunBrush(TxChangePaintGunBrushActionData actionData)

@@ -53,11 +53,6 @@ namespace Tecnomatix.Engineering
             set { m_bIsLineSimulation = value; }
         }
 
-        public bool IsPlaying
-        {
-            get { return m_bPlaying; }
-        }
-
         /// <summary>True when the simulation stands at its start (time zero).</summary>
         public bool IsSimulationReset()
         {

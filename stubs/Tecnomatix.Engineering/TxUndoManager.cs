@@ -8,12 +8,6 @@ namespace Tecnomatix.Engineering
     {
         private int m_nOpenTransactions;
 
-        /// <summary>How many transactions are open.</summary>
-        public int OpenTransactions
-        {
-            get { return m_nOpenTransactions; }
-        }
-
         public void StartTransaction()
         {
             m_nOpenTransactions++;

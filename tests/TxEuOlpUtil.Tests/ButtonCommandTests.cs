@@ -43,6 +43,14 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
+        public void JobStopsOnTheLibrarysAnswerWhenTheOperationHasNoRobot()
+        {
+            Study study = Load("operation O1\nlocation L1 700 0 900 180 0 0\n");
+            Assert.Equal(1, OlpUtilExample.Jobs.Command.Run(study, Path.GetTempPath()));
+            Assert.Equal("Location L1 is not assigned to any robot.", Host.Messages[Host.Messages.Count - 1]);
+        }
+
+        [Fact]
         public void SelectedLocationsAndOperationsMustBelongToOneRobot()
         {
             Study study = Load("robot R1 Default\noperation Op1\nlocation A 700 0 900 180 0 0\nlocation B 800 0 900 180 0 0\n" +

@@ -25,7 +25,7 @@ namespace TxEuOlpUtil.Tests
         private static Form Behind(Study study, out COlpUtilRobot robot)
         {
             RobotSetupApp app = new OlpUtilExample.RobotSetup().App;
-            app.InitRobot(COlpUtilRobotSystem.WrapRobot(study.Robot, app));
+            app.InitLicensed(COlpUtilRobotSystem.WrapRobot(study.Robot, app));
             robot = app.RobotSystem.Robot;
             app.MainForm.Show();
             return app.MainForm;
@@ -48,7 +48,7 @@ namespace TxEuOlpUtil.Tests
                 Console.SetOut(previous);
             }
             string output = console.ToString();
-            Assert.Contains("Failed to check out license OLP_EXAMPLE.\nsetup form: none\nsetup form: Setup - R1  [Default", output.Replace("\r", "").Replace("  message: ", ""));
+            Assert.Contains("Failed to check out license OLP_EXAMPLE.\nsetup form: none\nrobot initialized: True\nsetup form: Setup - R1  [Default", output.Replace("\r", "").Replace("  message: ", ""));
             Assert.Contains("gun 1: Gun1, PEDESTAL", output);
             Assert.Contains("payload tool1: 7.5 0 0 120 0 0 0", output);
             Assert.Contains("tool tf_tool1: 0 0 250", output);

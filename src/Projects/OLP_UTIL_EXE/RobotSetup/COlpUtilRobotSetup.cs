@@ -184,6 +184,15 @@ namespace TxEuOlpUtil
 				return false;
 			}
 
+			return InitLicensed(robot);
+		}
+
+		/// <summary>
+		/// What Init does once the licence is checked out: wraps the robot, hooks its external-axis events and updates the robot info file.
+		/// </summary>
+		/// <param name="robot">Current robot of the OLP-UTIL application.</param>
+		protected internal bool InitLicensed(COlpUtilRobotSystem robot)
+		{
 			// Re-hook event handler
 			if ((m_robotSystem != null) && (m_robotSystem.Robot != null) && (m_robotSystem.Robot.IsValid() == true))
 			{
