@@ -33,10 +33,9 @@ namespace OlpUtilExample.Jobs
             COlpUtilGun gun = robot.GetGunFromNumber(1);
             Console.WriteLine("gun 1: {0}, {1}", gun == null ? "-" : gun.Name, gun == null ? "-" : gun.MountType.ToString());
 
-
             Apply(Open(form, "Tool frames"), "m_cbxToolName", "tool1", "m_ctrlTranslation", "0 0 250", "m_ctrlRotation", "0 90 0");
             foreach (COlpUtilWorkToolOrFrame tool in robot.GetAllAvailableWorkToolOrFrames())
-                Console.WriteLine("tool {0}: {1}", tool.Name, Xyz(tool.AbsoluteLocation.Translation));
+                Console.WriteLine("tool {0}: {1} from the tool frame", tool.Name, Xyz((study.Robot.Toolframe.AbsoluteLocation.Inverse * tool.AbsoluteLocation).Translation));
 
             // this robot names its payloads after its tools
             Apply(Open(form, "Payload"), "m_cbxPayloadName", "tool1", "m_numMass", "7.5", "m_ctrlTranslation", "0 0 120");

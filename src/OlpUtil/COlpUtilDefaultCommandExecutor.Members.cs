@@ -349,10 +349,12 @@ namespace TxEuOlpUtil
                 sSignalName = (signalObj != null) ? signalObj.Name : command.GetStringElement(1);
                 if (command.CompositeCommandElementsCount > 2)
                 {
-                    sValue = command.GetStringElement(2);
+                    // the value is the last element ("# SetSignal ", signal, " = ", expression / "# WaitSignal ", signal, value)
+                    int iValueElement = command.CompositeCommandElementsCount - 1;
+                    sValue = command.GetStringElement(iValueElement);
                     if (sValue == null)
                     {
-                        dValue = command.GetDecimalElement(2);
+                        dValue = command.GetDecimalElement(iValueElement);
                     }
                 }
             }

@@ -43,6 +43,7 @@ namespace Tecnomatix.Engineering
             if (device != null)
             {
                 device.AddObject(this);
+                device.OnJointValueChanged(); // the frames beyond the joint follow the chain from the start
             }
         }
 

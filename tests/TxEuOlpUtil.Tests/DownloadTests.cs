@@ -11,7 +11,7 @@ namespace TxEuOlpUtil.Tests
     public class DownloadTests
     {
         private const string C_STUDY = "robot R1 Default\nsignal start in\nprogram P1\noperation Op1\nlocation Home 700 0 900 180 0 0\n" +
-                                       "command # SetSignal out1 1\nlocation Pick 800 200 600 180 0 0\ncommand # WaitSignal start 1\n";
+                                       "command # SetSignal out1 = 1\nlocation Pick 800 200 600 180 0 0\ncommand # WaitSignal start 1\n";
 
         private static Study Load(string text, out string dir)
         {
@@ -68,7 +68,7 @@ namespace TxEuOlpUtil.Tests
             Assert.Contains("Failed to check out license OLP_EXAMPLE", console.ToString());
             Assert.Contains("path linked: Op1" + Environment.NewLine, console.ToString());
             Assert.Contains("CASE Approach\n<MainBody path=\"Op1\">\nENDCASE\nCASE Retreat\nENDCASE", console.ToString().Replace("\r", ""));
-            Assert.Contains("PROGRAM P1\nCASE Approach\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 1\n" +
+            Assert.Contains("PROGRAM P1\nCASE Approach\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 = 1\n" +
                             "MOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\nENDCASE\nCASE Retreat\nENDCASE\nEND P1", Read(dir, "P1.prg"));
             Assert.Contains("Note: Using selected program template cases.tolp.", Read(dir, "P1.log"));
         }
@@ -98,7 +98,7 @@ namespace TxEuOlpUtil.Tests
             string dir;
             Study study = Load(C_STUDY + "program P2\noperation Op2\nlocation Place 800 -200 600 180 0 0\n", out dir);
             Download(study, dir, null, "default.tolp", "<MainBody>");
-            Assert.Equal("; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 1\nMOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\n", Read(dir, "P1.prg"));
+            Assert.Equal("; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 = 1\nMOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\n", Read(dir, "P1.prg"));
             Assert.Equal("; operation Op2\nMOVE Place 800 -200 600 180 0 0\n", Read(dir, "P2.prg"));
         }
     }

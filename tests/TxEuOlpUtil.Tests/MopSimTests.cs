@@ -23,7 +23,11 @@ namespace TxEuOlpUtil.Tests
         // Simulates one location with the commands behind the (refused) licence check, as the example does.
         private static TxRobotSimulationEngine Simulate(out MopSimController controller, out bool bEnded, params string[] commands)
         {
-            Study study = Load(C_ROBOT + "command " + string.Join("\ncommand ", commands) + "\n");
+            return Simulate(Load(C_ROBOT + "command " + string.Join("\ncommand ", commands) + "\n"), out controller, out bEnded);
+        }
+
+        private static TxRobotSimulationEngine Simulate(Study study, out MopSimController controller, out bool bEnded)
+        {
             controller = new MopSimController();
             controller.Init(study.Operations[0], new TxRobotSimulationEngine(new TxRobotSimulationMOPServicesProvider(study.Robot)));
             TxRobotSimulationMOPServicesProvider services = new TxRobotSimulationMOPServicesProvider(study.Robot);
@@ -138,6 +142,20 @@ namespace TxEuOlpUtil.Tests
             Assert.True(engine.Continue(controller, 1000));
             Assert.Equal(1, services.GetSignalValue("out1"));
             Assert.Equal(0.5, services.CurrentSimulationTime, 6);
+        }
+
+        [Fact]
+        public void ASetSignalMadeByTheEditorsDialogSendsItsExpression()
+        {
+            Study study = Load(C_ROBOT);
+            study.Locations[0].CreateCompositeCommand(new TxRoboticCompositeCommandCreationData(
+                new System.Collections.ArrayList { new TxRoboticCompositeCommandStringElement("# SetSignal "), new TxRoboticCompositeCommandTxObjectElement(study.Signals[1]),
+                    new TxRoboticCompositeCommandStringElement(" = "), new TxRoboticCompositeCommandStringElement("1 + 1") }));
+            MopSimController controller;
+            bool bEnded;
+            TxRobotSimulationEngine engine = Simulate(study, out controller, out bEnded);
+            Assert.True(bEnded);
+            Assert.Equal(2, engine.GetSimulationServicesProvider().GetSignalValue("out1"));
         }
 
         [Fact]

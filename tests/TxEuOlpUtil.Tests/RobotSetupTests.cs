@@ -51,7 +51,7 @@ namespace TxEuOlpUtil.Tests
             Assert.Contains("Failed to check out license OLP_EXAMPLE.\nsetup form: none\nrobot initialized: True\nsetup form: Setup - R1  [Default", output.Replace("\r", "").Replace("  message: ", ""));
             Assert.Contains("gun 1: Gun1, PEDESTAL", output);
             Assert.Contains("payload tool1: 7.5 0 0 120 0 0 0", output);
-            Assert.Contains("tool tf_tool1: 0 0 250", output);
+            Assert.Contains("tool tf_tool1: 0 0 250 from the tool frame", output);
             Assert.Contains("user frame uf_table: 1000 -500 700", output);
             Assert.Contains("tool frames with an empty name: Apply disabled", output);
             Assert.Equal("; uploaded\ntool1 = 0 0 250\n", File.ReadAllText(Path.Combine(study.Robot.ComputePathName(), "SystemFiles", "data.dat")).Replace("\r", ""));

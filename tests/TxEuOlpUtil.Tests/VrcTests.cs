@@ -20,7 +20,7 @@ namespace TxEuOlpUtil.Tests
             free.Stop();
             string file = Path.Combine(Path.GetTempPath(), "VrcTests-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(file, "robot R1 Default\nattribute VRC_HOST_NAME " + host + "\nattribute VRC_PORT_NUMBER " + port + "\nprogram P1\n" +
-                                    "operation Op1\nlocation Home 700 0 900 180 0 0\ncommand # SetSignal out1 1\nlocation Pick 800 200 600 180 0 0\n");
+                                    "operation Op1\nlocation Home 700 0 900 180 0 0\ncommand # SetSignal out1 = 1\nlocation Pick 800 200 600 180 0 0\n");
             Study study = Study.Load(file);
             Host.CloseFormsWhenShown();
             StringWriter console = new StringWriter();
@@ -49,7 +49,7 @@ namespace TxEuOlpUtil.Tests
             Assert.NotEqual("0.0000 0.0000 0.0000 0.0000 0.0000", step.Groups[2].Value);
             Assert.Equal(double.Parse(step.Groups[1].Value) + 0.01, double.Parse(step.Groups[3].Value), 4);
             Assert.Contains("uploaded from the VRC: P1\n", output);
-            Assert.Contains("  operation P1\n    location Home at 700, 0, 900 mm, 180, 0, 0 deg\n      command # SetSignal out1 1\n" +
+            Assert.Contains("  operation P1\n    location Home at 700, 0, 900 mm, 180, 0, 0 deg\n      command # SetSignal out1 = 1\n" +
                             "    location Pick at 800, 200, 600 mm, 180, 0, 0 deg\n", output);
         }
 
