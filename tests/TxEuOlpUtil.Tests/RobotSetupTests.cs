@@ -15,7 +15,7 @@ namespace TxEuOlpUtil.Tests
             dir = Path.Combine(Path.GetTempPath(), "RobotSetupTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "data.dat"), "; uploaded\n");
-            File.WriteAllText(Path.Combine(dir, "study.txt"), "robot R1 Default\ngun Gun1\ngun Gun2\nfile data.dat\n");
+            File.WriteAllText(Path.Combine(dir, "study.txt"), "robot R1 Default V1.0 R6\ngun Gun1\ngun Gun2\nfile data.dat\n");
             Host.CloseFormsWhenShown();
             Setup.CloseAll();
             return Study.Load(Path.Combine(dir, "study.txt"));
@@ -36,6 +36,8 @@ namespace TxEuOlpUtil.Tests
         {
             string dir;
             Study study = Load(out dir);
+            string robotInfo = Path.Combine(study.Robot.ComputePathName(), "RobotInfo.xml");
+            File.Delete(robotInfo);
             StringWriter console = new StringWriter();
             TextWriter previous = Console.Out;
             Console.SetOut(console);
@@ -49,6 +51,7 @@ namespace TxEuOlpUtil.Tests
             }
             string output = console.ToString();
             Assert.Contains("Failed to check out license OLP_EXAMPLE.\nsetup form: none\nrobot initialized: True\nsetup form: Setup - R1  [Default", output.Replace("\r", "").Replace("  message: ", ""));
+            Assert.Contains("<ManipulatorType Name=\"R6\" />", File.ReadAllText(robotInfo));
             Assert.Contains("gun 1: Gun1, PEDESTAL", output);
             Assert.Contains("payload tool1: 7.5 0 0 120 0 0 0", output);
             Assert.Contains("tool tf_tool1: 0 0 250 from the tool frame", output);
