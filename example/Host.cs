@@ -99,6 +99,55 @@ namespace OlpUtilExample
             }
         }
 
+        /// <summary>Lets the host picture and close the forms still open, until none is.</summary>
+        public static void WaitForFormsClosed()
+        {
+            while (Application.OpenForms.Count > 0)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// Plays the user on the first form of type T shown while the returned filter is in place (dispose it after):
+        /// the action runs once on it, before any message (the host's closing timer too) is handled.
+        /// </summary>
+        public static IDisposable WhenShown<T>(Action<T> act) where T : Form
+        {
+            return new UserOnForm<T>(act);
+        }
+
+        private sealed class UserOnForm<T> : IMessageFilter, IDisposable where T : Form
+        {
+            private readonly Action<T> m_act;
+
+            public UserOnForm(Action<T> act)
+            {
+                m_act = act;
+                Application.AddMessageFilter(this);
+            }
+
+            public bool PreFilterMessage(ref Message m)
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (form is T && form.Visible)
+                    {
+                        Dispose();
+                        m_act((T)form);
+                        break;
+                    }
+                }
+                return false;
+            }
+
+            public void Dispose()
+            {
+                Application.RemoveMessageFilter(this);
+            }
+        }
+
         /// <summary>Shows a form that the library hands back (modeless in the host) until it is closed.</summary>
         public static void Show(Form form)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Globalization;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
 using Tecnomatix.Engineering.Ui;
@@ -68,7 +67,7 @@ namespace OlpUtilExample.Jobs
 
             // the library's controls on a plain host form: a vector in the robot's tool frame, a jogger on its first joint, a location list
             CCtrlOlpUtilVectorEditor vector = new CCtrlOlpUtilVectorEditor();
-            vector.Init(app, null, "Vector", study.Robot.Toolframe, delegate(TxVector v) { Console.WriteLine("vector editor: {0} in the tool frame is at {1} (absolute)", Text(vector.UiVector), Text(v)); });
+            vector.Init(app, null, "Vector", study.Robot.Toolframe, delegate(TxVector v) { Console.WriteLine("vector editor: {0} in the tool frame is at {1} (absolute)", Setup.Xyz(vector.UiVector), Setup.Xyz(v)); });
             CCtrlOlpUtilJointJogger jogger = new CCtrlOlpUtilJointJogger();
             TxJoint jogged = (TxJoint)study.Robot.DrivingJoints[0];
             jogger.Joint = jogged;
@@ -137,11 +136,6 @@ namespace OlpUtilExample.Jobs
         private static string Name(object obj)
         {
             return obj is ITxObject ? ((ITxObject)obj).Name : "(none)";
-        }
-
-        private static string Text(TxVector v)
-        {
-            return string.Format(CultureInfo.InvariantCulture, "{0:0.###} {1:0.###} {2:0.###}", v.X, v.Y, v.Z);
         }
 
         private static IEnumerable<string> Pairs(Dictionary<string, double> pairs)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
 using TxEuOlpUtil;
@@ -19,13 +18,7 @@ namespace OlpUtilExample.Jobs
         public static int Run(Study study, string outDir)
         {
             if (study.Robot != null)
-            {
-                // the user's program templates, kept in <robot>\Templates\Programs
-                string templates = Path.Combine(study.Robot.ComputePathName(), "Templates", "Programs");
-                Directory.CreateDirectory(templates);
-                foreach (string template in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Programs")))
-                    File.Copy(template, Path.Combine(templates, Path.GetFileName(template)), true);
-            }
+                CopyTemplates(study.Robot);
             ITxObject program = study.Program != null ? (ITxObject)study.Program : study.Operations[0];
             ExampleDownload download = new ExampleDownload();
             try
@@ -42,11 +35,7 @@ namespace OlpUtilExample.Jobs
                 Console.WriteLine("failed: {0}", e);
                 return 1;
             }
-            while (Application.OpenForms.Count > 0)
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
+            Host.WaitForFormsClosed();
             foreach (string written in Directory.GetFiles(outDir))
             {
                 if (written.EndsWith(".png"))
@@ -55,6 +44,15 @@ namespace OlpUtilExample.Jobs
                 Console.WriteLine(File.ReadAllText(written));
             }
             return 0;
+        }
+
+        /// <summary>The user's program templates (example/Templates/Programs), kept in &lt;robot&gt;\Templates\Programs.</summary>
+        public static void CopyTemplates(TxRobot robot)
+        {
+            string templates = Path.Combine(robot.ComputePathName(), "Templates", "Programs");
+            Directory.CreateDirectory(templates);
+            foreach (string template in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Programs")))
+                File.Copy(template, Path.Combine(templates, Path.GetFileName(template)), true);
         }
 
         /// <summary>
@@ -71,39 +69,21 @@ namespace OlpUtilExample.Jobs
             string template = app.RobotSystem.GetAsciiProgramTemplateName(0);
             Console.WriteLine("program template selected: {0}", template);
 
-            // the merger shows itself as it is created: the user's steps run on its first message once it is shown
-            MergerUser user = new MergerUser();
-            user.m_sTemplate = template;
-            Application.AddMessageFilter(user);
-            ExampleTemplateMerger merged = new ExampleTemplateMerger(app);
-            Application.RemoveMessageFilter(user);
-            foreach (COlpUtilRoboticOperation linked in merged.SubstitutionInfo.RoboticOpLinked)
-                Console.WriteLine("path linked: {0}", linked.Name);
-            Console.WriteLine("merged template:{0}{1}", Environment.NewLine, File.ReadAllText(merged.SubstitutionInfo.TemplateFile));
-            merged.DeleteTemporaryFiles();
-        }
-
-        /// <summary>The user of the merger: loads the template, links its first case to the first path, OK.</summary>
-        private class MergerUser : IMessageFilter
-        {
-            public string m_sTemplate;
-
-            public bool PreFilterMessage(ref Message m)
-            {
-                Form merger = Application.OpenForms[Application.OpenForms.Count - 1];
-                if (!(merger is ExampleTemplateMerger) || !merger.Visible)
-                    return false;
-                Application.RemoveMessageFilter(this);
-                Dialogs.Press(merger, delegate
+            // the merger shows itself as it is created: the user loads the template, links its first case to the first path, OK
+            ExampleTemplateMerger merged;
+            using (Host.WhenShown<ExampleTemplateMerger>(merger => Dialogs.Press(merger, delegate
                 {
-                    Dialogs.Get<ComboBox>(merger, "m_cbxTemplateFiles").Text = m_sTemplate;
+                    Dialogs.Get<ComboBox>(merger, "m_cbxTemplateFiles").Text = template;
                     Dialogs.Get<Button>(merger, "m_btnLoad").PerformClick();
                     Dialogs.Get<ListBox>(merger, "m_lbxCases").SelectedIndex = 0;
                     Dialogs.Get<ListBox>(merger, "m_lbxPaths").SelectedIndex = 0;
                     Dialogs.Get<Button>(merger, "m_btnLink").PerformClick();
-                }, "m_btnOK");
-                return false;
-            }
+                }, "m_btnOK")))
+                merged = new ExampleTemplateMerger(app);
+            foreach (COlpUtilRoboticOperation linked in merged.SubstitutionInfo.RoboticOpLinked)
+                Console.WriteLine("path linked: {0}", linked.Name);
+            Console.WriteLine("merged template:{0}{1}", Environment.NewLine, File.ReadAllText(merged.SubstitutionInfo.TemplateFile));
+            merged.DeleteTemporaryFiles();
         }
     }
 }

@@ -142,7 +142,8 @@ namespace OlpUtilExample.Jobs
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
         }
 
-        private static string Xyz(TxVector v)
+        /// <summary>The vector's X Y Z (mm).</summary>
+        public static string Xyz(TxVector v)
         {
             return string.Format(CultureInfo.InvariantCulture, "{0:0.###} {1:0.###} {2:0.###}", v.X, v.Y, v.Z);
         }

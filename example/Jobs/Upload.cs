@@ -1,6 +1,4 @@
 using System;
-using System.Threading;
-using System.Windows.Forms;
 using Tecnomatix.Engineering;
 using TxEuOlpUtil;
 
@@ -28,11 +26,7 @@ namespace OlpUtilExample.Jobs
             }
             foreach (TxRoboticProgram program in TxApplication.ActiveDocument.RoboticProgramRoot.DirectChildPrograms)
                 Console.WriteLine("robotic program {0}: {1} elements", program.Name, program.GetDirectChildElements(new TxNoTypeFilter()).Count);
-            while (Application.OpenForms.Count > 0) // the host pictures the upload reports shown
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
+            Host.WaitForFormsClosed(); // the host pictures the upload reports shown
             return failed;
         }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Runtime.InteropServices;
-using System.Threading;
 using System.Windows.Forms;
 using Tecnomatix.Engineering;
 using TxEuOlpUtil;
@@ -21,10 +19,7 @@ namespace OlpUtilExample.Jobs
 
         public static int Run(Study study, string outDir)
         {
-            // the user's program template, kept in <robot>\Templates\Programs
-            string templates = Path.Combine(study.Robot.ComputePathName(), "Templates", "Programs");
-            Directory.CreateDirectory(templates);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Programs", "default.tolp"), Path.Combine(templates, "default.tolp"), true);
+            Download.CopyTemplates(study.Robot);
             study.Robot.IsVRC = true;
             TxObjectList paths = new TxObjectList { study.Program != null ? (ITxObject)study.Program : study.Operations[0] };
             VrcDownload download = new VrcDownload();
@@ -34,10 +29,9 @@ namespace OlpUtilExample.Jobs
             using (new TxVRCServer(robot.VrcPortNumber))
             {
                 Console.WriteLine("DownloadToVrc: {0}", download.DownloadToVrc(paths));
-                SendToVrc send = new SendToVrc();
-                Application.AddMessageFilter(send);
-                Console.WriteLine("behind the check, sent: {0}", download.App.DownloadToVrcLicensed());
-                Application.RemoveMessageFilter(send);
+                // the user presses "Send to VRC" of the download results once they are shown (before the host closes them)
+                using (Host.WhenShown<CUiOlpUtilMultiFilesViewer>(view => { Host.Picture(view); Dialogs.Get<Button>(view, "m_btnSendToVrc").PerformClick(); }))
+                    Console.WriteLine("behind the check, sent: {0}", download.App.DownloadToVrcLicensed());
                 Print(download.App.Reports);
 
                 Console.WriteLine("CheckConnection:");
@@ -75,11 +69,7 @@ namespace OlpUtilExample.Jobs
                 Print(upload.App.Reports);
                 Upload.Print(upload.App.RootUploadCompoundOperation);
             }
-            while (Application.OpenForms.Count > 0) // the host pictures the reports shown
-            {
-                Application.DoEvents();
-                Thread.Sleep(50);
-            }
+            Host.WaitForFormsClosed(); // the host pictures the reports shown
             return 0;
         }
 
@@ -102,23 +92,6 @@ namespace OlpUtilExample.Jobs
 
         [DllImport("libXtst.so.6")]
         private static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool bIsPress, UIntPtr delay);
-
-        /// <summary>The user's press on "Send to VRC" of the download results, once they are shown (before the host closes them).</summary>
-        private class SendToVrc : IMessageFilter
-        {
-            public bool PreFilterMessage(ref Message m)
-            {
-                foreach (Form form in Application.OpenForms)
-                {
-                    if (form is CUiOlpUtilMultiFilesViewer && form.Visible && Host.Picture(form))
-                    {
-                        ((Button)form.Controls.Find("m_btnSendToVrc", true)[0]).PerformClick();
-                        break;
-                    }
-                }
-                return false;
-            }
-        }
 
         private static string Joints(double[] pose)
         {
