@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using OlpUtilExample;
 using Tecnomatix.Engineering;
@@ -9,14 +8,6 @@ namespace TxEuOlpUtil.Tests
     [Collection("Study")]
     public class ButtonCommandTests
     {
-        private static Study Load(string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), "ButtonCommandTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, text);
-            Host.CloseFormsWhenShown();
-            return Study.Load(file);
-        }
-
         private static void Select(params ITxObject[] objects)
         {
             TxApplication.ActiveSelection.SetItems(new TxObjectList(objects));
@@ -25,27 +16,17 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void EnablerFollowsTheSelectionAndTheCommandOpensOnTheOperationsRobot()
         {
-            Study study = Load("robot R1 Default\noperation Op1\nlocation A 700 0 900 180 0 0\nlocation B 800 0 900 180 0 0\n");
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                OlpUtilExample.Jobs.Command.Run(study, Path.GetTempPath());
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
+            Study study = TestStudy.Load("robot R1 Default\noperation Op1\nlocation A 700 0 900 180 0 0\nlocation B 800 0 900 180 0 0\n");
+            string output = TestStudy.Output(delegate { OlpUtilExample.Jobs.Command.Run(study, Path.GetTempPath()); });
             Assert.Equal("selected Op1: command enabled\nselected nothing: command disabled\nselected R1: command disabled\n" +
                          "selected Op1: command enabled\nform shown: R1: 2 locations (CUiOlpUtilTxForm)\nform on robot R1: R1: 2 locations\n",
-                         console.ToString().Replace("\r", ""));
+                         output);
         }
 
         [Fact]
         public void JobStopsOnTheLibrarysAnswerWhenTheOperationHasNoRobot()
         {
-            Study study = Load("operation O1\nlocation L1 700 0 900 180 0 0\n");
+            Study study = TestStudy.Load("operation O1\nlocation L1 700 0 900 180 0 0\n");
             Assert.Equal(1, OlpUtilExample.Jobs.Command.Run(study, Path.GetTempPath()));
             Assert.Equal("Location L1 is not assigned to any robot.", Host.Messages[Host.Messages.Count - 1]);
         }
@@ -53,8 +34,8 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void SelectedLocationsAndOperationsMustBelongToOneRobot()
         {
-            Study study = Load("robot R1 Default\noperation Op1\nlocation A 700 0 900 180 0 0\nlocation B 800 0 900 180 0 0\n" +
-                               "robot R2 Default\noperation Op2\nlocation C 700 0 900 180 0 0\n");
+            Study study = TestStudy.Load("robot R1 Default\noperation Op1\nlocation A 700 0 900 180 0 0\nlocation B 800 0 900 180 0 0\n" +
+                                         "robot R2 Default\noperation Op2\nlocation C 700 0 900 180 0 0\n");
             ButtonCommandEnabler enabler = new ButtonCommandEnabler();
             ButtonCommandApp app = new ButtonCommandApp();
             Select(study.Locations[1], study.Robot);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
@@ -19,10 +18,7 @@ namespace TxEuOlpUtil.Tests
 
         private static Study Load(out DialogsOlpEditor app)
         {
-            string file = Path.Combine(Path.GetTempPath(), "CommandDialogsTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, C_STUDY);
-            Host.CloseFormsWhenShown();
-            Study study = Study.Load(file);
+            Study study = TestStudy.Load(C_STUDY);
             app = new DialogsOlpEditor();
             app.GetRobotFromMotionObject(study.Operations[0]);
             return study;
@@ -33,25 +29,14 @@ namespace TxEuOlpUtil.Tests
         {
             DialogsOlpEditor app;
             Study study = Load(out app);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Dialogs.Run(study, Path.GetTempPath());
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string output = console.ToString();
+            string output = TestStudy.Output(delegate { Dialogs.Run(study, Path.GetTempPath()); });
             foreach (string line in new[] { "send signal: weldOn = 1 to '(none)'", "  message: Invalid signal name.",
                                             "grip: Gr1 at Gr1_TCPF, drive to pose True: CLOSE", "connect joint: Clamp1.j1 index 7",
                                             "drive Clamp1 (synchronized False): j1=120", "TCP tracker: TX_TCPF_START, color 255 0 0",
                                             "object: Clamp1", "gun: G1", "gripper: Gr1", "mfg: WP1",
                                             "jogger: j1 at 1.571 (limits -3.142 to 3.142)", "vector editor: 0 0 100 in the tool frame is at 0 1620 450 (absolute)",
                                             "location list: 1 location(s), the first Home", "answer: Yes" })
-                Assert.Contains(line + Environment.NewLine, output);
+                Assert.Contains(line + "\n", output);
             Assert.DoesNotContain("send signal: bad name", output);
         }
 

@@ -13,13 +13,6 @@ namespace TxEuOlpUtil.Tests
             "operation Op1\nlocation Home 700 0 900 180 0 0\n" +
             "location Pick 800 200 600 180 0 0\nlocation Far 2500 0 600 180 0 0\n";
 
-        private static Study Load()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "ControllerServicesTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, C_STUDY);
-            return Study.Load(file);
-        }
-
         // The services of the study's robot, initialized past the licence check as the example does.
         private static ControllerServices Behind(Study study)
         {
@@ -31,20 +24,9 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void ExampleShowsTheRefusalThenJumpsChecksInversesAndValidates()
         {
-            Study study = Load();
+            Study study = TestStudy.Load(C_STUDY);
             Host.CloseFormsWhenShown();
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, OlpUtilExample.Jobs.Services.Run(study, Path.GetTempPath()));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string output = console.ToString();
+            string output = TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Services.Run(study, Path.GetTempPath())); });
             Assert.Contains("Failed to check out license OLP_EXAMPLE.", output);
             Assert.Contains("jump without licence: Failure", output);
             Assert.Contains("jump to Home: Success, robot joints [0.0 11.4 -104.7", output);
@@ -57,7 +39,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void LocationBeyondTheJointLimitsIsUnreachableAndLeavesTheRobotWhereItIs()
         {
-            Study study = Load();
+            Study study = TestStudy.Load(C_STUDY);
             ControllerServices services = Behind(study);
             TxJumpToLocationData data = services.App.JumpToLocEngine.CreateDefaultJumpToLocationData();
             Assert.Equal(TxJumpToLocationStatus.Success, services.JumpToLocation(study.Locations[0], data));
@@ -76,7 +58,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void StandardRcsParametersNeedAnRcsModuleUnlessRcsIsTurnedOff()
         {
-            Study study = Load();
+            Study study = TestStudy.Load(C_STUDY);
             study.Robot.Controller = new TxRobotController("Default");
             ControllerServices services = Behind(study);
             Assert.False(services.App.ValidateStandardRCSParameters());

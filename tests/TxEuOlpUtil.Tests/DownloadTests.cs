@@ -54,20 +54,10 @@ namespace TxEuOlpUtil.Tests
         {
             string dir;
             Study study = Load(C_STUDY, out dir);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, OlpUtilExample.Jobs.Download.Run(study, dir));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            Assert.Contains("Failed to check out license OLP_EXAMPLE", console.ToString());
-            Assert.Contains("path linked: Op1" + Environment.NewLine, console.ToString());
-            Assert.Contains("CASE Approach\n<MainBody path=\"Op1\">\nENDCASE\nCASE Retreat\nENDCASE", console.ToString().Replace("\r", ""));
+            string output = TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Download.Run(study, dir)); });
+            Assert.Contains("Failed to check out license OLP_EXAMPLE", output);
+            Assert.Contains("path linked: Op1\n", output);
+            Assert.Contains("CASE Approach\n<MainBody path=\"Op1\">\nENDCASE\nCASE Retreat\nENDCASE", output);
             Assert.Contains("PROGRAM P1\nCASE Approach\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 = 1\n" +
                             "MOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\nENDCASE\nCASE Retreat\nENDCASE\nEND P1", Read(dir, "P1.prg"));
             Assert.Contains("Note: Using selected program template cases.tolp.", Read(dir, "P1.log"));

@@ -13,17 +13,10 @@ namespace TxEuOlpUtil.Tests
     {
         private const string C_ROBOT = "robot R1 Default\nsignal start in\nsignal out1 out\noperation Op1\nlocation L1 700 0 900 180 0 0\n";
 
-        private static Study Load(string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), "MopSimTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, text);
-            return Study.Load(file);
-        }
-
         // Simulates one location with the commands behind the (refused) licence check, as the example does.
         private static TxRobotSimulationEngine Simulate(out MopSimController controller, out bool bEnded, params string[] commands)
         {
-            return Simulate(Load(C_ROBOT + "command " + string.Join("\ncommand ", commands) + "\n"), out controller, out bEnded);
+            return Simulate(TestStudy.Load(C_ROBOT + "command " + string.Join("\ncommand ", commands) + "\n"), out controller, out bEnded);
         }
 
         private static TxRobotSimulationEngine Simulate(Study study, out MopSimController controller, out bool bEnded)
@@ -45,19 +38,8 @@ namespace TxEuOlpUtil.Tests
         // Runs the example's job on the study; output gets what it printed.
         internal static int RunJob(Func<Study, string, int> job, Study study, out string output)
         {
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            int rc;
-            try
-            {
-                rc = job(study, Path.GetTempPath());
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            output = console.ToString();
+            int rc = 0;
+            output = TestStudy.Output(delegate { rc = job(study, Path.GetTempPath()); });
             return rc;
         }
 
@@ -73,12 +55,12 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void ExampleShowsTheRefusalThenSimulatesTheProgramToItsEnd()
         {
-            Study study = Load("robot R1 Default\nsignal start in\nsignal gripClosed out\noperation Op1\n" +
-                "location Home 700 0 900 180 0 0\ncommand # SetVariable count 0\ncommand # For i From 1 To 3 Do\n" +
-                "command # SetVariable count count + i\ncommand # EndFor\nlocation Pick 800 200 600 180 0 0\n" +
-                "command # TransformationInitFromRobotSystemFrame tcp TCPF\ncommand # Note TCP at Pick: \"tcp\"\n" +
-                "command # If count > 5 Then\ncommand # SetSignal gripClosed = 1\ncommand # Endif\n" +
-                "command # WaitSignal start 1\ncommand # WaitTime 0.5\n");
+            Study study = TestStudy.Load("robot R1 Default\nsignal start in\nsignal gripClosed out\noperation Op1\n" +
+                          "location Home 700 0 900 180 0 0\ncommand # SetVariable count 0\ncommand # For i From 1 To 3 Do\n" +
+                          "command # SetVariable count count + i\ncommand # EndFor\nlocation Pick 800 200 600 180 0 0\n" +
+                          "command # TransformationInitFromRobotSystemFrame tcp TCPF\ncommand # Note TCP at Pick: \"tcp\"\n" +
+                          "command # If count > 5 Then\ncommand # SetSignal gripClosed = 1\ncommand # Endif\n" +
+                          "command # WaitSignal start 1\ncommand # WaitTime 0.5\n");
             string output;
             Assert.Equal(0, RunJob(OlpUtilExample.Jobs.MopSim.Run, study, out output));
             Assert.Contains("[Error] (Op1): Failed to check out license OLP_EXAMPLE.", output);
@@ -95,8 +77,8 @@ namespace TxEuOlpUtil.Tests
         public void ExampleStopsOnTheLibrarysMessageForAnOperationWithNoRobot()
         {
             string output;
-            Assert.Equal(1, RunJob(OlpUtilExample.Jobs.MopSim.Run, Load("operation Op1\nlocation L1 700 0 900 180 0 0\n"), out output));
-            Assert.EndsWith("[Error] (Op1): No robot found." + Environment.NewLine, output);
+            Assert.Equal(1, RunJob(OlpUtilExample.Jobs.MopSim.Run, TestStudy.Load("operation Op1\nlocation L1 700 0 900 180 0 0\n"), out output));
+            Assert.EndsWith("[Error] (Op1): No robot found.\n", output);
         }
 
         [Fact]
@@ -147,7 +129,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void ASetSignalMadeByTheEditorsDialogSendsItsExpression()
         {
-            Study study = Load(C_ROBOT);
+            Study study = TestStudy.Load(C_ROBOT);
             study.Locations[0].CreateCompositeCommand(new TxRoboticCompositeCommandCreationData(
                 new System.Collections.ArrayList { new TxRoboticCompositeCommandStringElement("# SetSignal "), new TxRoboticCompositeCommandTxObjectElement(study.Signals[1]),
                     new TxRoboticCompositeCommandStringElement(" = "), new TxRoboticCompositeCommandStringElement("1 + 1") }));

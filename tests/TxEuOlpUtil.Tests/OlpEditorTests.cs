@@ -15,14 +15,6 @@ namespace TxEuOlpUtil.Tests
         private const string C_STUDY = "robot R1 Default\nsignal start in\nsignal gripClosed out\nprogram P1\noperation Op1\n" +
                                        "location Home 700 0 900 180 0 0\ncommand # SetSignal gripClosed = 1\nlocation Pick 800 200 600 180 0 0\n";
 
-        private static Study Load(string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), "OlpEditorTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, text);
-            Host.CloseFormsWhenShown();
-            return Study.Load(file);
-        }
-
         // An editor behind the refused licence check, as the example makes it.
         private static OlpEditor Behind(ITxObject loc)
         {
@@ -40,19 +32,8 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void ExampleShowsTheRefusalThenEditsAddsCutsAndPastesCommands()
         {
-            Study study = Load(C_STUDY);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Editor.Run(study, Path.GetTempPath());
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string output = console.ToString().Replace("\r", "");
+            Study study = TestStudy.Load(C_STUDY);
+            string output = TestStudy.Output(delegate { Editor.Run(study, Path.GetTempPath()); });
             Assert.StartsWith("form shown: Error (MessageBoxForm)\n  message: Failed to check out license OLP_EXAMPLE.\neditor form: none\n" +
                               "copied to clipboard: False\n", output);
             Assert.Contains("# SetSignal gripClosed = 1 edited: signal gripClosed, value 1\n", output);
@@ -66,7 +47,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void SignalCommandsReferToTheRobotsSignalOrKeepTheTypedNameAndRejectAnInvalidName()
         {
-            Study study = Load(C_STUDY);
+            Study study = TestStudy.Load(C_STUDY);
             TxRoboticViaLocationOperation loc = study.Locations[0];
             OlpEditor editor = Behind(loc);
             Editor.AddThroughDialog(editor, loc, "SetSignal", "m_cbxSignal", "gripClosed", "m_ctrlExpression", "1");
@@ -82,7 +63,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void CommandsGoAfterTheGivenCommandOrFirstWhenNoneIsGiven()
         {
-            Study study = Load(C_STUDY + "command # WaitTime 1\ncommand # WaitTime 2\n");
+            Study study = TestStudy.Load(C_STUDY + "command # WaitTime 1\ncommand # WaitTime 2\n");
             TxRoboticViaLocationOperation loc = study.Locations[1];
             OlpEditor editor = Behind(loc);
             ListBox list = Editor.Commands(editor.GetOLPCommandsEditor(loc));
@@ -96,7 +77,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void RefusedLicenceIsReportedOnceAndOnlyTheLocationsCommandsAreEdited()
         {
-            Study study = Load(C_STUDY + "command # WaitTime 1\n");
+            Study study = TestStudy.Load(C_STUDY + "command # WaitTime 1\n");
             OlpEditor refused = new OlpEditor();
             int messages = Host.Messages.Count;
             Assert.Null(refused.GetOLPCommandsEditor(study.Locations[0]));

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using OlpUtilExample;
 using OlpUtilExample.Jobs;
@@ -15,14 +14,6 @@ namespace TxEuOlpUtil.Tests
                                        "location B 800 200 600 180 0 0\ncommand # WaitTime 1\nlocation C 800 -200 600 180 0 0\n";
         private const TxOlpCommandLayerRepresentation C_EDITOR = TxOlpCommandLayerRepresentation.CMDLAYER_IGNORE;
 
-        private static Study Load(string text)
-        {
-            string file = Path.Combine(Path.GetTempPath(), "ParameterColumnsTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, text);
-            Host.CloseFormsWhenShown();
-            return Study.Load(file);
-        }
-
         // An editor behind the refused licence check, as the example makes it.
         private static OlpEditor Behind(ITxObject loc)
         {
@@ -35,19 +26,8 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void ExampleShowsTheRefusalThenReadsChangesAndReadsTheColumns()
         {
-            Study study = Load(C_STUDY);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Columns.Run(study, Path.GetTempPath());
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string output = console.ToString().Replace("\r", "");
+            Study study = TestStudy.Load(C_STUDY);
+            string output = TestStudy.Output(delegate { Columns.Run(study, Path.GetTempPath()); });
             Assert.StartsWith("form shown: Error (MessageBoxForm)\n  message: Failed to check out license OLP_EXAMPLE.\n" +
                               "fly-by parameter names: none\nfly-by parameter names: []\n  Loc Name: 'B'\n", output);
             Assert.Contains("  Olp Commands Count: '1'\n  Loc+1 Loc Name: 'C'\n", output);
@@ -59,7 +39,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void ChangedValueIsReadAtOnceUnknownValueIsRejectedEmptyValueRemovesIt()
         {
-            Study study = Load(C_STUDY);
+            Study study = TestStudy.Load(C_STUDY);
             TxRoboticViaLocationOperation loc = study.Locations[0];
             OlpEditor editor = Behind(loc);
             Assert.True(editor.HasComplexRepresentation("Loc Name", loc, C_EDITOR));
@@ -77,7 +57,7 @@ namespace TxEuOlpUtil.Tests
         [Fact]
         public void LayerAndLocationOffsetChooseWhatIsShown()
         {
-            Study study = Load(C_STUDY);
+            Study study = TestStudy.Load(C_STUDY);
             OlpEditor editor = Behind(study.Locations[0]);
             Assert.True(editor.HasComplexRepresentation("Gun Wait", study.Locations[0], TxOlpCommandLayerRepresentation.CMDLAYER_SIMULATION));
             Assert.False(editor.HasComplexRepresentation("Gun Wait", study.Locations[0], C_EDITOR));

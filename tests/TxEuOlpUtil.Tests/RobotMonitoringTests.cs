@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text.RegularExpressions;
 using OlpUtilExample;
@@ -11,25 +10,12 @@ namespace TxEuOlpUtil.Tests
     {
         private static Study Load(string attributes)
         {
-            string file = Path.Combine(Path.GetTempPath(), "RobotMonitoringTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, "robot R1 Default\n" + attributes + "operation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n");
-            return Study.Load(file);
+            return TestStudy.Load("robot R1 Default\n" + attributes + "operation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n");
         }
 
         private static string Run(Study study)
         {
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, OlpUtilExample.Jobs.Monitoring.Run(study, Path.GetTempPath()));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            return console.ToString().Replace("\r", "");
+            return TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Monitoring.Run(study, Path.GetTempPath())); });
         }
 
         [Fact]

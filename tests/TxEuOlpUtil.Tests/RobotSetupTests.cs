@@ -38,18 +38,7 @@ namespace TxEuOlpUtil.Tests
             Study study = Load(out dir);
             string robotInfo = Path.Combine(study.Robot.ComputePathName(), "RobotInfo.xml");
             File.Delete(robotInfo);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, Setup.Run(study, dir));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string output = console.ToString();
+            string output = TestStudy.Output(delegate { Assert.Equal(0, Setup.Run(study, dir)); });
             Assert.Contains("Failed to check out license OLP_EXAMPLE.\nsetup form: none\nrobot initialized: True\nsetup form: Setup - R1  [Default", output.Replace("\r", "").Replace("  message: ", ""));
             Assert.Contains("<ManipulatorType Name=\"R6\" />", File.ReadAllText(robotInfo));
             Assert.Contains("gun 1: Gun1, PEDESTAL", output);

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using OlpUtilExample;
 using OlpUtilExample.Jobs;
@@ -12,35 +11,17 @@ namespace TxEuOlpUtil.Tests
     {
         private static Study Load(string text)
         {
-            string file = Path.Combine(Path.GetTempPath(), "TeachPendantTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, text);
-            Host.CloseFormsWhenShown();
             Setup.CloseAll();
-            return Study.Load(file);
+            return TestStudy.Load(text);
         }
 
-        private static string Run(Action action)
-        {
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            return console.ToString().Replace("\r", "");
-        }
 
         [Fact]
         public void JobShowsTheRefusalThenBrowsesChangesAndJumpsToTheOperationsLocations()
         {
             Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n" +
                                "location Place 800 -200 600 180 0 0\noperation Op2\nlocation Away 600 300 800 180 0 0\n");
-            string output = Run(delegate { Assert.Equal(0, TeachPendant.Run(study, Path.GetTempPath())); });
+            string output = TestStudy.Output(delegate { Assert.Equal(0, TeachPendant.Run(study, Path.GetTempPath())); });
             Assert.Contains("Failed to check out license OLP_EXAMPLE.\npendant: not loaded\npendant: Op1\n", output.Replace("  message: ", ""));
             Assert.Contains("location Home: motion [Loc Name  = Home, X  = 700  mm, Y  = 0  mm, Z  = 900  mm]", output);
             Assert.Contains("location Place: motion [Loc Name  = Place, X  = 800  mm, Y  = -200  mm", output);
@@ -55,7 +36,7 @@ namespace TxEuOlpUtil.Tests
         {
             Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\n");
             TeachPendantApp app = new TeachPendantApp();
-            string output = Run(delegate
+            string output = TestStudy.Output(delegate
             {
                 Assert.False(app.LoadOperations(new TxObjectList { study.Operations[0] }));
                 Assert.False(app.LoadOperations(new TxObjectList { study.Operations[0] }));
@@ -71,7 +52,7 @@ namespace TxEuOlpUtil.Tests
         {
             Study study = Load("operation Op1\nlocation Home 700 0 900 180 0 0\n");
             TeachPendantApp app = new TeachPendantApp();
-            string output = Run(delegate { Assert.False(app.LoadLicensedOperations(new TxObjectList { study.Operations[0] })); });
+            string output = TestStudy.Output(delegate { Assert.False(app.LoadLicensedOperations(new TxObjectList { study.Operations[0] })); });
             Assert.Null(app.CurrOperation);
             Assert.Contains("form shown: Error (MessageBoxForm)", output);
         }

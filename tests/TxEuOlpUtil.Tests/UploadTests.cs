@@ -29,21 +29,10 @@ namespace TxEuOlpUtil.Tests
         {
             string file;
             Study study = Load("; c\nPROGRAM Op1\n# Start\nMOVE A 800 200 600 180 0 90 ; x\n\n# WaitSignal start 1\nEND Op1\nPROGRAM Op2\nMOVE B 1 2 3 0 0 0\n", out file);
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, OlpUtilExample.Jobs.Upload.Run(study, Path.GetDirectoryName(file)));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            string text = console.ToString().Replace("\r", "");
-            Assert.Contains("Failed to check out license OLP_EXAMPLE", text);
+            string output = TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Upload.Run(study, Path.GetDirectoryName(file))); });
+                        Assert.Contains("Failed to check out license OLP_EXAMPLE", output);
             Assert.Contains("  operation Op1\n    command # Start\n    location A at 800, 200, 600 mm, 180, 0, 90 deg\n      command # WaitSignal start 1\n" +
-                            "  operation Op2\n    location B at 1, 2, 3 mm, 0, 0, 0 deg\nrobotic program p: 2 elements", text);
+                            "  operation Op2\n    location B at 1, 2, 3 mm, 0, 0, 0 deg\nrobotic program p: 2 elements", output);
         }
 
         [Fact]

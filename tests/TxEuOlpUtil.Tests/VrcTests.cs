@@ -18,23 +18,9 @@ namespace TxEuOlpUtil.Tests
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            string file = Path.Combine(Path.GetTempPath(), "VrcTests-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(file, "robot R1 Default\nattribute VRC_HOST_NAME " + host + "\nattribute VRC_PORT_NUMBER " + port + "\nprogram P1\n" +
-                                    "operation Op1\nlocation Home 700 0 900 180 0 0\ncommand # SetSignal out1 = 1\nlocation Pick 800 200 600 180 0 0\n");
-            Study study = Study.Load(file);
-            Host.CloseFormsWhenShown();
-            StringWriter console = new StringWriter();
-            TextWriter previous = Console.Out;
-            Console.SetOut(console);
-            try
-            {
-                Assert.Equal(0, OlpUtilExample.Jobs.Vrc.Run(study, Path.GetTempPath()));
-            }
-            finally
-            {
-                Console.SetOut(previous);
-            }
-            return console.ToString().Replace("\r", "");
+            Study study = TestStudy.Load("robot R1 Default\nattribute VRC_HOST_NAME " + host + "\nattribute VRC_PORT_NUMBER " + port + "\nprogram P1\n" +
+                                          "operation Op1\nlocation Home 700 0 900 180 0 0\ncommand # SetSignal out1 = 1\nlocation Pick 800 200 600 180 0 0\n");
+            return TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Vrc.Run(study, Path.GetTempPath())); });
         }
 
         [Fact]
