@@ -9,7 +9,8 @@ namespace OlpUtilExample.Jobs
 {
     /// <summary>
     /// Downloads the study's program (else its first operation) into OUT/NAME.prg through the template the user keeps:
-    /// the user selects it in the program templates selector and merges it with the program's paths first.
+    /// the user selects it in the program templates selector and merges it with the program's paths first. The study's
+    /// own template (a `file NAME.tolp` line) is the one the user keeps and picks, else cases.tolp.
     /// </summary>
     public static class Download
     {
@@ -17,15 +18,14 @@ namespace OlpUtilExample.Jobs
 
         public static int Run(Study study, string outDir)
         {
-            if (study.Robot != null)
-                CopyTemplates(study.Robot);
+            string template = study.Robot != null ? CopyTemplates(study) : C_STR_SELECTED_TEMPLATE;
             ITxObject program = study.Program != null ? (ITxObject)study.Program : study.Operations[0];
             ExampleDownload download = new ExampleDownload();
             try
             {
                 Console.WriteLine("Download({0}): the licence check", program.Name);
                 download.Download(new TxObjectList { program });
-                SelectAndMergeTemplate(download.App);
+                SelectAndMergeTemplate(download.App, template);
                 string file = Path.Combine(outDir, program.Name + ".prg");
                 Console.WriteLine("behind the check: download to {0}", file);
                 download.App.DownloadTo(file);
@@ -46,34 +46,46 @@ namespace OlpUtilExample.Jobs
             return 0;
         }
 
-        /// <summary>The user's program templates (example/Templates/Programs), kept in &lt;robot&gt;\Templates\Programs.</summary>
-        public static void CopyTemplates(TxRobot robot)
+        /// <summary>
+        /// The user's program templates (example/Templates/Programs, then the study's `file NAME.tolp` over them), kept
+        /// in &lt;robot&gt;\Templates\Programs; answers the name of the one the user picks (the study's, else cases.tolp).
+        /// </summary>
+        public static string CopyTemplates(Study study)
         {
-            string templates = Path.Combine(robot.ComputePathName(), "Templates", "Programs");
+            string templates = Path.Combine(study.Robot.ComputePathName(), "Templates", "Programs");
             Directory.CreateDirectory(templates);
             foreach (string template in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates", "Programs")))
                 File.Copy(template, Path.Combine(templates, Path.GetFileName(template)), true);
+            string own = study.Files.Find(file => file.EndsWith(".tolp"));
+            if (own == null)
+                return C_STR_SELECTED_TEMPLATE;
+            if (File.Exists(own))
+                File.Copy(own, Path.Combine(templates, Path.GetFileName(own)), true);
+            return Path.GetFileName(own);
         }
 
         /// <summary>
-        /// The robot's program template chosen in the selector (OK); the merger opened on it links its first case
-        /// to the first path (OK) and writes the merged template.
+        /// The user's program template chosen in the selector (OK); the merger opened on it links its first case
+        /// to the first path (OK) and writes the merged template. A template that the merger doesn't list is left unlinked (OK).
         /// </summary>
-        public static void SelectAndMergeTemplate(ExampleDownloadApp app)
+        public static void SelectAndMergeTemplate(ExampleDownloadApp app, string sTemplate)
         {
             CUiOlpUtilProgramTemplatesSelector.tOlpUtilTemplateInfo[] info = CUiOlpUtilProgramTemplatesSelector.tOlpUtilTemplateInfo.InitNewArray(1);
             info[0].Name = "Template";
             info[0].RegexFilter = new Regex(@"\.tolp$");
             CUiOlpUtilProgramTemplatesSelector selector = new CUiOlpUtilProgramTemplatesSelector(app, info);
-            Dialogs.Ok(selector, delegate { Dialogs.Get<CCtrlOlpUtilFileSelector>(selector, "m_ctrlFirstAsciiTemplate").SelectedFilename = C_STR_SELECTED_TEMPLATE; });
+            Dialogs.Ok(selector, delegate { Dialogs.Get<CCtrlOlpUtilFileSelector>(selector, "m_ctrlFirstAsciiTemplate").SelectedFilename = sTemplate; });
             string template = app.RobotSystem.GetAsciiProgramTemplateName(0);
             Console.WriteLine("program template selected: {0}", template);
 
-            // the merger shows itself as it is created: the user loads the template, links its first case to the first path, OK
+            // the merger shows itself as it is created: the user loads the template listed, links its first case to the first path, OK
             ExampleTemplateMerger merged;
             using (Host.WhenShown<ExampleTemplateMerger>(merger => Dialogs.Press(merger, delegate
                 {
-                    Dialogs.Get<ComboBox>(merger, "m_cbxTemplateFiles").Text = template;
+                    ComboBox templates = Dialogs.Get<ComboBox>(merger, "m_cbxTemplateFiles");
+                    if (!templates.Items.Contains(template))
+                        return;
+                    templates.SelectedItem = template;
                     Dialogs.Get<Button>(merger, "m_btnLoad").PerformClick();
                     Dialogs.Get<ListBox>(merger, "m_lbxCases").SelectedIndex = 0;
                     Dialogs.Get<ListBox>(merger, "m_lbxPaths").SelectedIndex = 0;

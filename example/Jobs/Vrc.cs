@@ -19,7 +19,7 @@ namespace OlpUtilExample.Jobs
 
         public static int Run(Study study, string outDir)
         {
-            Download.CopyTemplates(study.Robot);
+            Download.CopyTemplates(study);
             study.Robot.IsVRC = true;
             TxObjectList paths = new TxObjectList { study.Program != null ? (ITxObject)study.Program : study.Operations[0] };
             VrcDownload download = new VrcDownload();

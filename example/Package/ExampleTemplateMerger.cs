@@ -7,13 +7,21 @@ namespace OlpUtilExample
 {
     /// <summary>
     /// The package's template merger: a case of a template runs from "CASE name" to "ENDCASE"; linking a path to a
-    /// case names the path in the case's body tag. It shows itself as it is created.
+    /// case names the path in the case's body tag. It shows itself as it is created, listing the robot's templates.
     /// </summary>
     public class ExampleTemplateMerger : UiOlpUtilProgramTemplateMerger
     {
         public ExampleTemplateMerger(COlpUtilDownload app)
             : base(app, new Regex(@"CASE (\w+)"), new Regex("ENDCASE"), "tolp", "prg", null, null)
         {
+        }
+
+        /// <summary>The template box lists the templates of the robot's program templates folder before it shows.</summary>
+        protected override void Init()
+        {
+            foreach (string sFile in Directory.GetFiles(m_app.RobotSystem.ProgramTemplatesPrivateFolder, "*.tolp"))
+                m_cbxTemplateFiles.Items.Add(Path.GetFileName(sFile));
+            base.Init();
         }
 
         /// <summary>The template file loaded.</summary>

@@ -50,17 +50,24 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
-        public void JobShowsTheRefusalThenWritesProgramAndLogThroughTheTemplateSelectedAndMerged()
+        public void JobShowsTheRefusalThenWritesProgramAndLogThroughTheStudysTemplateSelectedAndMerged()
         {
             string dir;
-            Study study = Load(C_STUDY, out dir);
+            Study study = Load(C_STUDY + "file spray.tolp\n", out dir);
+            File.WriteAllText(Path.Combine(dir, "spray.tolp"), "SPRAY <ProgName>\nCASE Coat\n<MainBody>\nENDCASE\n");
             string output = TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Download.Run(study, dir)); });
             Assert.Contains("Failed to check out license OLP_EXAMPLE", output);
-            Assert.Contains("path linked: Op1\n", output);
-            Assert.Contains("CASE Approach\n<MainBody path=\"Op1\">\nENDCASE\nCASE Retreat\nENDCASE", output);
-            Assert.Contains("PROGRAM P1\nCASE Approach\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 = 1\n" +
-                            "MOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\nENDCASE\nCASE Retreat\nENDCASE\nEND P1", Read(dir, "P1.prg"));
-            Assert.Contains("Note: Using selected program template cases.tolp.", Read(dir, "P1.log"));
+            Assert.Contains("program template selected: spray.tolp\n", output);
+            Assert.Contains("CASE Coat\n<MainBody path=\"Op1\">\nENDCASE", output);
+            Assert.Equal("SPRAY P1\nCASE Coat\n; operation Op1\nMOVE Home 700 0 900 180 0 0\n# SetSignal out1 = 1\n" +
+                         "MOVE Pick 800 200 600 180 0 0\n# WaitSignal start 1\nENDCASE\n", Read(dir, "P1.prg"));
+            Assert.Contains("Note: Using selected program template spray.tolp.", Read(dir, "P1.log"));
+
+            // a template that doesn't exist: the merger doesn't list it, the download answers "not found" and uses its default
+            study = Load(C_STUDY + "file lost.tolp\n", out dir);
+            output = TestStudy.Output(delegate { Assert.Equal(0, OlpUtilExample.Jobs.Download.Run(study, dir)); });
+            Assert.DoesNotContain("path linked", output);
+            Assert.Contains("Error: Program template lost.tolp not found.\nWarning: Using default program template default.tolp.", Read(dir, "P1.log"));
         }
 
         [Fact]
