@@ -45,7 +45,8 @@ namespace OlpUtilExample
         /// <summary>Names the path linked to the case in the case's body tag.</summary>
         protected override void AddBodyReplacementTags(string sCase, string sPath, ref string sContents)
         {
-            sContents = BodyRegex.Replace(sContents, "<MainBody path=\"" + sPath + "\">", 1, sContents.IndexOf("CASE " + sCase));
+            Match caseMatch = Regex.Match(sContents, "CASE " + Regex.Escape(sCase) + @"\b");
+            sContents = BodyRegex.Replace(sContents, "<MainBody path=\"" + sPath + "\">", 1, caseMatch.Success ? caseMatch.Index : -1);
         }
     }
 }
