@@ -99,7 +99,7 @@ namespace TxEuOlpUtil
             List<COlpUtilOnGlobalVariableChangedDelegateData> notificationList = new List<COlpUtilOnGlobalVariableChangedDelegateData>();
             foreach (COlpUtilOnGlobalVariableChangedDelegateData item in m_enregisteredGlobalVarCbs)
             {
-                if (item.Var.Name.ToUpperInvariant() == var.Name.ToUpperInvariant())
+                if (item.Var != null && item.Var.Name.ToUpperInvariant() == var.Name.ToUpperInvariant())
 				{
                     notificationList.Add(item);
                 }
@@ -112,7 +112,7 @@ namespace TxEuOlpUtil
             }
 
 			// Global variable operands should trigger callback registered to parallel task start event
-            if (m_sim.ParallelTaskOperandsHandler != null)
+            if (m_sim != null && m_sim.ParallelTaskOperandsHandler != null)
             {
                 m_sim.ParallelTaskOperandsHandler.RunParallelTaskGlobalVariableChangedCallback(var.Name);
             }
