@@ -107,7 +107,7 @@ namespace TxEuOlpUtil
 
             if (data.UseWorkToolAndSystemFrames)
             {
-                SetTCPF(loc, data.UseTaughtLocations);
+                SetTCPF(loc, true);
             }
             if (data.UseExternalAxes)
             {
