@@ -416,9 +416,16 @@ namespace TxEuOlpUtil
                         }
 
                         m_app.RobotSystem.WrapLocation(ref viaLocation);
-                        MotionObj = viaLocation;
-
-                        return GetLocNameRepresentation();
+                        IOlpUtilMotionParametrizableObjectWithCommands savedMotionObj = m_motionObj;
+                        m_motionObj = viaLocation;
+                        try
+                        {
+                            return GetLocNameRepresentation();
+                        }
+                        finally
+                        {
+                            m_motionObj = savedMotionObj;
+                        }
                     }
                 case COlpUtilMotionParametersEditor.C_STR_IS_CIRCULAR_VIA_PARAM:
                     {
