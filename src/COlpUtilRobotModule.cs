@@ -154,10 +154,10 @@ namespace TxEuOlpUtil
                     proc = m_procs[i] as COlpUtilRobotModuleProcedure;
                     if (proc != null && proc.ArgumentCount == 0)
                     {
-                        break;
+                        return proc;
                     }
                 }
-                return proc;
+                return null;
             }
         }
     }

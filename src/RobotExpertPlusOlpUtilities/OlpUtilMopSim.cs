@@ -982,6 +982,13 @@ namespace TxEuOlpUtil
             else
             {
                 simulatedProc = module.FirstProcedureWithoutParameter;
+
+                if (simulatedProc == null)
+                {
+                    ReportError("ROBOT_MODULE_EMPTY", sModule);
+                    SimulationProcessFailed();
+                    return;
+                }
             }
 
             C_CTYPES body = simulatedProc.GetBody(this, null);
