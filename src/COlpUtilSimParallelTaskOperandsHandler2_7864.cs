@@ -163,7 +163,11 @@ namespace TxEuOlpUtil
                 {
                     if (IsSignal(t.Item1))
                     {
-                        sim.RobotSystem.GetSignalByName(t.Item1).ValueChanged -= new TxPlcSignal_ValueChangedEventHandler(sim.OnParallelTaskSignalChanged);
+                        ITxPlcSignal plcSignal = sim.RobotSystem.GetSignalByName(t.Item1);
+                        if (plcSignal != null)
+                        {
+                            plcSignal.ValueChanged -= new TxPlcSignal_ValueChangedEventHandler(sim.OnParallelTaskSignalChanged);
+                        }
                     }
                 }
             }
@@ -206,7 +210,7 @@ namespace TxEuOlpUtil
             List<Tuple<string, object>> tuples = new List<Tuple<string,object>>();
             foreach (KeyValuePair<string,List<Tuple<string,object>>> kvp in m_parallelTaskOperands)
             {
-                if (kvp.Key == taskName)
+                if (m_parallelTaskOperands.Comparer.Equals(kvp.Key, taskName))
                 {
                     return kvp.Value;
                 }
