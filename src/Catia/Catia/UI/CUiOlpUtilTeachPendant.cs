@@ -229,7 +229,7 @@ namespace TxEuOlpUtil
 
                     track.hwndTrack = Handle;
                     track.cbSize = (uint)Marshal.SizeOf(track);
-                    track.dwFlags = TME_LEAVE;
+                    track.dwFlags = (TME_LEAVE | TME_NONCLIENT);
                     m_iTitleBarToolTipMouseTracking = TrackMouseEvent(ref track);
                 }
             }
