@@ -2150,7 +2150,7 @@ namespace TxEuOlpUtil
             {
                 case TxAxis.X: flipPlane = Tx3DPlane.YZ; break;
                 case TxAxis.Y: flipPlane = Tx3DPlane.XZ; break;
-                case TxAxis.Z: flipPlane = Tx3DPlane.YZ; break;
+                case TxAxis.Z: flipPlane = Tx3DPlane.XY; break;
             }
 
             // Setup mirror plane
