@@ -679,6 +679,7 @@ namespace TxEuOlpUtil
                 if (newValue == "")
                 {
                     m_value = -99999;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -698,6 +699,7 @@ namespace TxEuOlpUtil
                 if (newValue == "")
                 {
                     m_value = -99999;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -720,6 +722,7 @@ namespace TxEuOlpUtil
                 if (val == -99999)
                 {
                     m_value = -99999;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -729,6 +732,7 @@ namespace TxEuOlpUtil
                     else
                     {
                         m_value = val;
+                        m_sValue = null;
                         return true;
                     }
                 }
@@ -939,6 +943,7 @@ namespace TxEuOlpUtil
                 if (newValue == "")
                 {
                     m_value = -99999;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -958,6 +963,7 @@ namespace TxEuOlpUtil
                 if (newValue == string.Empty)
                 {
                     m_value = -99999;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -981,6 +987,7 @@ namespace TxEuOlpUtil
                 if (val == -99999)
                 {
                     m_value = -99999;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -990,6 +997,7 @@ namespace TxEuOlpUtil
                     else
                     {
                         m_value = val;
+                        m_sValue = null;
                         return true;
                     }
                 }
@@ -1308,6 +1316,7 @@ namespace TxEuOlpUtil
                 if (newValue == "")
                 {
                     m_value = -999999.270471;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -1330,6 +1339,7 @@ namespace TxEuOlpUtil
                 if (newValue == "")
                 {
                     m_value = -999999.270471;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -1353,6 +1363,7 @@ namespace TxEuOlpUtil
                 if (Math.Abs(val + 999999.270471) < 0.01)
                 {
                     m_value = -999999.270471;
+                    m_sValue = null;
                     return true;
                 }
                 else
@@ -1364,6 +1375,7 @@ namespace TxEuOlpUtil
                     else
                     {
                         m_value = val;
+                        m_sValue = null;
                         return true;
                     }
                 }
@@ -2044,6 +2056,10 @@ namespace TxEuOlpUtil
                 else if (param.GetType() == typeof(COlpUtilEditedIntegerParameter))
                 {
                     ((COlpUtilEditedIntegerParameter)param).ValidateValue(-99999,false);
+                }
+                else if (param.GetType() == typeof(COlpUtilEditedInt64Parameter))
+                {
+                    ((COlpUtilEditedInt64Parameter)param).ValidateValue((Int64)(-99999), false);
                 }
                 else if (param.GetType() == typeof(COlpUtilEditedDoubleParameter))
                 {
@@ -3529,6 +3545,7 @@ namespace TxEuOlpUtil
         private void PopupDecimalEditor(decimal currVal, decimal min, decimal max, int decimalPlace, double increment, COlpUtilEditedParameter param)
         {
             // NumericUpDown edition
+            m_currEditedParam = null;
             m_numEdit.Minimum = min;
             m_numEdit.Maximum = max;
             m_numEdit.DecimalPlaces = decimalPlace;
