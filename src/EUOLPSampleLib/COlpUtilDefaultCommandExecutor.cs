@@ -61,10 +61,10 @@ namespace TxEuOlpUtil
             double dStudGunPos = gun.MainJoint.CurrentValue;
 
             // put gun to Asg stud position
-            double dStudGunTargetPos = COlpUtilMath.DegToRad(m_sim.CurrentSimulatedLocation.SwGunPosition);
+            double dStudGunTargetPos = m_sim.CurrentSimulatedLocation.SwGunPosition;
             if (dStudGunTargetPos != -999999.270471)
             {
-                gun.MainJoint.CurrentValue = dStudGunTargetPos;
+                gun.MainJoint.CurrentValue = COlpUtilMath.DegToRad(dStudGunTargetPos);
             }
 
             // Update dummy frame
