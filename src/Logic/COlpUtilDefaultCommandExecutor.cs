@@ -306,7 +306,12 @@ namespace TxEuOlpUtil
                             break;
                         }
                         int iStartPos = COlpUtilMisc.StringToInt(sSrc[0]) - 1;
-                        if (sSrc[3] == "TRUE")
+                        if (iStartPos < 0)
+                        {
+                            bInvalidParam = true;
+                            break;
+                        }
+                        if (sSrc[3] != "TRUE")
                         {
                             for (int iCurr = iStartPos; iCurr < iSrcLen[1]; iCurr++)
                             {
