@@ -466,7 +466,7 @@ public EnumOlpUtilSimulationStatus SimulateGotoBefore( COlpUtilRoboticCommand cm
 			{
                 if (cmdTarget.TxCommand == null)//It's a string only not a real command
                 {
-                    eResult = m_sim.CurrentLocationsAndCommandsTraverser.JumpBeforeInstruction(m_loopAndConditionStack, new Regex(cmdTarget.Text), regStartBloc, regEndBloc, ref nEnteredLoop, ref nReturnStackCount, eDirection);
+                    eResult = m_sim.CurrentLocationsAndCommandsTraverser.JumpBeforeInstruction(m_loopAndConditionStack, new Regex(Regex.Escape(cmdTarget.Text)), regStartBloc, regEndBloc, ref nEnteredLoop, ref nReturnStackCount, eDirection);
                 }
                 else
                     eResult = m_sim.CurrentLocationsAndCommandsTraverser.JumpBeforeInstruction(m_loopAndConditionStack, cmdTarget.TxCommand, regStartBloc, regEndBloc, ref nEnteredLoop, ref nReturnStackCount, eDirection);
