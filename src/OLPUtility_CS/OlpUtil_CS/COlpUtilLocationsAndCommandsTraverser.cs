@@ -728,10 +728,12 @@ namespace TxEuOlpUtil
                         COlpUtilLocation myLoc = (step as COlpUtilLocation);
                         txOp = myLoc.TxLocation;
                     }
-                    else if( step is COlpUtilRoboticOperation)
+                    else if( step is COlpUtilRoboticCommand)
                     {
-                        COlpUtilRoboticOperation myOp= (step as COlpUtilRoboticOperation);
-                        txOp = myOp.TxOperationAsRobotic;
+                        COlpUtilRoboticCommand myCmd = (step as COlpUtilRoboticCommand);
+                        if (!myCmd.IsComposite || myCmd.GetStringElement(0) != "# NotifySubOperationExecutionStarted")
+                            continue;
+                        txOp = myCmd.GetObjectElement(1) as ITxRoboticOperation;
                     }
 
                     if (txOp != null && txOp.IsValid())
@@ -1658,7 +1660,7 @@ namespace TxEuOlpUtil
                 for (int idx = 0; idx < iItemsMax; idx++)
                 {
                     COlpUtilRoboticCommand rc = m_itemsList[idx] as COlpUtilRoboticCommand;
-                    if (rc != null && rc.IsComposite && rc.GetStringElement(0) == "# NotifySubOperationExecutionStarted")
+                    if (rc != null && rc.IsComposite && rc.GetStringElement(0) == "# NotifySubOperationExecutionStarted" && rc.GetObjectElement(1) == sender)
                     {
                         iItemIdxStart = idx;
                         break;
