@@ -665,6 +665,12 @@ namespace TxEuOlpUtil
       string[] sComplexValues = m_roboticParametersEditor.GetComplexComboItems(paramName);
 
       string sTrigger = trigger.ToString();
+      if( sComplexValues == null )
+      {
+        AddReadOnlyStringParameter( paramName );
+        SetStringValue( paramName, sTrigger );
+        return;
+      }
       StringCollection allTriggers = new StringCollection();
       allTriggers.AddRange(sComplexValues);
       AddEnumParameter(paramName, allTriggers, new OlpUtilParametersEditorStringValueChangedDelegate(OnStringParamValueChanged));
