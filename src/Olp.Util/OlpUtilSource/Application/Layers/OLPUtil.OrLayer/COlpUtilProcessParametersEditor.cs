@@ -108,7 +108,7 @@ namespace TxEuOlpUtil
 		private static readonly Regex C_REGEX_ACTIVEGUN_VALUE =
 												new Regex(@"^(\d+)", RegexOptions.IgnoreCase);
         private static readonly Regex C_REGEX_ACTIVEGUN_CUSTOM_PROC_VALUE =
-                                                new Regex(@"^(\d+)\s*(-\s*\w+\s*)?\:\s*(\w+)$",
+                                                new Regex(@"^(\d+)\s*(-.*)?\:\s*(\w+)$",
                                                     RegexOptions.IgnoreCase);
 
 
@@ -758,6 +758,10 @@ namespace TxEuOlpUtil
                     {
                         break;
                     }
+                }
+                if (iGunNumber > iLastGunNbr)
+                {
+                    gun = null;
                 }
             }
             else
