@@ -352,6 +352,7 @@ namespace TxEuOlpUtil
       resources.ApplyResources(this.m_cbxPose, "m_cbxPose");
       this.m_cbxPose.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this.m_cbxPose.Name = "m_cbxPose";
+      this.m_cbxPose.SelectedIndexChanged += new System.EventHandler(this.m_chkDriveToPose_CheckedChanged);
       // 
       // Label1
       // 
