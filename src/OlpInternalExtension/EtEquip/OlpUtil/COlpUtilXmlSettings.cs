@@ -144,7 +144,7 @@ namespace TxEuOlpUtil
 					}
 				}
 			}
-			catch ( System.Xml.XmlException ex ) {
+			catch ( Exception ex ) {
 				string	sMsg = string.Format( "{0}{1}{2}", sFullFileName, Environment.NewLine, ex.Message );
 
 				m_app.ReportError( "XML_FILE_SOURCE_SYNTAX_ERROR", sMsg );
