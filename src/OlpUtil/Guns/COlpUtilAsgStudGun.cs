@@ -79,7 +79,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, GunNumber, 1), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 1), sFrameName);
             }
         }
 
@@ -102,7 +102,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, GunNumber, 2), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 2), sFrameName);
             }
         }
 
@@ -125,7 +125,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, GunNumber, 3), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 3), sFrameName);
             }
         }
 
@@ -148,7 +148,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, GunNumber, 4), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 4), sFrameName);
             }
         }
         #endregion
