@@ -136,6 +136,7 @@ namespace TxEuOlpUtil
         private bool ReadXmlFile(String filePath)
         {
             int iDefCounter = 0;
+            int iStartCount = m_dataDefinitions.Count;
 	        if (filePath!=null && filePath!=String.Empty)
 	        {
 
@@ -367,7 +368,7 @@ namespace TxEuOlpUtil
                 {
                     String strError = filePath + "\n" + e.Message + "\n";
                     m_app.ReportError("XML_FILE_SOURCE_SYNTAX_ERROR", strError);
-                    m_dataDefinitions.RemoveRange( m_dataDefinitions.Count - iDefCounter, iDefCounter);
+                    m_dataDefinitions.RemoveRange( iStartCount, m_dataDefinitions.Count - iStartCount);
                     reader.Close();
                     return false;
                 }
