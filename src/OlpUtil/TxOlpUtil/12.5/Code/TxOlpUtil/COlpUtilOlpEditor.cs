@@ -648,6 +648,12 @@ namespace TxEuOlpUtil
       }
       else if (m_bLicenseCheckFailed)
         return false;
+
+      if (robot == null) //no robot for the operation: fail, and again on the next call for it
+      {
+        m_lastOp = null;
+        return false;
+      }
       
       if ((m_robotSystem == null) || ((m_robotSystem.Robot != null) && !m_robotSystem.Equals(robot)))
       {
@@ -670,8 +676,8 @@ namespace TxEuOlpUtil
             m_robotSystem.Robot.TxRobot.ExternalAxisRemoved += new Sg.TxRobot_ExternalAxisRemovedEventHandler(OnRobotExternalAxisRemoved);
             m_robotSystem.Robot.TxRobot.ComponentMounted += new Sg.TxRobot_ComponentMountedEventHandler(OnRobotToolMounted);
             m_robotSystem.Robot.TxRobot.ComponentUnmounted += new Sg.TxRobot_ComponentUnmountedEventHandler(OnRobotToolUnmounted);
+            m_dicCachedWrappedRobots[m_robotSystem.Robot.TxRobot] = m_robotSystem.Robot;
           }
-          m_dicCachedWrappedRobots.Add(m_robotSystem.Robot.TxRobot, m_robotSystem.Robot);
         }
       }
 
