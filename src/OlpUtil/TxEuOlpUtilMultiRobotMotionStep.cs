@@ -478,7 +478,7 @@ namespace TxEuOlpUtil
         {
             get
             {
-                return (m_lParticipantLocations[0].RrsMotionType);
+                return m_lParticipantLocations.RrsMotionType;
             }
             set
             {

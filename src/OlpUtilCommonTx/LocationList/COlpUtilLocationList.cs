@@ -181,7 +181,8 @@ namespace TxEuOlpUtil
             }
             get
             {
-                return m_locList[0].RrsMotionType;
+                COlpUtilLocation locFirst = GetLocationAt(0);
+                return (locFirst == null) ? TxRRSMotionType.SleepJoints : locFirst.RrsMotionType;
             }
         }
 
@@ -2185,7 +2186,7 @@ namespace TxEuOlpUtil
 
         public void InsertAt(int index, COlpUtilLocation location)
         {
-            if (index >= 0 && index < m_locList.Count)
+            if (index >= 0 && index <= m_locList.Count)
             {
                 m_locList.Insert(index, location);
             }

@@ -484,7 +484,7 @@ namespace TxEuOlpUtil
 
         public TxRRSMotionType RrsMotionType
         {
-            get { return m_opList[0].RrsMotionType; }
+            get { return (m_opList == null || m_opList.Length == 0) ? TxRRSMotionType.SleepJoints : m_opList[0].RrsMotionType; }
             set
             {
                 foreach (COlpUtilRoboticOperation op in m_opList)
