@@ -2407,10 +2407,12 @@ namespace TxEuOlpUtil
 							m_pendingParms.Add(parm);
 							continue;
 						case ("ParentOp"):
-							robOp = robLoc.ParentNonSeamOperation;
+							if (robLoc != null)
+								robOp = robLoc.ParentNonSeamOperation;
 							break;
 						case ("ParentSeamOp"):
-							robOp = robLoc.ParentOperation;
+							if (robLoc != null)
+								robOp = robLoc.ParentOperation;
 							break;
 						default:
 							break;
