@@ -288,7 +288,8 @@ namespace TxEuOlpUtil
                     {
                         if (m_dicUiConfig.ContainsKey(MotionObj.TxOperation))
                         {
-                            return m_dicUiConfig[MotionObj.TxOperation];
+                            m_sLastGetComplexRepresentation = m_dicUiConfig[MotionObj.TxOperation];
+                            return m_sLastGetComplexRepresentation;
                         }
                     }
                 }
@@ -302,6 +303,7 @@ namespace TxEuOlpUtil
             IOlpUtilMotionParametrizableObjectWithCommands opLocObj = MotionObj;
             if (!HandleOptionalLocationIndexPrefix(ref columnHeader))
             {
+                MotionObj = opLocObj;
                 return C_ERR_CODE_STRING_RETURN;
             }
 
@@ -402,8 +404,10 @@ namespace TxEuOlpUtil
             m_sLastColumnHeader = null;
             m_lastMotionObj = null;
 
+            IOlpUtilMotionParametrizableObjectWithCommands opLocObj = MotionObj;
             if (!HandleOptionalLocationIndexPrefix(ref columnHeader))
             {
+                MotionObj = opLocObj;
                 return;
             }
 
@@ -426,6 +430,7 @@ namespace TxEuOlpUtil
                 if (m_processParametersEditor.OnComplexValueChanged(columnHeader, sNewValue))
                 {
                     m_dicParameter[columnHeader] = EnumMotionProcess.PROCESS;
+                    MotionObj = opLocObj;
                     return;
                 }
             }
@@ -435,9 +440,11 @@ namespace TxEuOlpUtil
                 if (m_motionParametersEditor.OnComplexValueChanged(columnHeader, sNewValue))
                 {
                     m_dicParameter[columnHeader] = EnumMotionProcess.MOTION;
+                    MotionObj = opLocObj;
                     return;
                 }
             }
+            MotionObj = opLocObj;
         }
 
         public string EditComplex(string columnHeader)
