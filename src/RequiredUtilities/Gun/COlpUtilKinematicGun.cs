@@ -225,7 +225,7 @@ namespace TxEuOlpUtil
         TxJoint mainJoint = MainJoint;
         if ( mainJoint != null )
         {
-          mainJoint.LowerSoftLimit = value;
+          mainJoint.LowerSoftLimit = mainJoint.Type == TxJoint.TxJointType.Rotational ? value * System.Math.PI / 180.0 : value;
         }
       }
     }
@@ -259,7 +259,7 @@ namespace TxEuOlpUtil
         TxJoint mainJoint = MainJoint;
         if ( mainJoint != null )
         {
-          mainJoint.UpperSoftLimit = value;
+          mainJoint.UpperSoftLimit = mainJoint.Type == TxJoint.TxJointType.Rotational ? value * System.Math.PI / 180.0 : value;
         }
       }
     }
@@ -419,7 +419,7 @@ namespace TxEuOlpUtil
 /// </summary>
     public double GetMainJointValue( TxPose  oPose)
     {
-      if (oPose != null)
+      if (oPose != null && MainJointIdx != -99999)
       {
         return (double)oPose.PoseData.JointValues[MainJointIdx];
       }
@@ -432,7 +432,7 @@ namespace TxEuOlpUtil
     public double GetFirstBalancingJointValue(string sPoseName)
     {
       TxPose oPose = GetPose(sPoseName); 
-      if (oPose != null)
+      if (oPose != null && FirstBalancingJointIdx != -99999)
       {
         return (double)oPose.PoseData.JointValues[FirstBalancingJointIdx];
       }
