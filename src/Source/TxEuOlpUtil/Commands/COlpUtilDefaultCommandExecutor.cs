@@ -253,16 +253,21 @@ namespace TxEuOlpUtil
                 closeValue = 0;
             }
 
+            double secCloseValue = closeValue;
             if (twoGuns)
             {
-                this.GetMainJointCloseValue(secGun);
+                secCloseValue = this.GetMainJointCloseValue(secGun);
+                if (secCloseValue == -999999.270471)
+                {
+                    secCloseValue = 0;
+                }
             }
 
             TxRobotExternalAxisData[] extAxesData = this.GetArrivalExternalAxesData(loc);
             extAxesData[gun.RobotExternalJointIdx].JointValue = closeValue;
             if (twoGuns)
             {
-                extAxesData[secGun.RobotExternalJointIdx].JointValue = closeValue;
+                extAxesData[secGun.RobotExternalJointIdx].JointValue = secCloseValue;
             }
 
             if (RrsSim != null)
@@ -311,7 +316,7 @@ namespace TxEuOlpUtil
                 {
                     TxPose statePose = gun.GetPose(gunState);
                     int jointIdx = gun.MainJointIdx;
-                    if (statePose != null && jointIdx != -999999.270471)
+                    if (statePose != null && jointIdx != -99999)
                     {
                         double jointValue = (double)statePose.PoseData.JointValues[jointIdx];
                         if (gun.MainJoint.Type == TxJoint.TxJointType.TxJointType_revolute)
@@ -332,7 +337,7 @@ namespace TxEuOlpUtil
                 {
                     TxPose secStatePose = secGun.GetPose(secGunState);
                     int secJointIdx = secGun.MainJointIdx;
-                    if (secStatePose != null && secJointIdx != -999999.270471)
+                    if (secStatePose != null && secJointIdx != -99999)
                     {
                         double secJointValue = (double)secStatePose.PoseData.JointValues[secJointIdx];
                         if (secGun.MainJoint.Type == TxJoint.TxJointType.TxJointType_revolute)
