@@ -1078,7 +1078,10 @@ namespace TxEuOlpUtil
 				if (m_targetId > iTargetId && m_onLocationWithTargetIdReachedDelegateData.Contains(iTargetId))
 				{
 					ArrayList callbackDataArray = m_onLocationWithTargetIdReachedDelegateData[iTargetId] as ArrayList;
-					m_onLocationWithTargetIdReachedDelegateData[m_targetId] = callbackDataArray;
+					if (m_onLocationWithTargetIdReachedDelegateData.Contains(m_targetId))
+						(m_onLocationWithTargetIdReachedDelegateData[m_targetId] as ArrayList).InsertRange(0, callbackDataArray);
+					else
+						m_onLocationWithTargetIdReachedDelegateData[m_targetId] = callbackDataArray;
 				}
 
 			}
