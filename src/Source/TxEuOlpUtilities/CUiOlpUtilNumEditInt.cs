@@ -127,18 +127,26 @@ namespace TxEuOlpUtil
             {
                 string sNormalized = string.Concat("", m_separator);
                 string sModified = C_REGEX_SEPARATORS.Replace(Text, sNormalized);
-                Text = sModified;
-                Select(Text.Length, 0);
+                if (sModified != Text)
+                {
+                    int nCaret = SelectionStart;
+                    Text = sModified;
+                    Select(Math.Min(nCaret, Text.Length), 0);
+                }
                 Regex regexIntList = new Regex(string.Format(C_STR_VALID_STRING_FMT, Regex.Escape(m_separator.ToString())));
                 Match m = regexIntList.Match(sModified);
                 if ((m != null) &&
                     (m.Success == true))
                 {
-                    int nLastValue = COlpUtilMisc.StringToInt(m.Groups[1].Value);
-                    if (((m_minValue == -99999) || (nLastValue >= m_minValue))
-                        && ((m_maxValue == -99999) || (nLastValue <= m_maxValue)))
+                    bIsValid = true;
+                    foreach (string sPart in sModified.Split(m_separator))
                     {
-                        bIsValid = true;
+                        int nLastValue = COlpUtilMisc.StringToInt(sPart);
+                        if (!(((m_minValue == -99999) || (nLastValue >= m_minValue))
+                            && ((m_maxValue == -99999) || (nLastValue <= m_maxValue))))
+                        {
+                            bIsValid = false;
+                        }
                     }
                 }
             }
