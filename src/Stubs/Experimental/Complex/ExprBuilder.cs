@@ -101,7 +101,7 @@ namespace TxEuOlpUtil
       "|" + COlpUtilExprIsBiggerOrEqualToOp.Name + "|" + COlpUtilExprIsBiggerThanOp.Name +
       @"|\" + COlpUtilExprBitwiseAndOp.Name + @"|\" + COlpUtilExprBitwiseOrOp.Name + @"|\" + COlpUtilExprBitwiseXorOp.Name + @"|\" + COlpUtilExprBitwiseNotOp.Name +
        ")", RegexOptions.Compiled);
-    private static readonly Regex C_REGEX_MINUS_UNARY = new Regex(@"([\(><=&\|\^]|AND|OR)\s+-\s+(\d)", RegexOptions.Compiled);
+    private static readonly Regex C_REGEX_MINUS_UNARY = new Regex(@"([\(><=&\|\^\*/]|AND|OR|DIV|MOD)\s+-\s+(\d)", RegexOptions.Compiled);
     private static readonly Regex C_REGEX_SPACES = new Regex(@"\s+", RegexOptions.Compiled);
     #endregion
 
