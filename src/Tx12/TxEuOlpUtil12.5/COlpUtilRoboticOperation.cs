@@ -1025,7 +1025,7 @@ namespace TxEuOlpUtil
                         return iGunNum;
                     }
                 }
-                return m_roboticParametersHandler.GetGunNumber(TxOperationAsRobotic);
+                return m_roboticParametersHandler.GetSecondGunNumber(TxOperationAsRobotic);
             }
 
             set
