@@ -234,7 +234,7 @@ namespace TxEuOlpUtil
             }
 
             EnableDisableBrowseButtons(true);
-            return false;
+            return true;
 
         }
 
@@ -298,6 +298,7 @@ namespace TxEuOlpUtil
                 if (m_previousLocObserved != null && !m_previousLocObserved.Equals(loc))
                 {
                     RemoveLocNotifications(m_previousLocObserved);
+                    m_previousLocObserved = null;
                 }
 
                 if (m_previousPathObserved != null && !m_previousPathObserved.Equals(path))
