@@ -3451,7 +3451,7 @@ namespace TxEuOlpUtil
         {
             get
             {
-                if (IsWeld)
+                if (IsWeld && IsDummyWeld != EnumOlpUtilBool.TRUE)
                 {
                     TxWeldPoint wp = (TxLocation as TxWeldLocationOperation).WeldPoint;
                     if (wp == null || wp.AssignedParts == null)
@@ -3481,7 +3481,7 @@ namespace TxEuOlpUtil
             get
             {
                 double thickness = C_DOUBLE_UNDEFINED_VALUE;
-                if (IsWeld)
+                if (IsWeld && IsDummyWeld != EnumOlpUtilBool.TRUE)
                 {
                     thickness = (TxLocation as TxWeldLocationOperation).GetStackThickness(true);
                 }
@@ -3531,7 +3531,7 @@ namespace TxEuOlpUtil
         public void AttachTo(ITxLocatableObject parentObj)
         {
             (TxLocation as ITxLocatableObject).AttachTo(parentObj);
-            if (IsWeld)
+            if (IsWeld && IsDummyWeld != EnumOlpUtilBool.TRUE)
             {
                 // also attach weld point to the parent
                 AttachWeldPointTo(parentObj);
@@ -3932,6 +3932,10 @@ namespace TxEuOlpUtil
             m_positionRecorder.StorePosition(this);
 
             double[] exts = Externals;
+            if (exts == null)
+            {
+                return;
+            }
 
             // only proceed if index is in range
             if (0 <= externalIndex && externalIndex < exts.Length)
@@ -4162,6 +4166,7 @@ namespace TxEuOlpUtil
             COlpUtilRoboticTrigger oTempTrig = null;
             for(int i=0; i<iSize; i++)
             {
+                oTempTrig = null;
                 COlpUtilRoboticTrigger oCurrTrig = acRoboticTrigger[i];
                 if(oCurrTrig is COlpUtilPaintTrigger)
                 {
@@ -4186,7 +4191,7 @@ namespace TxEuOlpUtil
 
                 if (oTempTrig == null) // Don't forget to remove all the paint triggers, the result of this loop!
                 {
-                    break;
+                    return false;
                 }
 
                 // Add correct data to the newly created trigger:
@@ -4379,6 +4384,7 @@ namespace TxEuOlpUtil
                     arrayFilters[i++] = tuple.Item2;
                 }
             }
+            Array.Resize(ref arrayFilters, i);
             return arrayFilters;
         }
 
