@@ -287,6 +287,8 @@ namespace TxEuOlpUtil
 					System.Text.RegularExpressions.Match objTwo = objOne;
 					if ( objOne != null && objTwo.Success && objTwo.Groups[ 2 ].Value != String.Empty )
 						m_tbxOptionName.Text = objTwo.Groups[ 2 ].Value;
+					else
+						m_tbxOptionName.Text = "";
 				}
 			}
 			else    //ClearCreate
