@@ -237,6 +237,8 @@ namespace TxEuOlpUtil
 					System.Text.RegularExpressions.Match objTwo = objOne;
 					if ( objOne != null && objTwo.Success && objTwo.Groups[ 2 ].Value != String.Empty )
 						m_tbxUframeName.Text = objTwo.Groups[ 2 ].Value;
+					else
+						m_tbxUframeName.Text = "";
 				}
 			}
 			else
@@ -251,7 +253,7 @@ namespace TxEuOlpUtil
 		{
 			if ( m_cbxUframeName.Text != "" || m_cbxUframeName.SelectedIndex > -1 )
 			{
-				m_cbxUframeName.Enabled = true;
+				m_ctrlFrameEditor.Enabled = true;
 				COlpUtilWorkToolOrFrame selectedUframe = m_cbxUframeName.SelectedItem as COlpUtilWorkToolOrFrame;
 				m_btnApply.Enabled = true;
 				if ( selectedUframe == null )
