@@ -12,7 +12,8 @@ namespace TxEuOlpUtil
 								  COlpUtilApplicationLayer app )
 								  : base( conveyor, app )
 		{
-			if ( m_app.RobotSystem.Robot.NumConveyors > 0 )
+			if ( ( m_app.RobotSystem != null ) && ( m_app.RobotSystem.Robot != null ) &&
+				 ( m_app.RobotSystem.Robot.NumConveyors > 0 ) )
 			{
 				foreach ( COlpUtilConveyor c in m_app.RobotSystem.Robot.Conveyors )
 				{
