@@ -871,7 +871,7 @@ namespace TxEuOlpUtil
             string completeMessage = BuildMessage(messageFormat, args);
 
             TxApplication.StatusBarMessage = completeMessage;
-            ReportDebugNote(completeMessage, args);
+            ReportDebugNote("{0}", completeMessage);
         }
 
         /// \if EnglishDoc
@@ -1183,7 +1183,7 @@ namespace TxEuOlpUtil
                 return;
             foreach (COlpUtilTxObject op in RoboticOperationsInCurrentDownloadedProgram)
             {
-                if ((op as COlpUtilRoboticOperation).Equals(newOp))
+                if ((op as COlpUtilRoboticOperation) != null && (op as COlpUtilRoboticOperation).Equals(newOp))
                     return;
             }
             if (m_auxiliaryRoboticOperationsToDownload.Count != 0)
