@@ -145,7 +145,7 @@ namespace TxEuOlpUtil
                // but it would mean the selected templates is of another type and is not the same Id for some reason
                if (!m_cbxXmlTemplate.Items.Contains(m_app.RobotSystem.XmlProgramTemplateName))
                {
-                   m_cbxXmlTemplate.Items.Insert(C_IDX_TEMPLATE_TYPE_XML, m_app.RobotSystem.XmlProgramTemplateName);
+                   m_cbxXmlTemplate.Items.Insert(Math.Min(C_IDX_TEMPLATE_TYPE_XML, m_cbxXmlTemplate.Items.Count), m_app.RobotSystem.XmlProgramTemplateName);
                }
                m_cbxXmlTemplate.SelectedItem = m_app.RobotSystem.XmlProgramTemplateName;
             }
