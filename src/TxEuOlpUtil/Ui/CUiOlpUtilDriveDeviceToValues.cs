@@ -216,7 +216,6 @@ namespace TxEuOlpUtil
 						{
 							val = COlpUtilMath.RadToDeg(val);
 						}
-						pairs.Add(joint.Name, val);
 						cb.IsControlUsedChanged = new OlpUtilVoidDelegate(EnableDisableOkButton);
 						cb.IsUsed = false;
 					}
