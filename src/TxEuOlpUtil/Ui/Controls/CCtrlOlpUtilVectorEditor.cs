@@ -68,7 +68,11 @@ namespace TxEuOlpUtil
                     this.m_dummyShowFrame.Delete();
                     TxApplication.RefreshDisplay();
                 }
-                this.m_reframe.AbsoluteLocationChanged -= new TxLocatableObject_AbsoluteLocationChangedEventHandler(this.ReframeLocationChanged);
+                if (this.m_bReframeAbsLocChangedSubscribed && this.m_reframe != null)
+                {
+                    this.m_reframe.AbsoluteLocationChanged -= new TxLocatableObject_AbsoluteLocationChangedEventHandler(this.ReframeLocationChanged);
+                    this.m_bReframeAbsLocChangedSubscribed = false;
+                }
                 if (this.components != null)
                 {
                     this.components.Dispose();
@@ -131,7 +135,7 @@ namespace TxEuOlpUtil
             }
             set
             {
-                this.m_reframe = value;
+                this.SetReframe(value);
                 if (this.m_reframe != null)
                 {
                     TxTransformation vectorLocation = new TxTransformation(this.m_ctrl3DVector.Value, new TxVector(), TxTransformation.TxRotationType.Vector);
@@ -221,9 +225,9 @@ namespace TxEuOlpUtil
             this.m_app = app;
             this.m_dummyShowFrameColor = dummyFrameColor;
             this.m_editCaption = editCaption;
-            this.m_reframe = reframe;
+            this.SetReframe(reframe);
             this.m_valueChangedCallback = callback;
-            if (!this.m_bReframeAbsLocChangedSubscribed)
+            if (!this.m_bReframeAbsLocChangedSubscribed && this.m_reframe != null)
             {
                 this.m_reframe.AbsoluteLocationChanged += new TxLocatableObject_AbsoluteLocationChangedEventHandler(this.ReframeLocationChanged);
                 this.m_bReframeAbsLocChangedSubscribed = true;
@@ -240,8 +244,27 @@ namespace TxEuOlpUtil
         {
             this.m_frameAbsLoc = new TxTransformation();
             this.m_frameAbsLoc.Translation = vectorAbsLoc;
-            this.m_reframe = reframe;
+            this.SetReframe(reframe);
             this.UpdateUi();
+        }
+
+        private void SetReframe(TxFrame reframe)
+        {
+            bool resubscribe = this.m_bReframeAbsLocChangedSubscribed;
+            if (resubscribe)
+            {
+                if (this.m_reframe != null)
+                {
+                    this.m_reframe.AbsoluteLocationChanged -= new TxLocatableObject_AbsoluteLocationChangedEventHandler(this.ReframeLocationChanged);
+                }
+                this.m_bReframeAbsLocChangedSubscribed = false;
+            }
+            this.m_reframe = reframe;
+            if (resubscribe && this.m_reframe != null)
+            {
+                this.m_reframe.AbsoluteLocationChanged += new TxLocatableObject_AbsoluteLocationChangedEventHandler(this.ReframeLocationChanged);
+                this.m_bReframeAbsLocChangedSubscribed = true;
+            }
         }
 
         /// <summary>
