@@ -227,7 +227,7 @@ namespace TxEuOlpUtil
 
             string sLineToReturn = null;
             string sCurrentLine = null;
-            COlpUtilStringReader strReader = new COlpUtilStringReader(sBuffer);
+            COlpUtilStringReader strReader = new COlpUtilStringReader(m_rComment, sBuffer);
 
             while ((sCurrentLine = strReader.GetNextCleanLine()) != null)
             {
