@@ -678,7 +678,14 @@ namespace TxEuOlpUtil
             foreach (COlpUtilRoboticCommand command in second.RoboticCommands)
             {
                 COlpUtilRoboticCommand newCommand = new COlpUtilRoboticCommand(command);
-                first.LocationList[lloopCount].AppendCommand(newCommand);
+                if (lloopCount >= 0)
+                {
+                    first.LocationList[lloopCount].AppendCommand(newCommand);
+                }
+                else
+                {
+                    first.AppendCommand(newCommand);
+                }
             }
 
             foreach (COlpUtilLocation location in second.LocationList)
@@ -770,25 +777,26 @@ namespace TxEuOlpUtil
                 }
             }
 
+            bool result = true;
             foreach (TxOperationLink link in opToDelete.TxOperation.OutgoingLinks)
             {
                 tOlpUtilOperationLink ptrLinkTO = new tOlpUtilOperationLink(link.Name, COlpUtilOperation.WrapOperation(link.ToOperation, m_app), link.TimeOffset);
-                link.Delete();
                 TxOperationLinkCreationData data = new TxOperationLinkCreationData(ptrLinkTO.Name,
                                                                                         opToAdd.TxOperation,
                                                                                         ptrLinkTO.Operation.TxOperation,
                                                                                         ptrLinkTO.TimeOffset);
                 if (CanCreateLink(data))
                 {
+                    link.Delete();
                     CreateLink(data);
                 }
                 else
                 {
                     m_app.ReportError("CANNOT_LINK_OPERATIONS", opToAdd.Name, ptrLinkTO.Operation.Name);
-                    return false;
+                    result = false;
                 }
             }
-            return true;
+            return result;
         }
 
         public bool AddLink(string linkName, COlpUtilOperation fromOp, COlpUtilOperation toOp)
@@ -833,7 +841,7 @@ namespace TxEuOlpUtil
         {
             COlpUtilRobot operatingRobot = null;
 
-            var compoundPlanningOperation = TxOperationAsTxCompoundOperation.PlanningRepresentation as TxPlanningCompoundOperation;
+            var compoundPlanningOperation = TxOperationAsTxCompoundOperation != null ? TxOperationAsTxCompoundOperation.PlanningRepresentation as TxPlanningCompoundOperation : null;
             if (compoundPlanningOperation != null)
             {
                 var resources = compoundPlanningOperation.AssignedResources;
