@@ -541,6 +541,12 @@ namespace TxEuOlpUtil
 
         protected EnumOlpUtilSimulationStatus SimulateContinueLoop(Regex rEndCond)
         {
+            if (m_bIgnoreLogic)
+            {
+                m_sim.ReportDebugNote("CONTINUE logical instruction ignored");
+                return EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;
+            }
+
             int nIfLevel = 0;
             while (m_loopAndConditionStack.Count > 0 && m_loopAndConditionStack.Peek() as COlpUtilIfConditionInfo != null)
             {
