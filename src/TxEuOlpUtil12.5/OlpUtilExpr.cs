@@ -438,7 +438,7 @@ namespace TxEuOlpUtil
                 {
                     COlpUtilExpr curRightChild = m_rightChild;
                     COlpUtilExprOp curRightChildOp = (COlpUtilExprOp)curRightChild;
-                    if (this.InputPriority > curRightChildOp.InputPriority)
+                    if (this.InputPriority >= curRightChildOp.InputPriority)
                     {
                         s += "(";
                         m_rightChild.InsertToString(ref s, useParenths, useQuotaMarks);
@@ -1243,6 +1243,8 @@ namespace TxEuOlpUtil
             {
                 result = (decimal)Math.Pow((double)LeftChild.Evaluate(), (double)RightChild.Evaluate());
             }
+            else if (!LeftChild.CheckDeleted() && !RightChild.CheckDeleted())
+                result = decimal.One;
             return result;
         }
 
