@@ -282,6 +282,10 @@ namespace TxEuOlpUtil
         {
             // activate the commands editor window
             CUiOlpUtilOlpEditor commandsEditorForm = GetOLPCommandsEditor(parentOpOrLoc) as CUiOlpUtilOlpEditor;
+            if (commandsEditorForm == null)
+            {
+                return (false);
+            }
 
             // get the commands from the operation
             TxObjectList cmds = parentOpOrLoc.Commands;
@@ -331,6 +335,10 @@ namespace TxEuOlpUtil
         public ContextMenuStrip GetAddCommandAfterMenu(ITxRoboticOperation parentOpOrLoc, TxRoboticCommand cmdToAddAfter)
         {
             CUiOlpUtilOlpEditor commandsEditorForm = GetOLPCommandsEditor(parentOpOrLoc) as CUiOlpUtilOlpEditor;
+            if (commandsEditorForm == null)
+            {
+                return (null);
+            }
 
             commandsEditorForm.CommandsEditorControl.Init(m_app);
 
@@ -362,6 +370,10 @@ namespace TxEuOlpUtil
         public bool PasteClipboardAfter(ITxRoboticOperation parentOpOrLoc, TxRoboticCommand cmdToAddAfter)
         {
             CUiOlpUtilOlpEditor commandsEditorForm = GetOLPCommandsEditor(parentOpOrLoc) as CUiOlpUtilOlpEditor;
+            if (commandsEditorForm == null)
+            {
+                return (false);
+            }
 
             int cmdIndex;
 
