@@ -1044,13 +1044,13 @@ namespace TxEuOlpUtil
         }
 
         /// \if EnglishDoc
-        /// \brief The index of the driving joint with the given name in the device; -1 if none.
+        /// \brief The index of the driving joint with the given name in the device; -99999 if none.
         /// \endif
         public static int GetJointIndexByName(ITxDevice device, string sJointName)
         {
             if (device == null || sJointName == null)
             {
-                return -1;
+                return -99999;
             }
             TxObjectList joints = device.DrivingJoints;
             for (int i = 0; i < joints.Count; i++)
@@ -1067,7 +1067,7 @@ namespace TxEuOlpUtil
                     return i;
                 }
             }
-            return -1;
+            return -99999;
         }
 
         /// \if EnglishDoc

@@ -212,6 +212,11 @@ namespace TxEuOlpUtil
             double jointValue = COlpUtilMisc.StringToDouble(Regex.Split(jointString, ":")[1]);
 
             int jointIndex = COlpUtilMisc.GetJointIndexByName(device, jointName);
+            if (jointIndex == -99999)
+            {
+              m_sim.ReportError("SIM_DRIVE_DEVICE_JOINTS_FAILED_INVALID_JOINT", jointName);
+              return false;
+            }
             var j = device.DrivingJoints[jointIndex] as TxJoint;
             if (j != null && j.Type == TxJoint.TxJointType.Revolute)
             {
