@@ -131,6 +131,8 @@ namespace TxEuOlpUtil
                 double[] currentValues = CurrentJointPosition;
                 bool bSaveLimitsCheck = TxApplication.Options.Motion.LimitsCheck;
                 TxApplication.Options.Motion.LimitsCheck = false;
+                try
+                {
 
                 // Compute axes axes in (0, 0, 0) position
                 CurrentJointPosition = new double[3] { 0, 0, 0 };
@@ -154,10 +156,13 @@ namespace TxEuOlpUtil
                 m_directModel[0, 2] = jointThreeDirection.X;
                 m_directModel[1, 2] = jointThreeDirection.Y;
                 m_directModel[2, 2] = jointThreeDirection.Z;
-
+                }
+                finally
+                {
                 // Restore current joint values to the gantry
                 CurrentJointPosition = currentValues;
                 TxApplication.Options.Motion.LimitsCheck = bSaveLimitsCheck;
+                }
             }
             m_inverseModel = new TxTransformation(m_directModel.Inverse);
 
