@@ -3051,7 +3051,7 @@ namespace TxEuOlpUtil
         }
 
         //highlight the last command again
-        m_lbxCommands.SelectedIndex = idxSelected;
+        m_lbxCommands.SelectedIndex = Math.Min(idxSelected, m_lbxCommands.Items.Count - 1);
 
         // Get ready for next time
         m_sCurrentCustomizedDialogCommand = null;
