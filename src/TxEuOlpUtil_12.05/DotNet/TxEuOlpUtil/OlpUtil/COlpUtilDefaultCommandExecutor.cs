@@ -109,7 +109,7 @@ namespace TxEuOlpUtil
 
                     PerformActionsBeforeWaitingForSignals(loc, ref cookedTimeOutData, ref cookedUserData);
 
-                    if (pKeysStringCollection.Count > 0)
+                    if (pKeysStringCollection != null && pKeysStringCollection.Count > 0)
                     {
                         m_sim.RegisterToSignalsChangedNotification(pKeysStringCollection);
                     }
@@ -121,7 +121,7 @@ namespace TxEuOlpUtil
                     m_sim.HandleTimeOutOption(dTimeOut, assignRepresentedExpr, cookedTimeOutData, cookedUserData);
                     m_sim.CurrentWaitingExpression = expression;
 
-                    if (pKeysStringCollection.Count == 0 &&
+                    if ((pKeysStringCollection == null || pKeysStringCollection.Count == 0) &&
                             (pVariablesStringCollection == null || pVariablesStringCollection.Count == 0))
                     {
                         if (dTimeOut < 0)
