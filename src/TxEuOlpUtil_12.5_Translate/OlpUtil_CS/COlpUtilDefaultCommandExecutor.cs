@@ -314,7 +314,7 @@ namespace TxEuOlpUtil
 
                             idx_end = idx_find;
 
-                            if (nobracket_cnt < 0)
+                            if (nobracket_cnt <= 0)
                             {
                                 break;
                             }
