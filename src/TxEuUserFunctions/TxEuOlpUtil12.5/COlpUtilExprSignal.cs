@@ -35,6 +35,11 @@ namespace TxEuOlpUtil
 
         internal override EnumOlpUtilExpressionType GetExpressionType(Regex boolParamRegex, Regex numericParamRegex)
         {
+            if (m_signal == null)
+            {
+                return EnumOlpUtilExpressionType.INVALID;
+            }
+
             bool isBool = boolParamRegex.IsMatch(m_signal);
             bool isNumeric = numericParamRegex.IsMatch(m_signal);
 
