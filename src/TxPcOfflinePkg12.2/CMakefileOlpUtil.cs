@@ -59,7 +59,7 @@ namespace TxEuOlpUtil
         /// <returns>the collection of signals</returns>
         internal StringCollection GetSignalsFromExpression(string expression)
         {
-            StringCollection signalNames = null;
+            StringCollection signalNames = new StringCollection();
             try
             {
                 COlpUtilExprBuilder builder = new COlpUtilExprBuilder(expression, m_sim);
@@ -150,7 +150,7 @@ namespace TxEuOlpUtil
         /// <returns>the collection of global variables</returns>
         internal StringCollection GetGlobalVariablesFromExpression(string expression)
         {
-            StringCollection varNames = null;
+            StringCollection varNames = new StringCollection();
             try
             {
                 COlpUtilExprBuilder builder = new COlpUtilExprBuilder(expression, m_sim);
