@@ -109,7 +109,7 @@ namespace TxEuOlpUtil
     public COlpUtilTxObjectList AssignedResources {
       get
       {
-        return new COlpUtilTxObjectList(((this.TxOperation as TxCompoundOperation).PlanningRepresentation as TxPlanningOperation).AssignedResources.EngineeringRepresentations, m_app);
+        return new COlpUtilTxObjectList(((this.TxOperation as ITxProcessModelObject).PlanningRepresentation as TxPlanningOperation).AssignedResources.EngineeringRepresentations, m_app);
       }
     }
 
@@ -232,7 +232,7 @@ namespace TxEuOlpUtil
 
     public void AssignResource(COlpUtilTxObject obj)
     {
-      ((m_txObject as TxCompoundOperation).PlanningRepresentation as TxPlanningOperation).AssignResource(obj.TxObject);
+      ((m_txObject as ITxProcessModelObject).PlanningRepresentation as TxPlanningOperation).AssignResource(obj.TxObject);
     }
 
     public bool Contains(COlpUtilOperation subOp)
