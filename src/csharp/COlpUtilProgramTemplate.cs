@@ -230,7 +230,7 @@ namespace TxEuOlpUtil
 				string tName = tagMatcher.Groups[1].Value.ToLower();
 				if (tName == sParamTagLower)
 				{
-					string tParam = tagMatcher.Groups[2].Value.ToLower();
+					string tParam = tagMatcher.Groups[2].Value;
 					if (tParam != string.Empty)
 					{
 						paramMatcher = C_REGEX_TAG_PARAM.Match(tParam);
