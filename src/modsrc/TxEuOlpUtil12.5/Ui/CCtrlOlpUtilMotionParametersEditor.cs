@@ -259,7 +259,7 @@ namespace TxEuOlpUtil
         if (isDefault == true)
           paramValueWithoutDef = paramValue.Substring(0, paramValue.Length - " (def)".Length).TrimEnd();
         else
-          paramValueWithoutDef = paramValue.TrimEnd();
+          paramValueWithoutDef = (paramValue ?? string.Empty).TrimEnd();
         int paramUnitIndex = paramValueWithoutDef.IndexOf(' ');
         if (paramUnitIndex > 0)
           sParamUnit = paramValueWithoutDef.Substring(paramUnitIndex + 1).TrimEnd();
@@ -305,7 +305,7 @@ namespace TxEuOlpUtil
         if (isDefault == true)
           paramValueWithoutDef = paramValue.Substring(0, paramValue.Length - " (def)".Length).TrimEnd();
         else
-          paramValueWithoutDef = paramValue.TrimEnd();
+          paramValueWithoutDef = (paramValue ?? string.Empty).TrimEnd();
         int paramUnitIndex = paramValueWithoutDef.IndexOf(' ');
         if (paramUnitIndex > 0)
           sParamUnit = paramValueWithoutDef.Substring(paramUnitIndex + 1).TrimEnd();
