@@ -260,7 +260,7 @@ namespace TxEuOlpUtil.Download
         bool bCaseAlreadyFound = false;
         foreach (string sFoundCase in m_lbxLinks.Items)
         {
-          if (sFoundCase.IndexOf(oMatchStartBloc.Groups[1].Value) >= 0)
+          if (sFoundCase.StartsWith(oMatchStartBloc.Groups[1].Value + C_STR_LINK_SEPARATOR))
           {
             bCaseAlreadyFound = true;
             break;
@@ -461,8 +461,8 @@ namespace TxEuOlpUtil.Download
       // Read the main template
       if ((TemplatePath != null) && (TemplatePath != String.Empty))
       {
-        ReadTemplateFile(TemplatePath);
         FillComboPaths();
+        ReadTemplateFile(TemplatePath);
         FillComboCases();
         CreateAutomaticLinks();
       }
