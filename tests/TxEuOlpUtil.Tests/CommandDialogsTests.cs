@@ -51,6 +51,9 @@ namespace TxEuOlpUtil.Tests
             Assert.False(ok.Enabled);
             Dialogs.Get<TxObjComboBoxCtrl>(grip, "m_cbxFrame").SelectedIndex = 0;
             Assert.False(ok.Enabled); // no pose yet
+            Dialogs.Get<ComboBox>(grip, "m_cbxPose").SelectedIndex = 0;
+            Assert.True(ok.Enabled); // a pose chosen last
+            Dialogs.Get<ComboBox>(grip, "m_cbxPose").SelectedIndex = -1;
             Dialogs.Get<CheckBox>(grip, "m_chkDriveToPose").Checked = false;
             Assert.True(ok.Enabled);
             Dialogs.Get<TxObjComboBoxCtrl>(grip, "m_cbxGripper").Pick(study.Devices[0]); // not a gripper
@@ -75,6 +78,10 @@ namespace TxEuOlpUtil.Tests
             Dialogs.Ok(drive, delegate { });
             Assert.Equal(new Dictionary<string, double> { { "j2", 45 } }, drive.JointValuePairs);
             Assert.True(drive.IsSynchronized);
+            drive = new CUiOlpUtilDriveDeviceToValues(app, study.Robot, new List<string> { "j2:45" }, true, delegate { });
+            Dialogs.Get<TxObjComboBoxCtrl>(drive, "m_cbxDevice").Pick(study.Robot); // the same device picked again
+            Dialogs.Ok(drive, delegate { });
+            Assert.Equal(new Dictionary<string, double> { { "j2", 45 } }, drive.JointValuePairs);
             List<string> radians = new List<string> { "0", "0.5235987756", "0", "0", "0", "-1.5707963268" };
             drive = new CUiOlpUtilDriveDeviceToValues(app, study.Robot, radians, false, delegate { });
             Dialogs.Ok(drive, delegate { });

@@ -56,6 +56,22 @@ namespace TxEuOlpUtil.Tests
         }
 
         [Fact]
+        public void JumpWithoutTaughtLocationsPutsTheTcpOnTheLocationsToolFrame()
+        {
+            Study study = TestStudy.Load(C_STUDY);
+            ControllerServices services = Behind(study);
+            TxFrame tip = new TxFrame("Tip");
+            tip.AbsoluteLocation = study.Robot.Toolframe.AbsoluteLocation * new TxTransformation(new TxVector(0, 0, 150), new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
+            tip.AttachTo(study.Robot.Toolframe);
+            study.Locations[1].SetParameter(new TxRoboticTxObjectParam("RRS_TOOL_FRAME", tip));
+            TxJumpToLocationData data = services.App.JumpToLocEngine.CreateDefaultJumpToLocationData();
+            data.UseTaughtLocations = false;
+            Assert.Equal(TxJumpToLocationStatus.Success, services.JumpToLocation(study.Locations[1], data));
+            TxVector tcp = study.Robot.TCPF.AbsoluteLocation.Translation;
+            Assert.Equal(new[] { 800.0, 200.0, 600.0 }, new[] { Math.Round(tcp.X, 1), Math.Round(tcp.Y, 1), Math.Round(tcp.Z, 1) });
+        }
+
+        [Fact]
         public void StandardRcsParametersNeedAnRcsModuleUnlessRcsIsTurnedOff()
         {
             Study study = TestStudy.Load(C_STUDY);

@@ -145,12 +145,23 @@ namespace TxEuOlpUtil.Tests
         {
             MopSimController controller;
             bool bEnded;
-            Simulate(out controller, out bEnded, "# SetVariable a 3", "# SetVariable b a * 2 + 1", "# SetVariable t \"ok\"");
+            Simulate(out controller, out bEnded, "# SetVariable a 3", "# SetVariable b a * 2 + 1", "# SetVariable t \"ok\"", "# StrChr r 1 abc ab TRUE");
             Assert.Equal("7", controller.GetSimulationVariableValueAsString("b"));
+            Assert.Equal("3", controller.GetSimulationVariableValueAsString("r")); // the first character not in the set
             Assert.Equal("\"ok\"", controller.GetSimulationVariableValueAsString("t"));
             controller.SetSimulationVariableValueAsString("a", "5");
             Assert.Equal("5", controller.GetSimulationVariableValueAsString("a"));
             Assert.Throws<TxControllerVariableDoesNotExistException>(() => controller.GetSimulationVariableValueAsString("nope"));
+        }
+
+        [Fact]
+        public void ADeviceJumpToAJointTheDeviceLacksReportsTheJoint()
+        {
+            Study study = TestStudy.Load("robot R1 Default\ndevice D1\noperation Op1\nlocation L1 700 0 900 180 0 0\ncommand # JumpDeviceJoints D1 j9:10\n");
+            MopSimController controller;
+            bool bEnded;
+            TxRobotSimulationEngine engine = Simulate(study, out controller, out bEnded);
+            Assert.Contains("Drive device joints failed: invalid joint j9.", Messages(engine));
         }
 
         [Fact]
@@ -171,6 +182,10 @@ namespace TxEuOlpUtil.Tests
             Assert.Equal(7m, evaluator.EvaluateArithmeticExpression("6 | 1"));
             Assert.Equal(8m, evaluator.EvaluateArithmeticExpression("1 << 3"));
             Assert.Equal(13m, evaluator.EvaluateArithmeticExpression("x * 2 + 1"));
+            Assert.Equal(-12m, evaluator.EvaluateArithmeticExpression("x * -2"));
+            Assert.Equal(-3m, evaluator.EvaluateArithmeticExpression("x / -2"));
+            Assert.Equal(-3m, evaluator.EvaluateArithmeticExpression("x DIV -2"));
+            Assert.Equal(1m, evaluator.EvaluateArithmeticExpression("x ** 0"));
             Assert.Equal(-999999.270471m, evaluator.EvaluateArithmeticExpression("(x * 2"));
             Assert.Contains("Failed to evaluate expression (x * 2.", Messages(engine));
         }

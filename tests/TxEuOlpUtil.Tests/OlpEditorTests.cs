@@ -90,5 +90,16 @@ namespace TxEuOlpUtil.Tests
             Assert.Equal("gripClosed", dialog.Controls.Find("m_cbxSignal", true)[0].Text);
             dialog.Close();
         }
+
+        [Fact]
+        public void RefusedEditorFailsEditAddAndPasteWithoutThrowing()
+        {
+            Study study = TestStudy.Load(C_STUDY);
+            TxRoboticViaLocationOperation loc = study.Locations[0];
+            OlpEditor refused = new OlpEditor();
+            Assert.False(refused.EditCommand(loc, (TxRoboticCommand)loc.Commands[0]));
+            Assert.Null(refused.GetAddCommandAfterMenu(loc, null));
+            Assert.False(refused.PasteClipboardAfter(loc, null));
+        }
     }
 }

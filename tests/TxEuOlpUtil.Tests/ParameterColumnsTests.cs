@@ -66,5 +66,17 @@ namespace TxEuOlpUtil.Tests
             Assert.False(editor.HasComplexRepresentation("Loc+1 Loc Name", study.Locations[2], C_EDITOR));
             Assert.False(editor.HasComplexRepresentation("Loc-1 Loc Name", study.Locations[0], C_EDITOR));
         }
+
+        [Fact]
+        public void AGunNameMatchingNoGunAssignsNoGun()
+        {
+            Study study = TestStudy.Load("robot R1 Default\ngun G7\noperation Op1\nlocation A 700 0 900 180 0 0\n");
+            study.Robot.SetInstanceParameter(new TxRoboticTxObjectParam("OLP_GUN_NAME_7", study.Devices[0]));
+            TxRoboticViaLocationOperation loc = study.Locations[0];
+            OlpEditor editor = Behind(loc);
+            string before = editor.GetComplexRepresentation("Active Gun", loc, C_EDITOR);
+            editor.OnComplexValueChanged("Active Gun", "NoSuchGun", loc);
+            Assert.Equal(before, editor.GetComplexRepresentation("Active Gun", loc, C_EDITOR));
+        }
     }
 }

@@ -93,5 +93,16 @@ namespace TxEuOlpUtil.Tests
             Assert.Empty(robot.GetAllAvailableUserFrames());
             Setup.CloseAll();
         }
+
+        [Fact]
+        public void TypingANewUserFrameNameEnablesItsLocation()
+        {
+            string dir;
+            COlpUtilRobot robot;
+            Form dialog = Setup.Open(Behind(Load(out dir), out robot), "User frames");
+            Setup.Fill(dialog, "m_cbxUframeName", "table");
+            Assert.True(Setup.Find(dialog, "m_ctrlTranslation").Enabled);
+            Setup.CloseAll();
+        }
     }
 }

@@ -56,5 +56,25 @@ namespace TxEuOlpUtil.Tests
             Assert.Null(app.CurrOperation);
             Assert.Contains("form shown: Error (MessageBoxForm)", output);
         }
+
+        [Fact]
+        public void ALocationBrowsedAgainAfterFirstStillShowsItsChanges()
+        {
+            Study study = Load("robot R1 Default\noperation Op1\nlocation Home 700 0 900 180 0 0\nlocation Pick 800 200 600 180 0 0\n");
+            TeachPendantApp app = new TeachPendantApp();
+            TeachPendantForm pendant = new TeachPendantForm(app);
+            Assert.True(app.LoadLicensedOperations(new TxObjectList { study.Operations[0] }));
+            pendant.ShowOperations(new TxObjectList { study.Operations[0] });
+            pendant.Show();
+            System.Windows.Forms.Button next = (System.Windows.Forms.Button)pendant.Controls.Find("m_btnNext", true)[0];
+            System.Windows.Forms.Button first = (System.Windows.Forms.Button)pendant.Controls.Find("m_btnFirst", true)[0];
+            next.PerformClick();   // Home
+            first.PerformClick();  // the operation
+            next.PerformClick();   // Home again
+            study.Locations[0].SetParameter(new TxRoboticBoolParam("SW_GUN_WAIT", true));
+            C1.Win.C1FlexGrid.C1FlexGrid grid = (C1.Win.C1FlexGrid.C1FlexGrid)pendant.Process.Controls.Find("m_grid", true)[0];
+            Assert.Equal("Wait", grid.GetData(1, 1));
+            Setup.CloseAll();
+        }
     }
 }
