@@ -225,7 +225,7 @@ namespace TxEuOlpUtil
         TxJoint mainJoint = MainJoint;
         if ( mainJoint != null )
         {
-          mainJoint.LowerSoftLimit = mainJoint.Type == TxJoint.TxJointType.Rotational ? value * System.Math.PI / 180.0 : value;
+          mainJoint.LowerSoftLimit = mainJoint.Type == TxJoint.TxJointType.Rotational ? COlpUtilMath.DegToRad(value) : value;
         }
       }
     }
@@ -259,7 +259,7 @@ namespace TxEuOlpUtil
         TxJoint mainJoint = MainJoint;
         if ( mainJoint != null )
         {
-          mainJoint.UpperSoftLimit = mainJoint.Type == TxJoint.TxJointType.Rotational ? value * System.Math.PI / 180.0 : value;
+          mainJoint.UpperSoftLimit = mainJoint.Type == TxJoint.TxJointType.Rotational ? COlpUtilMath.DegToRad(value) : value;
         }
       }
     }
