@@ -90,23 +90,23 @@ namespace TxEuOlpUtil
             int SyncCount = syncRobots.Count;
             if (SyncCount <= 1) return EnumOlpUtilSimulationStatus.NOT_SIMULATED;
             m_InsertedLastCommandLocation = loc;
-            int lipop = loc.PositionNumber;
-            string lip = lipop.ToString();
+            int nPositionNumber = loc.PositionNumber;
+            string sPositionNumber = nPositionNumber.ToString();
 
-            COlpUtilRoboticCommand[] synccmds2;
+            COlpUtilRoboticCommand[] syncCommands;
 
             COlpUtilRobot thisRobot = loc.GetRobot();
             if (thisRobot.IsMaster)
             {
-                synccmds2 = new COlpUtilRoboticCommand[1];
+                syncCommands = new COlpUtilRoboticCommand[1];
                 string wait = "";
                 SyncSignal += "_R";
                 for (int i = 2; i < SyncCount; i++)  // everyone except myself
                 {
-                    wait = wait + SyncSignal + i.ToString() + "==" + lip + " AND ";
+                    wait = wait + SyncSignal + i.ToString() + "==" + sPositionNumber + " AND ";
                 }
-                wait = wait + SyncSignal + SyncCount.ToString() + "==" + lip;
-                synccmds2[0] = new COlpUtilRoboticCommand("# WaitSignalsFlyby " + wait, m_sim);
+                wait = wait + SyncSignal + SyncCount.ToString() + "==" + sPositionNumber;
+                syncCommands[0] = new COlpUtilRoboticCommand("# WaitSignalsFlyby " + wait, m_sim);
             }
             else
             {
@@ -120,18 +120,18 @@ namespace TxEuOlpUtil
                     }
                 }
 
-                synccmds2 = new COlpUtilRoboticCommand[2];
+                syncCommands = new COlpUtilRoboticCommand[2];
 
-                synccmds2[0] = new COlpUtilRoboticCommand("# Destination " + syncRobots[0].Name, m_sim);
-                synccmds2[1] = new COlpUtilRoboticCommand("# Send " + SyncSignal + "_R" + (index + 1).ToString() + " " + lip, m_sim);
+                syncCommands[0] = new COlpUtilRoboticCommand("# Destination " + syncRobots[0].Name, m_sim);
+                syncCommands[1] = new COlpUtilRoboticCommand("# Send " + SyncSignal + "_R" + (index + 1).ToString() + " " + sPositionNumber, m_sim);
             }
-            var synclen = synccmds2.Length;
+            var synclen = syncCommands.Length;
             for (int i = 0; i < synclen; ++i)
             {
-                synccmds2[i].ForceSimProgramView = true;
-                synccmds2[i].SimProgramView = synccmds2[i].Text;
+                syncCommands[i].ForceSimProgramView = true;
+                syncCommands[i].SimProgramView = syncCommands[i].Text;
             }
-            m_sim.PushCommandsTraverser(synccmds2);
+            m_sim.PushCommandsTraverser(syncCommands);
             return EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;
         }
 

@@ -173,10 +173,10 @@ namespace TxEuOlpUtil
                 if (RobotSystem.DownOptionScheduleType == EnumOlpUtilDownloadOptionScheduleType.TEMPLATE_MERGER)
                 {
                     // send and declare all operations in the schedule
-                    foreach (COlpUtilTxObject ixtxo in m_tunePrograms)
+                    foreach (COlpUtilTxObject tuneProgram in m_tunePrograms)
                     {
                         // schedule object can be a robotic program or operations
-                        COlpUtilRoboticOperation op = ixtxo as COlpUtilRoboticOperation;
+                        COlpUtilRoboticOperation op = tuneProgram as COlpUtilRoboticOperation;
                         if (op != null)
                         {
                             if (null != op.Name)
@@ -184,16 +184,16 @@ namespace TxEuOlpUtil
                         }
                         else
                         {
-                            COlpUtilRoboticProgram prog = ixtxo as COlpUtilRoboticProgram;
+                            COlpUtilRoboticProgram prog = tuneProgram as COlpUtilRoboticProgram;
                             if (prog != null)
                             {
                                 if (null != prog.Name)
                                 {
                                     // when single operation in progam as robotic operation object
                                     // when more operation in program as robotic operation collection
-                                    foreach (COlpUtilTxObject ixobj in prog.Elements)
+                                    foreach (COlpUtilTxObject element in prog.Elements)
                                     {
-                                        op = ixobj as COlpUtilRoboticOperation;
+                                        op = element as COlpUtilRoboticOperation;
                                         if (op != null)
                                         {
                                             if (null != op.Name)
@@ -1415,14 +1415,14 @@ namespace TxEuOlpUtil
                         programTemplate = new COlpUtilXmlProgramTemplate(ro, sXmlTemplateType, app);
                         if (programTemplate.ReadContents())
                         {
-                            string cptc = COlpUtilMisc.JoinStringCollection('\n', programTemplate.OriginalContents);
+                            string originalContents = COlpUtilMisc.JoinStringCollection('\n', programTemplate.OriginalContents);
                             if (progPlantContents == null)
                             {
-                                progPlantContents = cptc;
+                                progPlantContents = originalContents;
                             }
                             else
                             {
-                                if (cptc != progPlantContents)
+                                if (originalContents != progPlantContents)
                                 {
                                     app.ReportWarning("DOWN_INCONSISTENT_XML_PROGRAM_TEMPLATE_CONTENTS_DEFINED_ON_ROBOTIC_PROGRAM",
                                         programTemplate.Name, opsXmlTemplate[0].Name, ro.Name);

@@ -550,10 +550,10 @@ namespace TxEuOlpUtil
                 char[] cToTrim = { ' ', '+' };
                 
 
-                foreach (tOlpUtilRobotAndRole androleInfo in m_participantRobotsAndRoles)
+                foreach (tOlpUtilRobotAndRole robotAndRole in m_participantRobotsAndRoles)
                 {
-                    COlpUtilMopMotionParamsHandler mopHandler = m_dicMopMotionParamsHandler[androleInfo.Robot];
-                    lRobotLocations = step.GetRobotLocations(androleInfo.Robot);
+                    COlpUtilMopMotionParamsHandler mopHandler = m_dicMopMotionParamsHandler[robotAndRole.Robot];
+                    lRobotLocations = step.GetRobotLocations(robotAndRole.Robot);
 
                     mopHandler.Init(lRobotLocations);
 
@@ -575,9 +575,9 @@ namespace TxEuOlpUtil
                 StartMotionToMultiTargets(lParams);
 
                 TxRobotTargetReachAccuracy accuracy = TxRobotTargetReachAccuracy.WithFlyBy;
-                foreach (tOlpUtilRobotAndRole androleInfo in m_participantRobotsAndRoles)
+                foreach (tOlpUtilRobotAndRole robotAndRole in m_participantRobotsAndRoles)
                 {
-                    if (!m_dicMopMotionParamsHandler[androleInfo.Robot].CurrFlyByMode)
+                    if (!m_dicMopMotionParamsHandler[robotAndRole.Robot].CurrFlyByMode)
                     {
                         accuracy = TxRobotTargetReachAccuracy.WithFullArrival;
                         break;
@@ -618,10 +618,10 @@ namespace TxEuOlpUtil
             {
                 List<TxRoboticLocationOperationCooperativeMotionParameters> lParams = new List<TxRoboticLocationOperationCooperativeMotionParameters>();
 
-                foreach (tOlpUtilRobotAndRole androleInfo in m_participantRobotsAndRoles)
+                foreach (tOlpUtilRobotAndRole robotAndRole in m_participantRobotsAndRoles)
                 {
-                    COlpUtilMopMotionParamsHandler mopHandler = m_dicMopMotionParamsHandler[androleInfo.Robot];
-                    mopHandler.Init(step.GetRobotLocations(androleInfo.Robot));
+                    COlpUtilMopMotionParamsHandler mopHandler = m_dicMopMotionParamsHandler[robotAndRole.Robot];
+                    mopHandler.Init(step.GetRobotLocations(robotAndRole.Robot));
 
                     // Get MOP motion parameters based on this operation
                     lParams.Add(mopHandler.GetCooperativeMotionParams());
@@ -634,11 +634,11 @@ namespace TxEuOlpUtil
                 StartMotionToMultiTargets(lParams);
 
                 TxRobotTargetReachAccuracy accuracy = TxRobotTargetReachAccuracy.WithFlyBy;
-                foreach (tOlpUtilRobotAndRole androleInfo in m_participantRobotsAndRoles)
+                foreach (tOlpUtilRobotAndRole robotAndRole in m_participantRobotsAndRoles)
                 {
-                    if (androleInfo.Role != EnumOlpUtilRobotCooperationRole.SLAVE_FOLLOWER)
+                    if (robotAndRole.Role != EnumOlpUtilRobotCooperationRole.SLAVE_FOLLOWER)
                     {
-                        if (!m_dicMopMotionParamsHandler[androleInfo.Robot].CurrFlyByMode)
+                        if (!m_dicMopMotionParamsHandler[robotAndRole.Robot].CurrFlyByMode)
                         {
                             accuracy = TxRobotTargetReachAccuracy.WithFullArrival;
                             break;
@@ -888,11 +888,11 @@ namespace TxEuOlpUtil
             {
                 m_dicMopMotionParamsHandler = new Dictionary<COlpUtilRobot, COlpUtilMopMotionParamsHandler>();
 
-                foreach (tOlpUtilRobotAndRole androleInfo in m_participantRobotsAndRoles)
+                foreach (tOlpUtilRobotAndRole robotAndRole in m_participantRobotsAndRoles)
                 {
-                    COlpUtilMopMotionParamsHandler mopHandler = new COlpUtilMopMotionParamsHandler(this, androleInfo.Robot, androleInfo.Role);
+                    COlpUtilMopMotionParamsHandler mopHandler = new COlpUtilMopMotionParamsHandler(this, robotAndRole.Robot, robotAndRole.Role);
                     WrapMopMotionParamsHandler(ref mopHandler);
-                    m_dicMopMotionParamsHandler.Add(androleInfo.Robot, mopHandler);
+                    m_dicMopMotionParamsHandler.Add(robotAndRole.Robot, mopHandler);
                 }
             }
         }

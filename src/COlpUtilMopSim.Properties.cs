@@ -612,21 +612,21 @@ namespace TxEuOlpUtil
 
             if (IsDummyRelMoveLocation(loc))
             {
-                COlpUtilRoboticCommand rBoticcommandInstr = loc.DummyMoveActiveInstruction as COlpUtilRoboticCommand;
+                COlpUtilRoboticCommand dummyMoveCommand = loc.DummyMoveActiveInstruction as COlpUtilRoboticCommand;
 
-                if (rBoticcommandInstr != null)
+                if (dummyMoveCommand != null)
                 {
-                    if (rBoticcommandInstr.TxCommand != null)
+                    if (dummyMoveCommand.TxCommand != null)
                     {
                         return new TxRoboticCommandActiveInstruction()
                         {
-                            Command = rBoticcommandInstr.TxCommand,
-                            ParentOperationOrLocation = rBoticcommandInstr.ParentOperation.TxOperation as ITxRoboticOperation
+                            Command = dummyMoveCommand.TxCommand,
+                            ParentOperationOrLocation = dummyMoveCommand.ParentOperation.TxOperation as ITxRoboticOperation
                         };
                     }
                     else
                     {
-                        COlpUtilRoboticCommand customizedCmd = rBoticcommandInstr.ParentCustomizedCommand;
+                        COlpUtilRoboticCommand customizedCmd = dummyMoveCommand.ParentCustomizedCommand;
 
                         if (customizedCmd != null && customizedCmd.IsCustomizedCommand)
                         {
@@ -634,20 +634,20 @@ namespace TxEuOlpUtil
 
                             instr.ParentCustomizedCmd = customizedCmd.TxCommand;
                             instr.ParentOperationOrLocation = customizedCmd.ParentOperation.TxOperation as ITxRoboticOperation;
-                            instr.SimulationLayerLineIndex = rBoticcommandInstr.CustomizedSimulationLayerLineIndex;
+                            instr.SimulationLayerLineIndex = dummyMoveCommand.CustomizedSimulationLayerLineIndex;
 
                             return instr;
                         }
                         else
                         {
-                            COlpUtilLocation parentLocation = rBoticcommandInstr.ParentCustomizedLocation;
+                            COlpUtilLocation parentLocation = dummyMoveCommand.ParentCustomizedLocation;
 
                             if (parentLocation != null)
                             {
                                 TxCustomizedLocationSimulationLayerActiveInstruction instr = new TxCustomizedLocationSimulationLayerActiveInstruction();
 
                                 instr.ParentLocation = parentLocation.TxLocation;
-                                instr.SimulationLayerLineIndex = rBoticcommandInstr.CustomizedSimulationLayerLineIndex;
+                                instr.SimulationLayerLineIndex = dummyMoveCommand.CustomizedSimulationLayerLineIndex;
 
                                 return instr;
                             }

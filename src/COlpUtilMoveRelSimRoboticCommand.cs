@@ -204,7 +204,7 @@ namespace TxEuOlpUtil
 		internal TxTransformation GetOffset( COlpUtilDefaultCommandExecutor commandExecutor )
 		{
 			int iNumElements		= m_saElements.Length;
-			TxTransformation txeR	= new TxTransformation();
+			TxTransformation relMove	= new TxTransformation();
 
 			if ( iNumElements >= 8 )
 			{
@@ -217,7 +217,7 @@ namespace TxEuOlpUtil
 				decimal dRZ		= (decimal) COlpUtilMath.DegToRad(
 										commandExecutor.EvaluateArithmeticExpression(
 											commandExecutor.ReplaceVariables( m_saElements[ iNumElements - 1 ] ) ) );
-				txeR			= InitRotationMatrix( dRX, dRY, dRZ );
+				relMove			= InitRotationMatrix( dRX, dRY, dRZ );
 			}
 
 			int iTOffset		= 0;
@@ -246,14 +246,14 @@ namespace TxEuOlpUtil
 				dZ			= 0;
 			}
 
-			txeR.Translation	= new TxVector( (double) dX, (double) dY, (double) dZ );
-			return txeR;
+			relMove.Translation	= new TxVector( (double) dX, (double) dY, (double) dZ );
+			return relMove;
 		}
 
 		internal TxTransformation GetPureNumericalOffset()
 		{
 			int iNumElements		= m_saElements.Length;
-			TxTransformation txeR	= new TxTransformation();
+			TxTransformation relMove	= new TxTransformation();
 
 			if ( iNumElements >= 8 )
 			{
@@ -263,7 +263,7 @@ namespace TxEuOlpUtil
 										m_saElements[ iNumElements - 2 ] ) );
 				decimal dRZ		= COlpUtilMath.DegToRad( COlpUtilMisc.StringToDecimal(
 										m_saElements[ iNumElements - 1 ] ) );
-				txeR			= InitRotationMatrix( dRX, dRY, dRZ );
+				relMove			= InitRotationMatrix( dRX, dRY, dRZ );
 			}
 
 			int iTOffset		= 0;
@@ -292,8 +292,8 @@ namespace TxEuOlpUtil
 				dZ		= 0;
 			}
 
-			txeR.Translation	= new TxVector( (double) dX, (double) dY, (double) dZ );
-			return txeR;
+			relMove.Translation	= new TxVector( (double) dX, (double) dY, (double) dZ );
+			return relMove;
 		}
 
 		internal bool IsExplicitMotionTypeDefined

@@ -26,8 +26,8 @@ namespace TxEuOlpUtil
         {
             get
             {
-                TxVector offview = new TxVector(-Math.Abs(Size.X) / 2, -Math.Abs(Size.Y) / 2, -Math.Abs(Size.Z) / 2);
-                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(offview, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
+                TxVector cornerOffset = new TxVector(-Math.Abs(Size.X) / 2, -Math.Abs(Size.Y) / 2, -Math.Abs(Size.Z) / 2);
+                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(cornerOffset, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
             }
         }
 
@@ -35,8 +35,8 @@ namespace TxEuOlpUtil
         {
             get
             {
-                TxVector offview = new TxVector(Math.Abs(Size.X) / 2, -Math.Abs(Size.Y) / 2, -Math.Abs(Size.Z) / 2);
-                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(offview, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
+                TxVector cornerOffset = new TxVector(Math.Abs(Size.X) / 2, -Math.Abs(Size.Y) / 2, -Math.Abs(Size.Z) / 2);
+                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(cornerOffset, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
             }
         }
 
@@ -44,8 +44,8 @@ namespace TxEuOlpUtil
         {
             get
             {
-                TxVector offview = new TxVector(-Math.Abs(Size.X) / 2, Math.Abs(Size.Y) / 2, -Math.Abs(Size.Z) / 2);
-                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(offview, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
+                TxVector cornerOffset = new TxVector(-Math.Abs(Size.X) / 2, Math.Abs(Size.Y) / 2, -Math.Abs(Size.Z) / 2);
+                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(cornerOffset, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
             }
         }
 
@@ -53,8 +53,8 @@ namespace TxEuOlpUtil
         {
             get
             {
-                TxVector offview = new TxVector(-Math.Abs(Size.X) / 2, -Math.Abs(Size.Y) / 2, Math.Abs(Size.Z) / 2);
-                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(offview, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
+                TxVector cornerOffset = new TxVector(-Math.Abs(Size.X) / 2, -Math.Abs(Size.Y) / 2, Math.Abs(Size.Z) / 2);
+                return COlpUtilMath.GetRelativeTransformation(m_app.RobotSystem.RrsWorldFrame.AbsoluteLocation, this.IrAbsolutePosition) * new TxTransformation(cornerOffset, new TxVector(), TxTransformation.TxRotationType.RPY_XYZ);
             }
         }
 

@@ -1391,8 +1391,8 @@ namespace TxEuOlpUtil
 				List<string> requiredDataTypes = cmd.ConnectedCustomizedDataTypes;
 				if (requiredDataTypes != null && requiredDataTypes.Count > 0)
 				{
-					int iDataDess = requiredDataTypes.Count;
-					for (int i = 0; i < iDataDess; i++)
+					int nRequiredDataTypes = requiredDataTypes.Count;
+					for (int i = 0; i < nRequiredDataTypes; i++)
 					{
 						if (!this.ControllerSpecificDataTypes.Contains(requiredDataTypes[i]))
 						{

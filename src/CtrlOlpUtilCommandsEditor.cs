@@ -1764,14 +1764,14 @@ namespace TxEuOlpUtil
       string precedingPoseName = null;
       COlpUtilRoboticCommand [] roboticCommands = m_currObj.RoboticCommands;
       if (idx > 1) {
-        COlpUtilRoboticCommand commandToPossiblyBeagun = GetCommandAt(roboticCommands, idx - 2);
+        COlpUtilRoboticCommand destinationCommand = GetCommandAt(roboticCommands, idx - 2);
         COlpUtilRoboticCommand wait = GetCommandAt(roboticCommands, idx - 1);
-        if (commandToPossiblyBeagun != null && wait != null &&
-          null != commandToPossiblyBeagun.Text && null != wait.Text &&
-          (commandToPossiblyBeagun.Text.StartsWith(C_STR_DESTINATION_PREFIX) &&
+        if (destinationCommand != null && wait != null &&
+          null != destinationCommand.Text && null != wait.Text &&
+          (destinationCommand.Text.StartsWith(C_STR_DESTINATION_PREFIX) &&
           wait.Text.StartsWith(C_STR_WAIT_DEVICE_PREFIX))
         ) {
-          gripper = commandToPossiblyBeagun.GetObjectElement(1) as TxGripper;
+          gripper = destinationCommand.GetObjectElement(1) as TxGripper;
           if (null != gripper) {
             precedingPoseName = Regex.Split(wait.Text, @"\s+")[2];
           }

@@ -60,33 +60,33 @@ namespace TxEuOlpUtil
         {
             get
             {
-                ITxDisplayableObject inh_tmp = m_txObject as ITxDisplayableObject;
-                    if (inh_tmp != null)
-                        return inh_tmp.Color;
+                ITxDisplayableObject displayable = m_txObject as ITxDisplayableObject;
+                    if (displayable != null)
+                        return displayable.Color;
 
                 return null;
             }
 
             set
             {
-                ITxDisplayableObject inh_tmp = m_txObject as ITxDisplayableObject;
-                    if (inh_tmp != null)
-                        inh_tmp.Color = value;
+                ITxDisplayableObject displayable = m_txObject as ITxDisplayableObject;
+                    if (displayable != null)
+                        displayable.Color = value;
 
             }
         }
 
         public void GetMinimalDistance(COlpUtilTxObject obj, out double distance, out TxVector pntOnObj, out TxVector pntOnOther)
         {
-            ITxLocatableObject inh_tmp = m_txObject as ITxLocatableObject;
+            ITxLocatableObject displayable = m_txObject as ITxLocatableObject;
             ITxLocatableObject other_obj_tmp = obj.TxObject as ITxLocatableObject;
-            if (inh_tmp == null || other_obj_tmp == null)
+            if (displayable == null || other_obj_tmp == null)
             {
                 throw (new COlpUtilInternalErrorException("Object is not ITxLocatableObject"));
             }
             else
             {
-                inh_tmp.GetMinimalDistance(other_obj_tmp, out distance, out pntOnObj, out pntOnOther);
+                displayable.GetMinimalDistance(other_obj_tmp, out distance, out pntOnObj, out pntOnOther);
             }
         }
 
@@ -794,10 +794,10 @@ namespace TxEuOlpUtil
                         if (!m_tcpClient.Connected)
                             return false;
                         // Connection was lost if we were able to read no bytes
-                        Byte[] asd = new Byte[1];
+                        Byte[] peekBuffer = new Byte[1];
                         try
                         {
-                            if (m_tcpClient.Client.Receive(asd, System.Net.Sockets.SocketFlags.Peek) == 0)
+                            if (m_tcpClient.Client.Receive(peekBuffer, System.Net.Sockets.SocketFlags.Peek) == 0)
                             {
                                 return false;
                             }
@@ -859,13 +859,13 @@ namespace TxEuOlpUtil
                 m_app.ReportInternalError("COlpUtilXmlProgramTemplate.ReadContents: XmlDownloadTemplateServices unavailable");
                 return false;
             }
-            List<String> lstridOfAvailTemplList = null;
+            List<String> availableTemplates = null;
             if(m_oRobotOrOperation is COlpUtilRobot)
-                lstridOfAvailTemplList = m_app.RobotSystem.XmlDownloadTemplateServices.GetAvailableRobotTemplates();
+                availableTemplates = m_app.RobotSystem.XmlDownloadTemplateServices.GetAvailableRobotTemplates();
             else
-                lstridOfAvailTemplList = m_app.RobotSystem.XmlDownloadTemplateServices.GetAvailableOperationTemplates();
+                availableTemplates = m_app.RobotSystem.XmlDownloadTemplateServices.GetAvailableOperationTemplates();
 
-            if (lstridOfAvailTemplList == null || !lstridOfAvailTemplList.Contains(Name))
+            if (availableTemplates == null || !availableTemplates.Contains(Name))
             {
                 m_app.ReportError("ASSIGNED_XML_PROGRAM_TEMPLATE_NOT_FOUND", Name);
                 return false;
