@@ -14,7 +14,7 @@ using EngineeringInternalExtension.Ui.Olp.Base;
 using EngineeringInternalExtension.Ui.Olp.TGunMops;
 using TxEuEngineeringExtensions;
 
-using C_CTYPES = System.Collections.Specialized.StringCollection;
+using System.Collections.Specialized;
 
 
 namespace TxEuOlpUtil
@@ -991,7 +991,7 @@ namespace TxEuOlpUtil
                 }
             }
 
-            C_CTYPES body = simulatedProc.GetBody(this, null);
+            StringCollection body = simulatedProc.GetBody(this, null);
 
             PushCurrentLocationsAndCommandsTraverser(new COlpUtilLocationsAndCommandsTraverser(this, body, true));
 

@@ -2,8 +2,6 @@ using System;
 
 namespace TxEuOlpUtil
 {
-  using C_ENUM = System.Int32;
-
   /// <summary>Angle units</summary>
   public enum EnumOlpUtilAngleUnit
   {
