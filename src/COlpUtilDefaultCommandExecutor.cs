@@ -99,7 +99,7 @@ namespace TxEuOlpUtil
         private const string C_STR_START_PARALLEL_TASK_CMD = "STARTPARALLELTASK";
         private const string C_STR_END_PARALLEL_TASK_CMD = "ENDPARALLELTASK";
         
-        // Task #252861 - Allow to jump to labels.
+        // Allow to jump to labels.
 
         private const string C_STR_GOTO_CMD = "GOTO";
         private const string C_STR_LABEL_CMD = "LABEL";
@@ -137,9 +137,7 @@ namespace TxEuOlpUtil
         private const int C_INT_FORMAT_REPLACE_TAG_LEN = 7;          //to make sure the length of formatted string is the same as origin format
 
 
-        //Task #255926
         protected const string C_STR_MSG_VAR_ASSIGNMENT = "Simulate {0} {1} {2}, as variable assignment => {0}{1}{3}";
-        //End Task #255926
 
         private const string C_STR_TAG_BROPEN = @"§§§";
         private const string C_STR_TAG_BRCLOSE = @"§*§";
@@ -159,7 +157,7 @@ namespace TxEuOlpUtil
         private StringCollection m_emptyRobotModules = new StringCollection();
         private StringCollection m_emptyRobotModulesAlreadyReported = new StringCollection();
 
-        // Task #254878 - Improve algorithm performance.
+        // Improve algorithm performance.
         private Dictionary<string, double> m_dicGotoSimulationTime = new Dictionary<string, double>();
 
         // rubber stamp:
@@ -207,7 +205,7 @@ namespace TxEuOlpUtil
         private COlpUtilLocation m_startMoveLocation;
         private COlpUtilLocation m_lastSimulatedlocation;
 
-        // Task #254801 - Auto Out commands.
+        // Auto Out commands.
         // State dictionaries.
         Dictionary<ITxGun, TxPose> m_dicGunClosePose = new Dictionary<ITxGun,TxPose>();
 
@@ -221,7 +219,7 @@ namespace TxEuOlpUtil
         // Refactoring Syntactic Sugar
         protected bool m_bIgnoreLogic;
         protected COlpUtilRoboticParametersEditor m_roboticParametersEditor;
-        // Task #255588 - Improve Continuous Processes Simulation
+        // Improve Continuous Processes Simulation
         private double m_modalContProcSpeed = -999999.270471;
 
 
@@ -231,7 +229,7 @@ namespace TxEuOlpUtil
         }
 
 
-        // Task #256613 - Improve Get descendants performance.
+        // Improve Get descendants performance.
         private Dictionary<ITxOperation, TxObjectList> m_dicOpDescendants = new Dictionary<ITxOperation, TxObjectList>();
 
         protected double C_DBL_UPDATE_EXTERNALS_DELAY = 0.01;
@@ -262,7 +260,7 @@ namespace TxEuOlpUtil
 
         public virtual EnumOlpUtilSimulationStatus SimulateWeld(COlpUtilLocation loc)
         {
-            if (!loc.IsWeld && !m_sim.IsDummyRelMoveLocation(loc)) // added condition Task #254534
+            if (!loc.IsWeld && !m_sim.IsDummyRelMoveLocation(loc))
             {
                 m_sim.ReportWarning("SIM_WELD_SIMULATION_COMMAND_IGNORED_ON_NON_WELD_LOCATIONS");
                 return EnumOlpUtilSimulationStatus.PROCESS_NEXT_STEP;

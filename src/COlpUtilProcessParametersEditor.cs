@@ -341,7 +341,6 @@ namespace TxEuOlpUtil
             for (int iGunNumber = iMinGunNbr; iGunNumber <= iMaxGunNbr; iGunNumber++)
             {
                 gun = m_app.RobotSystem.Robot.GetGunFromNumber(iGunNumber);
-                // IR 275349
                 if (gun != null && gun.Name == sGunName)
                 {
                     if (LayerRepresentation != TxOlpCommandLayerRepresentation.CMDLAYER_IGNORE)
@@ -375,7 +374,6 @@ namespace TxEuOlpUtil
                     for (int iGunNumber = iMinGunNbr; iGunNumber <= iMaxGunNbr; iGunNumber++)
                     {
                         gun = m_app.RobotSystem.Robot.GetGunFromNumberAndProcess(gunProcess, iGunNumber);
-                        // IR 275349
                         if (gun != null && gun.Name == sGunName)
                         {
                             if (LayerRepresentation != TxOlpCommandLayerRepresentation.CMDLAYER_IGNORE)
@@ -480,7 +478,7 @@ namespace TxEuOlpUtil
             //sw location.processtype
             string strReturn = MotionObj.CustomizedProcessType;
 
-            // IR 282184 : Should return an empty string if no customized process has been chosen.
+            // Should return an empty string if no customized process has been chosen.
             if (strReturn == null)
             {
                 return C_STR_PROCESS_TYPE_NONE;
@@ -847,7 +845,7 @@ namespace TxEuOlpUtil
             if (MotionObj == null)
                 return;
 
-            // IR 282184 : Modified to handle the special value : C_STR_PROCESS_TYPE_NONE
+            // Modified to handle the special value : C_STR_PROCESS_TYPE_NONE
             if (sNewValue == C_STR_PROCESS_TYPE_NONE)
             {
                 sNewValue = null;

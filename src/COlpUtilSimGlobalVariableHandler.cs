@@ -143,7 +143,7 @@ namespace TxEuOlpUtil
 				if (data.Id == id)
 				{
 					m_enregisteredGlobalVarCbs.Remove (data);
-					break; // defect 572
+					break;
 				}
 			}
 		}
