@@ -2059,7 +2059,7 @@ namespace TxEuOlpUtil
                 }
                 else if (param.GetType() == typeof(COlpUtilEditedInt64Parameter))
                 {
-                    ((COlpUtilEditedInt64Parameter)param).ValidateValue((Int64)(-99999), false);
+                    ((COlpUtilEditedInt64Parameter)param).ValidateValue(-99999, false);
                 }
                 else if (param.GetType() == typeof(COlpUtilEditedDoubleParameter))
                 {

@@ -35,7 +35,7 @@ namespace TxEuOlpUtil
             m_InsertedLastCommandLocation = null;
             m_currDestination = null;
             m_dicGunClosePose.Clear();
-            m_modalContProcSpeed = -999999.270471;
+            m_modalContProcSpeed = COlpUtilMisc.C_DOUBLE_UNDEFINED_VALUE;
             m_dicOpDescendants.Clear();
             m_undefinedMacrosAlreadyReported.Clear();
             m_emptyMacrosAlreadyReported.Clear();
@@ -340,7 +340,7 @@ namespace TxEuOlpUtil
         private bool GetSignalData(COlpUtilRoboticCommand command, EnumOlpUtilSimCommandName eCommandName, out string sSignalName, out decimal dValue)
         {
             sSignalName = null;
-            dValue = -999999.270471m;
+            dValue = COlpUtilMisc.C_DECIMAL_UNDEFINED_VALUE;
             string sValue = null;
 
             if (command.IsComposite)
@@ -386,7 +386,7 @@ namespace TxEuOlpUtil
                 bool bSuccess;
                 dValue = EvaluateArithmeticExpression(ReplaceVariables(sValue.Trim()), out bSuccess);
             }
-            if (dValue == -999999.270471m)
+            if (dValue == COlpUtilMisc.C_DECIMAL_UNDEFINED_VALUE)
             {
                 m_sim.ReportDebugNote("{0}: no value for signal {1}", eCommandName, sSignalName);
                 return false;

@@ -1050,7 +1050,7 @@ namespace TxEuOlpUtil
         {
             if (device == null || sJointName == null)
             {
-                return -99999;
+                return C_INT_UNDEFINED_VALUE;
             }
             TxObjectList joints = device.DrivingJoints;
             for (int i = 0; i < joints.Count; i++)
@@ -1067,7 +1067,7 @@ namespace TxEuOlpUtil
                     return i;
                 }
             }
-            return -99999;
+            return C_INT_UNDEFINED_VALUE;
         }
 
         /// \if EnglishDoc

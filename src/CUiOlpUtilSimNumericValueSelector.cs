@@ -76,13 +76,13 @@ namespace TxEuOlpUtil
                 {
                     return dValue;
                 }
-                return -99999;
+                return COlpUtilMisc.C_INT_UNDEFINED_VALUE;
             }
         }
 
         private void OnValueChanged(object sender, EventArgs e)
         {
-            m_btnOk.Enabled = NumValue != -99999;
+            m_btnOk.Enabled = NumValue != COlpUtilMisc.C_INT_UNDEFINED_VALUE;
         }
     }
 }

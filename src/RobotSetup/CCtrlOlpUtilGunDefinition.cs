@@ -57,7 +57,7 @@ namespace TxEuOlpUtil.RobotSetup
             {
                 if (m_cbxGunNumber.SelectedItem == null)
                 {
-                    return -99999;
+                    return COlpUtilMisc.C_INT_UNDEFINED_VALUE;
                 }
                 return (int)m_cbxGunNumber.SelectedItem;
             }
@@ -127,7 +127,7 @@ namespace TxEuOlpUtil.RobotSetup
         private void ShowGunOfSelectedNumber()
         {
             m_bFillingUi = true;
-            COlpUtilGun gun = (GunNumber != -99999) ? m_app.RobotSystem.Robot.GetGunFromNumber(GunNumber) : null;
+            COlpUtilGun gun = (GunNumber != COlpUtilMisc.C_INT_UNDEFINED_VALUE) ? m_app.RobotSystem.Robot.GetGunFromNumber(GunNumber) : null;
             if (gun != null)
             {
                 m_cbxGun.SelectedItem = gun.TxGun;
