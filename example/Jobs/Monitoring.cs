@@ -32,7 +32,7 @@ namespace OlpUtilExample.Jobs
                     Console.WriteLine("jump to {0}: {1}", study.Locations[i].Name, app.JumpToLocEngine.Jump(new COlpUtilLocation(study.Locations[i], app, robot)));
                     string sJoints = "";
                     foreach (double value in robot.CurrentPose.JointValues)
-                        sJoints += string.Format(" {0:0.000}", value * 180.0 / Math.PI);
+                        sJoints += string.Format(" {0:0.000}", COlpUtilMath.RadToDeg(value));
                     bool bSent = robot.TcpClient.SendMessage("{0}", sJoints.Trim());
                     Console.WriteLine("sent: {0} (SendMessage: {1})", sJoints.Trim(), bSent);
                     Console.WriteLine("received: {0}", robot.TcpClient.ReceiveMessage(true));

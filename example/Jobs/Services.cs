@@ -53,7 +53,7 @@ namespace OlpUtilExample.Jobs
                 return "-";
             string text = "";
             foreach (double value in pose.JointValues)
-                text += string.Format(" {0:0.0}", value * 180.0 / Math.PI);
+                text += string.Format(" {0:0.0}", COlpUtilMath.RadToDeg(value));
             return "[" + text.Trim() + "]";
         }
     }
