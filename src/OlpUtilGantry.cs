@@ -134,34 +134,34 @@ namespace TxEuOlpUtil
                 try
                 {
 
-                // Compute axes axes in (0, 0, 0) position
-                CurrentJointPosition = new double[3] { 0, 0, 0 };
-                TxTransformation t0 = FlangePosition;  
-                CurrentJointPosition = new double[3] { 0, 0, 0 };
-                TxVector jointOneDirection = COlpUtilMisc.GetJointAxisDirection(DrivingJoints[0]);
-                TxVector jointTwoDirection = COlpUtilMisc.GetJointAxisDirection(DrivingJoints[1]);
-                TxVector jointThreeDirection = COlpUtilMisc.GetJointAxisDirection(DrivingJoints[2]);
+                    // Compute axes axes in (0, 0, 0) position
+                    CurrentJointPosition = new double[3] { 0, 0, 0 };
+                    TxTransformation t0 = FlangePosition;  
+                    CurrentJointPosition = new double[3] { 0, 0, 0 };
+                    TxVector jointOneDirection = COlpUtilMisc.GetJointAxisDirection(DrivingJoints[0]);
+                    TxVector jointTwoDirection = COlpUtilMisc.GetJointAxisDirection(DrivingJoints[1]);
+                    TxVector jointThreeDirection = COlpUtilMisc.GetJointAxisDirection(DrivingJoints[2]);
                 
-                m_directModel = new TxTransformation();
-                m_directModel.Translation = t0.Translation;
+                    m_directModel = new TxTransformation();
+                    m_directModel.Translation = t0.Translation;
                                 
-                m_directModel[0, 0] = jointOneDirection.X;
-                m_directModel[1, 0] = jointOneDirection.Y;
-                m_directModel[2, 0] = jointOneDirection.Z;
+                    m_directModel[0, 0] = jointOneDirection.X;
+                    m_directModel[1, 0] = jointOneDirection.Y;
+                    m_directModel[2, 0] = jointOneDirection.Z;
                 
-                m_directModel[0, 1] = jointTwoDirection.X;
-                m_directModel[1, 1] = jointTwoDirection.Y;
-                m_directModel[2, 1] = jointTwoDirection.Z;
+                    m_directModel[0, 1] = jointTwoDirection.X;
+                    m_directModel[1, 1] = jointTwoDirection.Y;
+                    m_directModel[2, 1] = jointTwoDirection.Z;
                 
-                m_directModel[0, 2] = jointThreeDirection.X;
-                m_directModel[1, 2] = jointThreeDirection.Y;
-                m_directModel[2, 2] = jointThreeDirection.Z;
+                    m_directModel[0, 2] = jointThreeDirection.X;
+                    m_directModel[1, 2] = jointThreeDirection.Y;
+                    m_directModel[2, 2] = jointThreeDirection.Z;
                 }
                 finally
                 {
-                // Restore current joint values to the gantry
-                CurrentJointPosition = currentValues;
-                TxApplication.Options.Motion.LimitsCheck = bSaveLimitsCheck;
+                    // Restore current joint values to the gantry
+                    CurrentJointPosition = currentValues;
+                    TxApplication.Options.Motion.LimitsCheck = bSaveLimitsCheck;
                 }
             }
             m_inverseModel = new TxTransformation(m_directModel.Inverse);
