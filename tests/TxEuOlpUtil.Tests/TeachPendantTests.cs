@@ -66,13 +66,13 @@ namespace TxEuOlpUtil.Tests
             Assert.True(app.LoadLicensedOperations(new TxObjectList { study.Operations[0] }));
             pendant.ShowOperations(new TxObjectList { study.Operations[0] });
             pendant.Show();
-            System.Windows.Forms.Button next = (System.Windows.Forms.Button)pendant.Controls.Find("m_btnNext", true)[0];
-            System.Windows.Forms.Button first = (System.Windows.Forms.Button)pendant.Controls.Find("m_btnFirst", true)[0];
+            System.Windows.Forms.Button next = Dialogs.Get<System.Windows.Forms.Button>(pendant, "m_btnNext");
+            System.Windows.Forms.Button first = Dialogs.Get<System.Windows.Forms.Button>(pendant, "m_btnFirst");
             next.PerformClick();   // Home
             first.PerformClick();  // the operation
             next.PerformClick();   // Home again
             study.Locations[0].SetParameter(new TxRoboticBoolParam("SW_GUN_WAIT", true));
-            C1.Win.C1FlexGrid.C1FlexGrid grid = (C1.Win.C1FlexGrid.C1FlexGrid)pendant.Process.Controls.Find("m_grid", true)[0];
+            C1.Win.C1FlexGrid.C1FlexGrid grid = Dialogs.Get<C1.Win.C1FlexGrid.C1FlexGrid>(pendant.Process, "m_grid");
             Assert.Equal("Wait", grid.GetData(1, 1));
             Setup.CloseAll();
         }
