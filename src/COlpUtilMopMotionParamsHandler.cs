@@ -137,13 +137,13 @@ namespace TxEuOlpUtil
 				switch (m_currentSimulatedLoc.RrsMotionType)		// set motion type
 				{
 					case (TxRRSMotionType.move_abs_j):
+					case (TxRRSMotionType.move_rel_j):
 						return TxMotionType.JOINT;
 					case (TxRRSMotionType.move_l):
-						return TxMotionType.LINEAR;
-					case (TxRRSMotionType.move_c):
-					case (TxRRSMotionType.move_rel_j):
 					case (TxRRSMotionType.move_rel_l):
 					case (TxRRSMotionType.move_rel_orsie):
+						return TxMotionType.LINEAR;
+					case (TxRRSMotionType.move_c):
 						return TxMotionType.CIRCLE;
 					case (TxRRSMotionType.move_pr):
 						return TxMotionType.LINEAR;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -152,6 +153,23 @@ namespace TxEuOlpUtil.Tests
             controller.SetSimulationVariableValueAsString("a", "5");
             Assert.Equal("5", controller.GetSimulationVariableValueAsString("a"));
             Assert.Throws<TxControllerVariableDoesNotExistException>(() => controller.GetSimulationVariableValueAsString("nope"));
+        }
+
+        [Fact]
+        public void ARelativeMoveIsSimulatedAsAJointOrALinearMove()
+        {
+            MopSimController controller;
+            bool bEnded;
+            Simulate(out controller, out bEnded, "# WaitTime 0");
+            COlpUtilLocation location = controller.App.CurrentSimulatedLocation;
+            COlpUtilMopMotionParamsHandler handler = controller.App.MopMotionParamsHandler;
+            handler.Init(new List<COlpUtilLocation> { location });
+            location.RrsMotionType = TxRRSMotionType.move_rel_j;
+            TxRoboticLocationOperationMotionParameters motionParams = handler.GetMotionParams(false);
+            Assert.Equal(TxMotionType.JOINT, motionParams.MotionType);
+            Assert.Equal(TxMotionControlType.JOINT_SPEED, motionParams.MotionControlType);
+            location.RrsMotionType = TxRRSMotionType.move_rel_l;
+            Assert.Equal(TxMotionType.LINEAR, handler.GetMotionParams(false).MotionType);
         }
 
         [Fact]
