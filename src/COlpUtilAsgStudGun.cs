@@ -56,7 +56,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_HEAD_CENTER_FRAME, GunNumber), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_HEAD_CENTER_FRAME + "_{0}", GunNumber), sFrameName);
 
             }
         }
@@ -79,7 +79,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 1), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT + "_{1}", 1, GunNumber), sFrameName);
             }
         }
 
@@ -102,7 +102,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 2), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT + "_{1}", 2, GunNumber), sFrameName);
             }
         }
 
@@ -125,7 +125,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 3), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT + "_{1}", 3, GunNumber), sFrameName);
             }
         }
 
@@ -148,7 +148,7 @@ namespace TxEuOlpUtil
                 {
                     sFrameName = value.Name;
                 }
-                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT, 4), sFrameName);
+                m_app.RobotSystem.SetStringParameter(string.Format(C_ATTR_GUN_WELD_FRAME_FMT + "_{1}", 4, GunNumber), sFrameName);
             }
         }
         #endregion
